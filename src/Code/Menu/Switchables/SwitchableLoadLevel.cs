@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Loads a given level, if resetHighestLevel is enabled, it wipes out data after highest level,
+/// which should be stored in XML
+/// </summary>
+public class SwitchableLoadLevel: Switchable
+{
+	public string levelToLoad;
+	
+	public bool reloadCurrentLevel;
+	
+	/// <summary>
+	/// Indicates wether to reset much of loaded parameters going beyond this level
+	/// </summary>
+	public bool resetHighestLevel;
+	
+	public override void Enter ()
+	{
+		//Start with the happy theme
+		GlobalParameters.CurrentPlayingTheme="Theme_Happy";
+		//For now start always with environment 1
+		GlobalParameters.CurrentPlayingEnv="Environment_1";
+		//Remove all item board entries for major coin
+		GlobalParameters.ItemBoard.Remove("MajorCoin");
+		//Pass current level
+		GlobalParameters.CurrentLevel=
+			levelToLoad;
+		
+		//Assure development version defaults to spawnpoint 0
+		GlobalParameters.CurrentSpawnpoint=0;
+		
+		//Debug Cheat 
+		if(resetHighestLevel)
+		{	
+			GlobalParameters.HighestLevel=0;
+			//Reset highscore flags
+			GlobalParameters.WasGirlAwayFromBoy = false;
+			GlobalParameters.DidGirlFlyThroughPlatform = false;
+			
+			//Debug Cheat: Clear HighScores
+			GlobalParameters.HighScores.Clear();
+			
+			XMLFileWriter.WriteGameData();
+		}
+		//Write tmp level - data!
+		XMLFileWriter.WriteLevelData(false);
+		
+		GlobalParameters.CurrentFullScreen = Screen.fullScreen;
+		//Write userdata
+		XMLFileWriter.WriteGameData();
+		
+		GlobalParameters.TransferParameter = reloadCurrentLevel?Application.loadedLevelName:levelToLoad;
+		
+		Application.LoadLevel("loadingScreen");
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EnemyManager : MonoBehaviour
+{
+    List<IEnemy> enemies;
+    PlayerController playerController;
+
+    void Start()
+    {
+        enemies = new List<IEnemy>();
+        playerController = God.GOD.BoyPlayerController;
+    }
+
+    public void Add(IEnemy enemy) 
+    {
+        enemies.Add(enemy);
+    }
+
+    public void Remove(IEnemy enemy)
+    {
+        enemies.Remove(enemy);
+    }
+
+    void Update()
+    {
+        foreach (IEnemy enemy in enemies) 
+        {
+            enemy.Watch(playerController);
+        }
+    }
+}

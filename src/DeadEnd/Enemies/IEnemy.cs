@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public abstract class IEnemy : MonoBehaviour
+{
+    protected static EnemyManager enemyManager;
+
+    void Start()
+    {
+        enemyManager = God.GOD.EnemyManager;
+        enemyManager.Add(this);
+    }
+
+    void OnEnable()
+    {
+        this.collider.enabled = true;
+        Messenger.AddListener("die, player! (prepare player for death)", OnPlayerDies);
+    }
+
+    void OnDisable()
+    {
+        Messenger.RemoveListener("die, player! (prepare player for death)", OnPlayerDies);
+    }
+
+    public void Watch(PlayerController playerController)
+    {
+        Debug.Log(Vector3.Distance(playerController.transform.position, this.transform.position));
+        if (Vector3.Distance(playerController.transform.position, this.transform.position) > God.GOD.Settings.settingsEnemies.DisableAtDistance)
+            this.gameObject.active = false;
+        else
+            this.gameObject.active = true;
+    }
+
+    protected virtual void OnPlayerDies()
+    {
+        this.collider.enabled = false;
+    }
+}

@@ -1,0 +1,10 @@
+public enum CollisionObserverState
+{
+	TRIGGER_ENTER = 0,
+	TRIGGER_STAY = 1,
+	TRIGGER_EXIT = 2,
+	COLLISION_ENTER = 3,
+	COLLISION_STAY = 4,
+	COLLISION_EXIT = 5,
+	NONE = 6
+}

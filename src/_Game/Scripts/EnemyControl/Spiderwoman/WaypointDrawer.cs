@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WaypointDrawer: MonoBehaviour 
+{
+	void OnDrawGizmos()
+	{
+		Gizmos.DrawIcon(transform.position, "enemyWalkpoint.png");
+	}
+}
