@@ -1,4 +1,3 @@
-using Uif;
 using UnityEngine;
 
 public class PlayerAnimationBlend : MonoBehaviour

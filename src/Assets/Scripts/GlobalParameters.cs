@@ -26,6 +26,10 @@ public static class GlobalParameters
             {
                 currentLevel = value.Substring(0, 9);
             }
+            else
+            {
+                currentLevel = value;
+            }
         }
     }
 

@@ -13,12 +13,12 @@ public abstract class IEnemy : MonoBehaviour
     void OnEnable()
     {
         this.collider.enabled = true;
-        Messenger.AddListener("die, player! (prepare player for death)", OnPlayerDies);
+        Messenger<PlayerController.InjureBodypart>.AddListener("die, player! (prepare player for death)", OnPlayerDies);
     }
 
     void OnDisable()
     {
-        Messenger.RemoveListener("die, player! (prepare player for death)", OnPlayerDies);
+        Messenger<PlayerController.InjureBodypart>.RemoveListener("die, player! (prepare player for death)", OnPlayerDies);
     }
 
     public void Watch(PlayerController playerController)
@@ -30,7 +30,7 @@ public abstract class IEnemy : MonoBehaviour
             this.gameObject.active = true;
     }
 
-    protected virtual void OnPlayerDies()
+    protected virtual void OnPlayerDies(PlayerController.InjureBodypart injureBodypart)
     {
         this.collider.enabled = false;
     }

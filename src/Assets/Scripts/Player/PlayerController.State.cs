@@ -283,7 +283,7 @@ public class StateStand : FSMState<PlayerController>
     {
         float ran = Random.Range(0f, 1f);
         string animationName = string.Empty;
-        if(playerController.CurrentFacing == PlayerController.DirectionEnum.RIGHT)
+        if(playerController.CurrentFacing == PlayerController.MeshFacing.MFACE_RIGHT)
         {
             if (ran < 0.5f)
             {

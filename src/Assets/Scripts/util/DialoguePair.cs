@@ -8,7 +8,7 @@ public class DialoguePair
 		WaitTime 	 = 0f;
 	}
 	
-	public DialoguePair (string dialogueName, float waitTime)
+	public DialoguePair (string dialogueName, float waitTime = 0f)
 	{
 		DialogueName = dialogueName;
 		WaitTime = waitTime;

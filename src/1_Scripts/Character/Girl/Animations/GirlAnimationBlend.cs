@@ -464,7 +464,7 @@ public class GirlAnimationBlend : MonoBehaviour
 		FabricUtility.PlaySound("SFX_Boy_Brake", gameObject);
 		animation.Stop();
 		
-		if(playerController.CurrentFacing == PlayerController.Facing.RIGHT)
+		if(playerController.CurrentFacing == PlayerController.MeshFacing.MFACE_RIGHT)
 		{
 			animation.Play(ID_bg_slowdown0);
 		}

@@ -30,7 +30,7 @@ public class PlayerController : MonoBehaviour
 	public enum InjureCause
 	{
 		ENEMY_HIT_BOY, ENEMY_HIT_GIRL, 
-		SPIDER_HIT_BOY, FELL_TO_FLOOR ,SAT_TOO_LONG, DEATH_ZONE
+		SPIDER_HIT_BOY, FELL_TO_FLOOR ,SAT_TOO_LONG, DEATH_ZONE, HURT_PLAYER, STRANGLED_BY_CAGE
 	};
 	
 	// :: ----------------------------------------------------------------

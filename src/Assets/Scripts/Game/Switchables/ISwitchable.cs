@@ -1,0 +1,7 @@
+public interface ISwitchable {
+  void Activate();
+  void Enter();
+  void Exit();
+  void TriggerUpdate();
+  void TriggerExit();
+}

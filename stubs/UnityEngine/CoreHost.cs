@@ -1,0 +1,270 @@
+// Stand-in for Unity 4's UnityEngine: the frame loop a host drives (Host), Time and the Input device.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		static readonly List<Exception> exceptions = new List<Exception>();
+		static double fixedAccumulator;
+
+		// Real seconds a frame takes (fixed; default 0.02).
+		public static float FrameTime { get; set; } = 0.02f;
+
+		public static int FrameCount { get; private set; }
+
+		// Set by Application.Quit.
+		public static bool QuitRequested { get; internal set; }
+
+		// Exceptions the game's scripts threw (each was also written to standard error); cleared by Reset.
+		public static IReadOnlyList<Exception> Exceptions
+		{
+			get { return exceptions; }
+		}
+
+		internal static bool InFrame { get; private set; }
+
+		internal static bool InFixedStep { get; private set; }
+
+		// Levels in build order: the index is Application.loadedLevel. A name registered again gets the new builder.
+		public static void RegisterLevel(string name, Action build)
+		{
+			int index = Scene.LevelIndex(name);
+			if (index >= 0)
+			{
+				Scene.levelBuilders[index] = build;
+			}
+			else
+			{
+				Scene.levelNames.Add(name);
+				Scene.levelBuilders.Add(build);
+			}
+		}
+
+		// One frame: loads asked for asynchronously, fixed steps (FixedUpdate, physics), Start, Update,
+		// coroutines, animation, LateUpdate, end-of-frame coroutines, delayed destroys, a LoadLevel asked for.
+		public static void Frame()
+		{
+			if (InFrame)
+			{
+				throw new InvalidOperationException("Host.Frame() called from inside a frame.");
+			}
+			InFrame = true;
+			try
+			{
+				FrameCount++;
+				Time.BeginFrame(FrameTime);
+				Scene.RunAsyncLoads();
+				fixedAccumulator += Time.deltaTime;
+				float step = Time.fixedDeltaTime;
+				while (step > 0f && fixedAccumulator + 1e-6 >= step)
+				{
+					fixedAccumulator -= step;
+					Scene.RunStarts();
+					InFixedStep = true;
+					try
+					{
+						Scene.RunPass("FixedUpdate");
+						Physics.Simulate(step);
+					}
+					finally
+					{
+						InFixedStep = false;
+					}
+				}
+				Scene.RunStarts();
+				Scene.RunPass("Update");
+				Coroutines.Run(false);
+				Animation.Advance(Time.deltaTime);
+				Scene.RunPass("LateUpdate");
+				Coroutines.Run(true);
+				Scene.RunDestroys();
+				Scene.RunSyncLoad();
+				Input.EndFrame();
+			}
+			finally
+			{
+				InFrame = false;
+			}
+		}
+
+		public static void Frames(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				Frame();
+			}
+		}
+
+		// Between tests: destroys every object at once and puts the engine's state back to its start.
+		// The registered levels, FrameTime and Application.dataPath stay.
+		public static void Reset()
+		{
+			if (InFrame)
+			{
+				throw new InvalidOperationException("Host.Reset() called from inside a frame.");
+			}
+			Scene.Reset();
+			FrameCount = 0;
+			fixedAccumulator = 0;
+			QuitRequested = false;
+			Time.Reset();
+			Input.Reset();
+			QualitySettings.Reset();
+			RenderSettings.Reset();
+			Screen.fullScreen = false;
+			Resources.Reset();
+			exceptions.Clear();
+		}
+
+		internal static void ReportException(Exception e)
+		{
+			exceptions.Add(e);
+			Console.Error.WriteLine("Exception: " + e);
+		}
+	}
+
+	public static class Time
+	{
+		static float frameDelta;
+		static float fixedStep = 0.02f;
+		static float scale = 1f;
+		static double realTime;
+
+		// Game time in seconds (scaled), as a double for the engine's own timers.
+		internal static double gameTime;
+
+		// Inside FixedUpdate and the physics step this is the fixed step, as in Unity.
+		public static float deltaTime
+		{
+			get { return Host.InFixedStep ? fixedStep : frameDelta; }
+		}
+
+		public static float fixedDeltaTime
+		{
+			get { return fixedStep; }
+			set { fixedStep = Math.Max(value, 0.0001f); }
+		}
+
+		// 0 stops game time: deltaTime is then 0 and no fixed step runs.
+		public static float timeScale
+		{
+			get { return scale; }
+			set { scale = Math.Max(value, 0f); }
+		}
+
+		public static float time
+		{
+			get { return (float)gameTime; }
+		}
+
+		// Unscaled: the sum of the host's frame times (the host's clock, not the machine's).
+		public static float realtimeSinceStartup
+		{
+			get { return (float)realTime; }
+		}
+
+		internal static void BeginFrame(float frameTime)
+		{
+			realTime += frameTime;
+			frameDelta = frameTime * scale;
+			gameTime += frameDelta;
+		}
+
+		internal static void Reset()
+		{
+			frameDelta = 0f;
+			fixedStep = 0.02f;
+			scale = 1f;
+			realTime = 0;
+			gameTime = 0;
+		}
+	}
+
+	// A device: the host says which buttons and keys are held and where the axes are, before each frame.
+	public static class Input
+	{
+		static HashSet<string> held = new HashSet<string>();
+		static HashSet<string> heldBefore = new HashSet<string>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		public static void SetButton(string name, bool held)
+		{
+			if (held)
+			{
+				Input.held.Add(name);
+			}
+			else
+			{
+				Input.held.Remove(name);
+			}
+		}
+
+		public static void SetAxis(string name, float value)
+		{
+			axes[name] = value;
+		}
+
+		// Lets go of every button and key and centres every axis.
+		public static void ReleaseAll()
+		{
+			held.Clear();
+			axes.Clear();
+		}
+
+		public static bool GetButton(string buttonName)
+		{
+			return held.Contains(buttonName);
+		}
+
+		// Held this frame and not the frame before.
+		public static bool GetButtonDown(string buttonName)
+		{
+			return held.Contains(buttonName) && !heldBefore.Contains(buttonName);
+		}
+
+		public static bool GetButtonUp(string buttonName)
+		{
+			return !held.Contains(buttonName) && heldBefore.Contains(buttonName);
+		}
+
+		public static bool GetKey(string name)
+		{
+			return GetButton(name);
+		}
+
+		public static bool GetKeyDown(string name)
+		{
+			return GetButtonDown(name);
+		}
+
+		public static bool GetKeyUp(string name)
+		{
+			return GetButtonUp(name);
+		}
+
+		public static float GetAxis(string axisName)
+		{
+			float value;
+			return axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
+
+		public static string[] GetJoystickNames()
+		{
+			return new string[0];
+		}
+
+		internal static void EndFrame()
+		{
+			heldBefore = new HashSet<string>(held);
+		}
+
+		internal static void Reset()
+		{
+			held.Clear();
+			heldBefore.Clear();
+			axes.Clear();
+		}
+	}
+}
