@@ -125,7 +125,8 @@ namespace UnityEngine
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				Type needed = require.m_Type0;
-				if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
+				// A base type whose concrete kind the editor would have asked for (abstract, Collider) is not added.
+				if (needed != null && !needed.IsAbstract && needed != typeof(Collider) && GetComponent(needed) == null)
 				{
 					AddComponent(needed);
 				}

@@ -66,7 +66,7 @@ namespace UnityEngine
 			if (t.IsValueType)
 			{
 				// The engine's own structs (Vector3, Quaternion, Color...) and [Serializable] ones.
-				return t.Assembly == typeof(Object).Assembly || (t.Attributes & TypeAttributes.Serializable) != 0;
+				return t.Assembly == typeof(Object).Assembly || Marked(t);
 			}
 			if (t.IsArray)
 			{
@@ -79,6 +79,11 @@ namespace UnityEngine
 			return IsCustomClass(t);
 		}
 
+		internal static bool Marked(Type t)
+		{
+			return t.IsDefined(typeof(SerializableAttribute), false);
+		}
+
 		static bool IsList(Type t)
 		{
 			return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -87,7 +92,7 @@ namespace UnityEngine
 		// A [Serializable] class of the game's (not a .NET one, not generic, not abstract).
 		internal static bool IsCustomClass(Type t)
 		{
-			return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
+			return t.IsClass && Marked(t) && !t.IsAbstract && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t)
 				&& !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
 				&& (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
@@ -317,7 +322,7 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if (type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(type)
+			if (type.IsClass && Serialization.Marked(type) && !typeof(Delegate).IsAssignableFrom(type)
 				&& (Serialization.IsCustomClass(type) || type.Assembly == typeof(Object).Assembly))
 			{
 				object copy = Serialization.Create(type);

@@ -129,7 +129,7 @@ namespace UnityEngine
 	{
 	}
 
-	// AddComponent adds the required component first when the object has none (abstract types are skipped).
+	// AddComponent adds the required component first when the object has none (Collider and abstract types are skipped).
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{

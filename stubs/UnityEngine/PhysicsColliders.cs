@@ -149,7 +149,8 @@ namespace UnityEngine
 					hit.gameObject = c.gameObject;
 					hit.transform = c.transform;
 					hit.point = Physics.Middle(min, max, cmin, cmax);
-					hit.normal = Physics.Add(Vector3.zero, axis, d < 0f ? 1f : -1f);
+					// the box stays axis-aligned, but a tilted object's top face reports its tilt (a slope)
+					hit.normal = axis == 1 && d < 0f ? c.transform.up : Physics.Add(Vector3.zero, axis, d < 0f ? 1f : -1f);
 					hit.moveDirection = direction;
 					reports.Add(hit);
 				}

@@ -39,13 +39,14 @@ public abstract class IStateBaseJump : FSMState<PlayerController>
     {
     }
 
-    // upward speed that reaches the height under gravity
+    // upward speed that reaches the height under gravity (half a frame more: gravity is applied before each move)
     public void StartJump(PlayerController playerController, float height)
     {
         doubleJumpTimer = 0f;
 
+        float gravity = playerController.Settings.gravity;
         Vector3 movement = playerController.Movement;
-        movement.y = (float)System.Math.Sqrt(2f * playerController.Settings.gravity * height);
+        movement.y = (height > 0f) ? Mathf.Sqrt(2f * gravity * height) + gravity * Time.deltaTime * 0.5f : 0f;
         playerController.Movement = movement;
     }
 }
@@ -180,7 +181,7 @@ public class StateDamagePushBack : FSMState<PlayerController>
     // force.x is the speed away from the enemy, force.y the height he is thrown up
     public void StartPushBack(PlayerController playerController, Vector2 force, float direction)
     {
-        playerController.Movement = new Vector3(force.x * direction, (float)System.Math.Sqrt(2f * playerController.Settings.gravity * force.y), 0f);
+        playerController.Movement = new Vector3(force.x * direction, Mathf.Sqrt(2f * playerController.Settings.gravity * force.y), 0f);
     }
 }
 public class StateAttack : FSMState<PlayerController>
@@ -211,6 +212,9 @@ public class StateAttack : FSMState<PlayerController>
                 Messenger.Invoke("release girl");
             }
             playerController.ChangeState(playerController.IsMoving ? (FSMState<PlayerController>)playerController.pStateMove : playerController.pStateStand);
+
+            // the global state has already kept him grounded this frame
+            playerController.Movement = Vector3.down * playerController.Settings.gravity * Time.deltaTime;
         }
     }
 
