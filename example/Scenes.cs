@@ -107,9 +107,10 @@ public static class Scenes
 		RotationLimits headLimits = settings.settingsBoy.animationSettings.headRotationLimits;
 		headLimits.forwardMin = -45f;
 		headLimits.forwardMax = 45f;
+		// The UI before the score manager: ScoreManager.Start asks the UI to show the score.
+		IngameUIManager ingameUI = god.AddComponent<IngameUIManager>();
 		ScoreManager scoreManager = god.AddComponent<ScoreManager>();
 		DialogueManager dialogueManager = god.AddComponent<DialogueManager>();
-		IngameUIManager ingameUI = god.AddComponent<IngameUIManager>();
 
 		// The sound groups and their events (Fabric's hierarchy), and the voices.
 		Dictionary<string, GameObject> sounds = BuildAudio();
@@ -121,6 +122,11 @@ public static class Scenes
 		BuildGeometry();
 		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
 		BuildCheckpoint("Checkpoint_1", 1, Checkpoint1Position);
+
+		// The enemy manager before the enemies: they add themselves to it in their Start.
+		GameObject enemyManager = Obj("EnemyManager", null, Vector3.zero);
+		enemyManager.tag = GlobalNames.TAG_ENEMYMANAGER;
+		enemyManager.AddComponent<EnemyManager>();
 
 		// The loader group: the level's resources, one group per checkpoint (God respawns them by number).
 		GameObject loaderGroup = Obj("LoaderGroup", null, Vector3.zero);
@@ -152,10 +158,6 @@ public static class Scenes
 		fog.FogEndDistance = 80f;
 		BuildIngameUI(camera, ingameUI, dialogueManager, uiAtlas);
 
-		GameObject enemyManager = Obj("EnemyManager", null, Vector3.zero);
-		enemyManager.tag = GlobalNames.TAG_ENEMYMANAGER;
-		enemyManager.AddComponent<EnemyManager>();
-
 		// The girl before the boy: the boy's animation script reads her GirlAnimationBlend in its Awake.
 		GameObject girlCenter;
 		BalloonController girl = BuildGirl(out girlCenter);
@@ -167,7 +169,7 @@ public static class Scenes
 		BuildFinish();
 	}
 
-	// The floor the level runs on, the walls at its ends and a one-way platform.
+	// The floor the level runs on, the walls at its ends, a one-way platform, a slope and a ceiling.
 	static void BuildGeometry()
 	{
 		GameObject level = Obj("Level", null, Vector3.zero);
@@ -192,6 +194,25 @@ public static class Scenes
 		platform.AddComponent<MeshRenderer>().material = Mat("mat_Wood", null);
 		platform.AddComponent<GroundMaterial>().isWood = true;
 		platform.AddComponent<PlatformDropThrough>();
+
+		// A slope the boy slips down (its box stays axis-aligned; its top reports the tilt as its normal).
+		GameObject slope = Obj("SlidingPlatform", level, new Vector3(22f, 1.5f, 0f));
+		slope.layer = LayerFloor;
+		slope.transform.eulerAngles = new Vector3(0f, 0f, -20f);	// down to the right
+		BoxCollider slopeBox = slope.AddComponent<BoxCollider>();
+		slopeBox.size = new Vector3(4f, 1f, 4f);	// top at y = 2, x from 20 to 24
+		slope.AddComponent<MeshRenderer>().material = Mat("mat_Mud", null);
+		slope.AddComponent<SlidingPlatform>();
+
+		// A slanted ceiling the floating girl slides along.
+		GameObject ceiling = Obj("GirlSlidingSurface", level, new Vector3(38f, 10f, 0f));
+		ceiling.layer = LayerFloor;
+		ceiling.tag = GlobalNames.TAG_GIRL_SLIDING;
+		ceiling.transform.eulerAngles = new Vector3(0f, 0f, 15f);
+		BoxCollider ceilingBox = ceiling.AddComponent<BoxCollider>();
+		ceilingBox.size = new Vector3(8f, 0.5f, 4f);
+		ceiling.AddComponent<MeshRenderer>().material = Mat("mat_Rock", null);
+		ceiling.AddComponent<GirlSlidingSurface>();
 	}
 
 	static void Wall(string name, GameObject parent, float x)
@@ -715,7 +736,7 @@ public static class Scenes
 		quit.soundType = TriggerMenuButton.ButtonSoundType.BACK;
 		SwitchableLoadMainMenu toMenu = quit.gameObject.AddComponent<SwitchableLoadMainMenu>();
 		toMenu.mainMenuScene = MainMenu;
-		toMenu.mainMenuScreen = GlobalParameters.InitalMenuScreen == null ? "MainMenu" : "MainMenu";
+		toMenu.mainMenuScreen = "MainMenu";
 		quit.triggerObjects.Add(toMenu);
 		ButtonManager pauseManager = pause.AddComponent<ButtonManager>();
 		pauseManager.pauseGameOnActivate = true;

@@ -31,7 +31,7 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return localRot; }
-			set { localRot = value; }
+			set { localRot = Quaternion.Normalize(value); }
 		}
 
 		public Vector3 position
@@ -43,7 +43,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
-			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			set { localRot = Quaternion.Normalize(parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value); }
 		}
 
 		public Vector3 eulerAngles

@@ -147,7 +147,7 @@ namespace UnityEngine
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
 
-		static Quaternion Normalize(Quaternion q)
+		internal static Quaternion Normalize(Quaternion q)
 		{
 			float mag = (float)Math.Sqrt(Dot(q, q));
 			if (mag < Vector3.kEpsilon)

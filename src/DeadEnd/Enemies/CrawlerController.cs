@@ -68,6 +68,7 @@ public class CrawlerController : IEnemy
 
     void Start()
     {
+        base.Start();
         BoxCollider c = GetComponent<BoxCollider>();
         if (c == null)
         {
@@ -387,11 +388,12 @@ public sealed class StateCrawlerFollow : IStateCrawlerMove
 
     public override void Enter(CrawlerController crawlerController)
     {
-
+        base.Enter(crawlerController);
     }
 
     public override void Execute(CrawlerController crawlerController)
     {
+        base.Execute(crawlerController);
         MoveToNextTarget(crawlerController.followSpeed, crawlerController.TargetToFollow.x);
 
         if (ArrivedTarget()

@@ -4,7 +4,7 @@ public abstract class IEnemy : MonoBehaviour
 {
     protected static EnemyManager enemyManager;
 
-    void Start()
+    protected void Start()
     {
         enemyManager = God.GOD.EnemyManager;
         enemyManager.Add(this);
