@@ -1,0 +1,56 @@
+// The tests' host: each test starts a scene from example/ on a clean engine stand-in, with its own save folder,
+// and drives it frame by frame through the input device, as the example does.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable
+{
+	readonly string saveFolder = Path.Combine(Path.GetTempPath(), "balloonquest-test-" + Guid.NewGuid().ToString("N"));
+
+	protected Play()
+	{
+		Host.Reset();
+		Directory.CreateDirectory(saveFolder);
+		Application.dataPath = saveFolder;
+		Fabric.EventManager.Instance.Posted.Clear();
+		Scenes.RegisterAll();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		Directory.Delete(saveFolder, true);
+	}
+
+	// Loads a scene as the game does (an empty save folder is a first run) and runs its first frame.
+	protected static void Start(string level = Scenes.Level1)
+	{
+		Application.LoadLevel(level);
+		Host.Frame();
+	}
+
+	// Runs n frames with these buttons held (and no others).
+	protected static void Frames(int n, params string[] held)
+	{
+		Input.ReleaseAll();
+		foreach (string button in held)
+			Input.SetButton(button, true);
+		Host.Frames(n);
+	}
+
+	protected static PlayerController Boy { get { return God.GOD.BoyPlayerController; } }
+
+	protected static BalloonController Girl { get { return God.GOD.GirlBallonController; } }
+
+	protected static string SavePath(string file) { return Path.Combine(Application.dataPath, "Data", file); }
+
+	// Whether the game posted this Fabric event with this action since the test began.
+	protected static bool Posted(string eventName, Fabric.EventAction action = Fabric.EventAction.PlaySound)
+	{
+		return Fabric.EventManager.Instance.Posted.Exists(p => p.eventName == eventName && p.action == action);
+	}
+}
