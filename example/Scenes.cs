@@ -351,6 +351,7 @@ public static class Scenes
 		PlayerController controller = boy.AddComponent<PlayerController>();
 		controller.GirlRotationAxes = new Vector3(90f, 0f, 270f);
 		controller.CurrentFacing = PlayerController.MeshFacing.MFACE_RIGHT;
+		controller.CurrentInjureDirection = PlayerController.InjureBodypart.NONE;	// not injured yet
 		controller.girlCenterPoint = girlCenter.transform;
 		boy.AddComponent<PlayerAnimationBlend>();
 		boy.AddComponent<InvincibleTimer>();
@@ -1042,6 +1043,7 @@ public static class Scenes
 			go.layer = parent.layer;
 		}
 		go.transform.localPosition = localPosition;
+		go.transform.localRotation = Quaternion.identity;
 		return go;
 	}
 

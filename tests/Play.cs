@@ -2,6 +2,7 @@
 // and drives it frame by frame through the input device, as the example does.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +14,29 @@ public abstract class Play : IDisposable
 
 	protected Play()
 	{
-		Host.Reset();
 		Directory.CreateDirectory(saveFolder);
 		Application.dataPath = saveFolder;
-		Fabric.EventManager.Instance.Posted.Clear();
 		Scenes.RegisterAll();
+		NewProcess();
+	}
+
+	// The engine and the game's statics as a new process has them; the saves stay in the folder.
+	protected static void NewProcess()
+	{
+		Host.Reset();
+		Fabric.EventManager.Instance.Posted.Clear();
+		GlobalParameters.HighScores.Clear();
+		GlobalParameters.HighestLevel = 0;
+		GlobalParameters.InitalMenuScreen = "MainMenu";
+		GlobalParameters.CurrentZipperType = ZipperSkin.ZipperType.W0_0;
+		GlobalParameters.TransferParameter = null;
+		PlayerController.IsDying = false;
+		BQInput.Locked = BQInput.Input_NoneLocked;
+		Array.Clear(BQInput.Input_NoneLocked, 0, BQInput.maxFlagsSet);
+		foreach (Type messenger in new Type[] { typeof(Messenger), typeof(Messenger<PlayerController.InjureBodypart>),
+			typeof(Messenger<PlayerController.InjureCause>), typeof(Messenger<Vector3>), typeof(Messenger<int>),
+			typeof(Messenger<string>), typeof(Messenger<int, int>) })
+			((System.Collections.IDictionary)messenger.GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 
 	public void Dispose()

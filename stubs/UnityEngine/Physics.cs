@@ -234,8 +234,10 @@ namespace UnityEngine
 		{
 			Collision collision = new Collision();
 			collision.collider = other;
-			collision.gameObject = otherObject;
-			collision.transform = otherTransform;
+			// as in Unity, the object hit is the one holding the other collider's rigidbody, where it has one
+			Rigidbody otherBody = other ? other.Body() : null;
+			collision.gameObject = otherBody != null ? otherBody.gameObject : otherObject;
+			collision.transform = otherBody != null ? otherBody.transform : otherTransform;
 			collision.relativeVelocity = Velocity(other) - Velocity(self);
 			collision.contacts = new ContactPoint[contact ? 1 : 0];
 			if (contact)
@@ -296,8 +298,8 @@ namespace UnityEngine
 
 		// How far the movers may go by d along the axis (signed); hits gets the obstacles they meet.
 		// An obstacle is in the way when it overlaps a mover on the other two axes and the mover's center has not
-		// passed its near face; a mover sunk into it (a platform came up) is put back on its face, one whose
-		// center is inside it is let out.
+		// passed its near face; a mover already sunk into it stays where it is, one whose center is inside it
+		// is let out.
 		internal static float Sweep(List<Collider> movers, List<Collider> obstacles, int axis, float d, List<Collider> hits)
 		{
 			hits.Clear();
@@ -332,6 +334,8 @@ namespace UnityEngine
 					}
 					if (gap > reach + Touch)
 						continue;
+					if (gap < 0f)
+						gap = 0f;
 					found.Add(o);
 					gaps.Add(gap);
 				}

@@ -38,7 +38,7 @@ public class TriggerZone : Trigger
 	
 	private void OnTriggerStay(Collider other)
 	{
-		if( updateGirlZone )
+		if( updateGirlZone && HasValidTag(other) )
 		{
 			Tigger(other);
 			updateGirlZone = false;

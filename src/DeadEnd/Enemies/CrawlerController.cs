@@ -516,6 +516,12 @@ public sealed class StateCrawlerWalk : IStateCrawlerMove
 
             WalkToNextTarget(crawlerController.walkSpeed);
         }
+        else
+        {
+            // walk on from where following stopped, to the target it had
+            base.Enter(crawlerController);
+            base.MoveToNextTarget(crawlerController.walkSpeed, currentTargets[(currentTargetIndex + currentTargets.Count - 1) % currentTargets.Count]);
+        }
         
         if (anim_walk)
         {

@@ -282,7 +282,7 @@ public class God : MonoBehaviour
             envGroup = environmentAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (envGroup)
             {
-                envGroup.Volume = GlobalParameters.CurrentMusicVolume / 3;
+                envGroup.Volume = GlobalParameters.CurrentMusicVolume / 3f;
             }
             else
             {
@@ -297,7 +297,7 @@ public class God : MonoBehaviour
             musicGroup = musicAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (musicGroup)
             {
-                musicGroup.Volume = GlobalParameters.CurrentMusicVolume / 3;
+                musicGroup.Volume = GlobalParameters.CurrentMusicVolume / 3f;
             }
             else
             {
@@ -312,7 +312,7 @@ public class God : MonoBehaviour
             sfxGroup = sfxAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (sfxGroup)
             {
-                sfxGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3;
+                sfxGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3f;
             }
             else
             {
@@ -327,7 +327,7 @@ public class God : MonoBehaviour
             voiceGroup = voiceAudioMaster.GetComponent<Fabric.AudioComponent>();
             if (voiceGroup)
             {
-                voiceGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3;
+                voiceGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3f;
             }
             else
             {

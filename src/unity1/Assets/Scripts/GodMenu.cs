@@ -82,7 +82,7 @@ public class GodMenu : MonoBehaviour {
             envGroup = environmentAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (envGroup)
             {
-                envGroup.Volume = GlobalParameters.CurrentMusicVolume / 3;
+                envGroup.Volume = GlobalParameters.CurrentMusicVolume / 3f;
             }
             else
             {
@@ -97,7 +97,7 @@ public class GodMenu : MonoBehaviour {
             musicGroup = musicAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (musicGroup)
             {
-                musicGroup.Volume = GlobalParameters.CurrentMusicVolume / 3;
+                musicGroup.Volume = GlobalParameters.CurrentMusicVolume / 3f;
             }
             else
             {
@@ -112,7 +112,7 @@ public class GodMenu : MonoBehaviour {
             sfxGroup = sfxAudioMaster.GetComponent<Fabric.GroupComponent>();
             if (sfxGroup)
             {
-                sfxGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3;
+                sfxGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3f;
             }
             else
             {
@@ -127,7 +127,7 @@ public class GodMenu : MonoBehaviour {
             voiceGroup = voiceAudioMaster.GetComponent<Fabric.AudioComponent>();
             if (voiceGroup)
             {
-                voiceGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3;
+                voiceGroup.Volume = GlobalParameters.CurrentSoundEffectsVolume / 3f;
             }
             else
             {

@@ -26,7 +26,7 @@ public class SwitchableMeshReplace : Switchable {
   
   public override void Enter() {
       if (goRenderer) { 
-          if (isSkinnedMeshRenderer)
+          if (meshFilter)
               Destroy(meshFilter, 0);
         Destroy(goRenderer, 0);
     }

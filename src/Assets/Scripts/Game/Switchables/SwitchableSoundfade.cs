@@ -83,7 +83,7 @@ public class SwitchableSoundfade : Switchable {
               
                 while (newAudio.Volume < oldVolume) 
                 {
-                  float newVolume = newAudio.Volume + (oldSound.fadeInValue*fadingResolution);
+                  float newVolume = newAudio.Volume + (fadeInSound.fadeInValue*fadingResolution);
                   if (newVolume > oldVolume)
                     newVolume = oldVolume;
                   newAudio.Volume = newVolume;

@@ -67,6 +67,7 @@ public class SpiderController : MonoBehaviour
 		this.FSM = new FiniteStateMachine<SpiderController>();
 		this.FSM.Configure(this, this.sStateCutscene, this.sStateCutscene);
 		this.parentStartPosition = this.transform.parent.position;
+		this.lastMovePosition = this.parentStartPosition;
 
 		this.webCollisionParticles.SetActiveRecursively(false);
 		this.spiderCollisionParticles.SetActiveRecursively(false);

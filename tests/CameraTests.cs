@@ -1,0 +1,119 @@
+using UnityEngine;
+using Xunit;
+
+public class CameraTests : Play
+{
+	static Vector3 Cam { get { return Camera.main.transform.position; } }
+
+	// A trigger box on the floor at x, inactive so that its scripts wake with their fields set (as from a scene file).
+	static GameObject Zone(float x)
+	{
+		GameObject go = new GameObject("Zone");
+		go.SetActive(false);
+		go.transform.position = new Vector3(x, 0f, 0f);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0f, 2f, 0f);
+		box.size = new Vector3(2f, 4f, 4f);
+		return go;
+	}
+
+	// A TriggerZone at x = 3 that the boy starts, showing the area at (20, 8) for a second.
+	static void CameraMoveZone()
+	{
+		GameObject zone = Zone(3f);
+		TriggerZone trigger = zone.AddComponent<TriggerZone>();
+		trigger.triggeredByBoy = true;
+		SwitchableCameraMove move = zone.AddComponent<SwitchableCameraMove>();
+		move.areaToVisit = new GameObject("Area").transform;
+		move.areaToVisit.position = new Vector3(20f, 8f, 0f);
+		move.finishTime = 1f;
+		trigger.triggerObjects.Add(move);
+		zone.SetActive(true);
+	}
+
+	// Job 15 / issue 7: follows the boy walking right, higher by a TriggerCameraAdjustment while he is in it.
+	[Fact]
+	public void FollowsTheBoyAndRisesInAnAdjustmentTrigger()
+	{
+		Start();
+		GameObject zone = Zone(7f);
+		zone.AddComponent<TriggerCameraAdjustment>().adjustmenDirection = new Vector3(0f, 1f, 0f);
+		zone.SetActive(true);
+
+		Frames(70, "Right");
+		Assert.InRange(Boy.transform.position.x, 6f, 7.5f);
+		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);
+		Assert.Equal(3f, Cam.y, 1);
+		Frames(40, "Right");
+		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);
+		Assert.Equal(2f, Cam.y, 1);
+		Assert.Equal(-20f, Cam.z, 1);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 15 / issue 7: a SwitchableCameraMove in a TriggerZone shows its area, and the boy again after finishTime.
+	[Fact]
+	public void CameraMoveVisitsItsAreaAndComesBack()
+	{
+		Start();
+		CameraMoveZone();
+		Frames(30, "Right");
+		Assert.Equal(20f, Cam.x, 1);
+		Assert.Equal(8f, Cam.y, 1);
+		Frames(50);
+		Assert.Equal(0f, Cam.x, 1);
+		Assert.Equal(2f, Cam.y, 1);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 15 / issue 7: stops at the left lock, zooms out and grays while the girl is away, back on the boy at respawn.
+	[Fact]
+	public void StopsAtTheLockGraysAndResetsOnRespawn()
+	{
+		Start();
+		GrayscaleEffect gray = Camera.main.GetComponent<GrayscaleEffect>();
+		Frames(1, "GirlInteraction");
+		Frames(140, "Left");
+		Assert.Equal(-11f, Boy.transform.position.x, 0);
+		Assert.Equal(-4f, Cam.x, 1);
+		Assert.True(Cam.z < -30f);
+		float grayBefore = gray.effectAmount;
+		Frames(50);
+		Assert.InRange(gray.effectAmount, grayBefore + 0.1f, 1f);
+
+		for (int i = 0; i < 300 && Boy.transform.position.x < -5f; i++)
+			Frames(1);
+		Assert.Equal(Scenes.Checkpoint0Position.x, Boy.transform.position.x, 1);
+		Assert.Equal(new Vector3(0f, 2f, -20f), Cam);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 15: RenderSettingsCamera sets its fog for the camera's rendering and gives the level's fog back after.
+	[Fact]
+	public void FogIsTheCamerasWhileItRenders()
+	{
+		Start();
+		RenderSettings.fog = false;
+		RenderSettings.fogStartDistance = 1f;
+		RenderSettings.fogEndDistance = 2f;
+
+		Camera.main.gameObject.SendMessage("OnPreRender", null);
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(20f, RenderSettings.fogStartDistance);
+		Assert.Equal(80f, RenderSettings.fogEndDistance);
+		Camera.main.gameObject.SendMessage("OnPostRender", null);
+		Assert.False(RenderSettings.fog);
+		Assert.Equal(1f, RenderSettings.fogStartDistance);
+		Assert.Equal(2f, RenderSettings.fogEndDistance);
+	}
+
+	// Job 15: in a sprint the camera's zone is smaller (horizontalMovementZone / viewableSpaceInSprint).
+	[Fact]
+	public void SprintKeepsTheCameraCloser()
+	{
+		Start();
+		Frames(40, "Right", "Sprint");
+		Assert.Equal(Boy.transform.position.x - 5f / 1.5f, Cam.x, 1);
+	}
+}

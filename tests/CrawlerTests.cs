@@ -1,0 +1,181 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CrawlerTests : Fight
+{
+	// Job 10 and issue 3: the crawler patrols between its walkpoints frame after frame, follows the boy it sees and hurts him.
+	[Fact]
+	public void PatrolsFollowsTheBoyAndHurtsHim()
+	{
+		Begin();
+		float step = crawler.walkSpeed * Time.fixedDeltaTime + 0.001f;
+		float last = crawler.transform.position.x;
+		Assert.True(crawler.transform.forward.x < -0.9f);
+		FramesUntil(() => Walked(ref last, step) && last <= 12.001f);
+		Frames(1);
+		Assert.True(crawler.transform.forward.x > 0.9f);
+		FramesUntil(() => Walked(ref last, step) && last >= 17.999f);
+		Frames(1);
+		Assert.True(crawler.transform.forward.x < -0.9f);
+
+		FramesUntil(() => Boy.transform.position.x >= 8f, "Right");
+		FramesUntil(() => crawler.CurrentState is StateCrawlerFollow);
+		float seen = crawler.transform.position.x;
+		Frames(10);
+		Assert.True(seen - crawler.transform.position.x > 10 * step);
+
+		FramesUntil(() => Boy.IsPushedFromEnemy || crawler.CurrentState is StateCrawlerDie);
+		Assert.IsNotType<StateCrawlerDie>(crawler.CurrentState);
+		Assert.Equal(0f, Boy.transform.position.y, 1);
+		Assert.True(Boy.IsPushedFromEnemy);
+		Assert.IsType<StateBalloonMoodGrumpy>(Mood);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 10: a crawler that followed the boy walks on from where it stopped, it does not jump back to its old path.
+	[Fact]
+	public void AfterFollowingItWalksOnFromWhereItStopped()
+	{
+		Begin();
+		FramesUntil(() => crawler.transform.position.x >= 17.999f);
+		FramesUntil(() => Boy.transform.position.x >= 8f, "Right");
+		FramesUntil(() => crawler.CurrentState is StateCrawlerFollow);
+		Frames(60, "Left");
+		FramesUntil(() => crawler.CurrentState is StateCrawlerWalk);
+
+		float last = crawler.transform.position.x;
+		for (int i = 0; i < 20; i++)
+		{
+			Frames(1);
+			Walked(ref last, crawler.walkSpeed * Time.fixedDeltaTime + 0.001f);
+		}
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 10: the boy landing on a crawler kills it, rebounds off it and scores for it.
+	[Fact]
+	public void StompedCrawlerDiesAndTheBoyRebounds()
+	{
+		Begin();
+		FramesUntil(() => crawler.transform.position.x - Boy.transform.position.x < 3.5f, "Right");
+		int score = Score;
+		FramesUntil(() => crawler.CurrentState is StateCrawlerDie, "Right", "Jump");
+		Assert.IsType<StateAdaptedJump>(Boy.FSM.CurrentState);
+		Assert.True(Score > score);
+		Assert.IsType<StateBalloonMoodMotivated>(Mood);
+		Frames(60);
+		Assert.True(crawler == null);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 10: the thrown girl kills a crawler in her way (one standing at its walkpoint, as tall as her flight).
+	[Fact]
+	public void ThrownGirlKillsTheCrawler()
+	{
+		Begin();
+		crawler.walkSpeed = 0f;
+		crawler.followBoyOnDistance = 0f;
+		BoxCollider body = crawler.GetComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1.5f, 0f);
+		body.size = new Vector3(1.2f, 3f, 1f);
+		FramesUntil(() => Boy.transform.position.x >= 10f, "Right");
+		Frames(10);
+
+		Frames(1, "ThrowGirl");
+		FramesUntil(() => crawler.CurrentState is StateCrawlerDie);
+		Assert.IsType<StateBalloonThrow>(Girl.CurrentMovementState);
+		Assert.IsType<StateBalloonMoodMotivated>(Mood);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 10: the enemy manager switches a crawler off while the boy is far and on again when he comes back.
+	[Fact]
+	public void FarCrawlerIsSwitchedOffUntilTheBoyComesBack()
+	{
+		Begin();
+		float far = God.GOD.Settings.settingsEnemies.DisableAtDistance;
+		FramesUntil(() => !crawler.gameObject.active, "Left");
+		Assert.True(Vector3.Distance(Boy.transform.position, crawler.transform.position) > far);
+		float x = crawler.transform.position.x;
+		Frames(30, "Left");
+		Assert.Equal(x, crawler.transform.position.x);
+
+		FramesUntil(() => crawler.gameObject.active, "Right");
+		Assert.True(Vector3.Distance(Boy.transform.position, crawler.transform.position) <= far);
+		Frames(10);
+		Assert.NotEqual(x, crawler.transform.position.x);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Issue 3: a crawler's collider is switched off when the boy starts to die (here in thorns like the level's).
+	[Fact]
+	public void CrawlerColliderIsOffWhenTheBoyStartsToDie()
+	{
+		Begin();
+		AddThorns(5f);
+		Assert.True(crawler.collider.enabled);
+
+		FramesUntil(() => Posted(GlobalNames.AUDIO_SFX_BOY_DEATH), "Right");
+		Assert.False(crawler.collider.enabled);
+		FramesUntil(() => Boy.transform.position.x < 1f);
+		Assert.False(PlayerController.IsDying);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Issue 3: the global state executes before the current one; ChangeState to the current state does nothing unless forced.
+	[Fact]
+	public void StateMachineRunsGlobalFirstAndReentersOnlyWhenForced()
+	{
+		List<string> log = new List<string>();
+		Step walk = Step.Named("walk"), global = Step.Named("global");
+		FiniteStateMachine<List<string>> fsm = new FiniteStateMachine<List<string>>();
+		fsm.Configure(log, walk, global);
+		fsm.Update();
+		Assert.Equal(new[] { "global enter", "walk enter", "global", "walk" }, log);
+
+		log.Clear();
+		Assert.False(fsm.ChangeState(walk));
+		Assert.False(fsm.ChangeState(null, true));
+		Assert.Empty(log);
+		Assert.True(fsm.ChangeState(walk, true));
+		Assert.Equal(new[] { "walk exit", "walk enter" }, log);
+		Assert.Same(walk, fsm.PreviousState);
+	}
+
+	class Step : FSMState<List<string>>
+	{
+		string label;
+
+		public static Step Named(string label)
+		{
+			Step step = ScriptableObject.CreateInstance<Step>();
+			step.label = label;
+			return step;
+		}
+
+		public override void Enter(List<string> log)
+		{
+			log.Add(label + " enter");
+		}
+
+		public override void Execute(List<string> log)
+		{
+			log.Add(label);
+		}
+
+		public override void Exit(List<string> log)
+		{
+			log.Add(label + " exit");
+		}
+	}
+
+	bool Walked(ref float last, float step)
+	{
+		float x = crawler.transform.position.x;
+		bool ok = Mathf.Abs(x - last) <= step;
+		last = x;
+		Assert.True(ok, "the crawler jumped to " + x);
+		return ok;
+	}
+}

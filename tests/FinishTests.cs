@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class FinishTests : Play
+{
+	// Job 20 (issues 3, 5, 8): the picker shows "?", the finish counts score and time bonus, shows the badge, saves the high score, and the picker shows it.
+	[Fact]
+	public void FinishingTheLevelCountsShowsTheBadgeAndTheBestScoreInThePicker()
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stderr = Console.Error;
+		Console.SetError(log);
+		try
+		{
+			Start(Scenes.MainMenu);
+			Press("MenuSelect");
+			Assert.Equal("?", Shown("LevelPicker/LevelScore"));
+			Assert.Equal("?", Shown("LevelPicker/LevelTime"));
+			Press("MenuSelect");
+			Frames(3);
+			Assert.Equal(Scenes.Level1, GlobalParameters.CurrentLevel);
+			WalkRight(25f, 29f);
+			WalkRight(96f, 200f);
+			float time = God.GOD.PassedGameTime;
+			int score = God.GOD.LevelScoreManager.CurrentScore;
+			int total = score + God.GOD.LevelScoreManager.TimeBonusScore;
+			float x = Boy.transform.position.x;
+			Frames(250, "Right");
+
+			Assert.Equal(x, Boy.transform.position.x, 2);
+			string shownTime = ((int)time / 60).ToString("00") + ":" + ((int)time % 60).ToString("00");
+			Assert.Equal(30, score);
+			Assert.Equal(score.ToString(), Shown("FinishScreen/PointsWithoutTimeBonus"));
+			Assert.Equal(total.ToString(), Shown("FinishScreen/PointsWithTimeBonus"));
+			Assert.Equal("3/8", Shown("FinishScreen/MinorCollectibles"));
+			Assert.Equal("0/3", Shown("FinishScreen/MajorCollectibles"));
+			Assert.Equal(shownTime, Shown("FinishScreen/FinishTime"));
+			Assert.True(GameObject.Find("FinishScreen/BadgeGold").active);
+			Assert.Null(GameObject.Find("FinishScreen/BadgeSilver"));
+			Assert.Contains("Level=\"w1_level1\" Time=\"" + (int)time + "\" Score=\"" + total + "\" Badge=\"2\"", File.ReadAllText(SavePath("gameSettings.xml")));
+
+			Frames(200);
+			Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
+			Frames(1);
+			Assert.True(GameObject.Find("LevelPicker/Button_w1_level1/BadgeGold").active);
+			Assert.Equal(total.ToString(), Shown("LevelPicker/LevelScore"));
+			Assert.Equal(shownTime, Shown("LevelPicker/LevelTime"));
+		}
+		finally
+		{
+			Console.SetError(stderr);
+		}
+		Assert.DoesNotContain("not found", log.ToString());
+		Assert.DoesNotContain("Did not find", log.ToString());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 21 (issue 5): levelSettings.xml written at a checkpoint is read back by the next run as it was written.
+	[Fact]
+	public void TheCheckpointSaveIsReadBackByTheNextRun()
+	{
+		Start();
+		WalkRight(25f, 31f);
+		string saved = File.ReadAllText(SavePath("levelSettings.xml"));
+		Assert.Contains("CurrentScore=\"30\" CurrentLevel=\"w1_level1\" CurrentCheckpoint=\"1\"", saved);
+		Assert.Contains("<Coin Normal=\"3\" Super=\"0\" />", saved);
+
+		NewProcess();
+		Start();
+		Frames(2);
+
+		Assert.Equal(Scenes.Checkpoint1Position.x, Boy.transform.position.x, 2);
+		Assert.Equal(30, GlobalParameters.CurrentScore);
+		Assert.Equal(3, GlobalParameters.ItemBoard["Coin"].NormalCount);
+		Assert.Equal(saved, File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 20: a finish worse than the stored one keeps the best score and majors, takes the faster time and the better badge.
+	[Fact]
+	public void AFinishKeepsTheBestOfTheStoredHighScore()
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(SavePath("gameSettings.xml")));
+		File.WriteAllText(SavePath("gameSettings.xml"), "<GameData><Graphics Quality=\"5\" Fullscreen=\"False\"/><Sound MusicVolume=\"3\" SoundEffectsVolume=\"3\"/>"
+			+ "<HighScores><Score Level=\"w1_level1\" Time=\"500\" Score=\"99999\" Badge=\"1\" CollectedAllMajorCollectibles=\"1\"/></HighScores></GameData>");
+		Start();
+		WalkRight(96f, 200f);
+		Frames(1);
+
+		Assert.Contains("Level=\"w1_level1\" Time=\"" + (int)God.GOD.PassedGameTime + "\" Score=\"99999\" Badge=\"2\" CollectedAllMajorCollectibles=\"1\"", File.ReadAllText(SavePath("gameSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 20: TriggerOnFinishLevel loads the next level when the boy comes with the girl, and not without her.
+	[Fact]
+	public void TheNextLevelLoadsOnlyWhenTheBoyBringsTheGirl()
+	{
+		StartWithNextLevelTrigger();
+		Press("GirlInteraction");
+		WalkRight(3f, 8f);
+		Frames(2);
+		Assert.Equal(Scenes.Level1, Application.loadedLevelName);
+
+		StartWithNextLevelTrigger();
+		WalkRight(3f, 8f);
+		Frames(2);
+		Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static void StartWithNextLevelTrigger()
+	{
+		Start();
+		GameObject trigger = new GameObject("NextLevelTrigger");
+		trigger.transform.position = new Vector3(6f, 0f, 0f);
+		BoxCollider box = trigger.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0f, 2f, 0f);
+		box.size = new Vector3(1f, 4f, 4f);
+		trigger.AddComponent<TriggerOnFinishLevel>().nextLevel = 0;
+		Frames(2);
+	}
+
+	// Press and release a button.
+	static void Press(string button)
+	{
+		Frames(1, button);
+		Frames(1);
+	}
+
+	// Puts the boy at x and holds Right until he passes x = to or the finishing screen shows.
+	static void WalkRight(float from, float to)
+	{
+		Boy.transform.position = new Vector3(from, 0f, 0f);
+		for (int i = 0; i < 500 && Boy.transform.position.x < to && !God.GOD.FinishingScreenObject.active; i++)
+		{
+			Frames(1, "Right");
+		}
+	}
+
+	// What the digit planes of a counter show, read back from their atlas offsets.
+	static string Shown(string counter)
+	{
+		Dictionary<string, string> symbols = new Dictionary<string, string> { { "char_slash", "/" }, { "char_colon", ":" }, { "char_question", "?" }, { "char_plus", "+" } };
+		string text = "";
+		foreach (Transform plane in GameObject.Find(counter).transform)
+		{
+			if (!plane.gameObject.active)
+				continue;
+			Vector2 offset = plane.renderer.material.GetTextureOffset("_MainTex");
+			foreach (KeyValuePair<string, UVTextureEntry> entry in GlobalParameters.IngameUIImageMap)
+			{
+				if (Mathf.Abs(entry.Value.position.x / 1024f - offset.x) + Mathf.Abs(entry.Value.position.y / 1024f - offset.y) < 1e-4f && (entry.Key.StartsWith("num") || symbols.ContainsKey(entry.Key)))
+				{
+					text = (symbols.ContainsKey(entry.Key) ? symbols[entry.Key] : entry.Key.Substring(3)) + text;
+				}
+			}
+		}
+		return text;
+	}
+}

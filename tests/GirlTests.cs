@@ -1,0 +1,174 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public abstract class GirlPlay : Play
+{
+	protected static void DropHer(string away)
+	{
+		Frames(1, "GirlInteraction");
+		Frames(40, away);
+		Frames(1, "GirlInteraction");
+		Frames(60);
+	}
+
+	protected static void StartAtCheckpoint1()
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(SavePath("levelSettings.xml")));
+		File.WriteAllText(SavePath("levelSettings.xml"), "<LevelData><Global CurrentScore=\"0\" CurrentLevel=\"" + Scenes.Level1
+			+ "\" CurrentCheckpoint=\"1\" HighestLevel=\"2\" WasGirlAwayFromBoy=\"0\" DidGirlFlyThroughPlatform=\"0\""
+			+ " GirlDiedOnceAlone=\"0\" GirlDiedOnceAway=\"0\" GirlDiedOnceFall=\"0\"/><Items></Items></LevelData>");
+		Start();
+	}
+}
+
+public class GirlTests : GirlPlay
+{
+	static void LetHerGoOnThePlatform()
+	{
+		StartAtCheckpoint1();
+		Frames(22, "Right");
+		Frames(30, "Right", "Jump");
+		Frames(20);
+		Frames(1, "GirlInteraction");
+	}
+
+	// Job 7: carried, let go to float, her balloon popped she falls and sits where she was, picked up again.
+	[Fact]
+	public void CarriedLetGoDroppedSitsOnTheFloorAndIsPickedUpAgain()
+	{
+		Start();
+		Frames(3);
+		float clingX = Boy.girlClingPoint.position.x;
+		Assert.True(PlayerController.HasGirl);
+		Assert.Same(Boy.transform, Girl.transform.parent);
+		Assert.Equal(clingX, Girl.transform.position.x, 2);
+
+		DropHer("Right");
+		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
+		Assert.False(PlayerController.HasGirl);
+		Assert.Equal(clingX, Girl.transform.position.x, 1);
+		Assert.InRange(Girl.transform.position.y, 0f, 0.5f);
+		Assert.True(Boy.transform.position.x > 3.5f);
+		Assert.True(Posted("SFX_Girl_Fly") && Posted("SFX_Girl_BalloonBurst") && Posted("SFX_Girl_Ground"));
+
+		Frames(60, "Left");
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+		Assert.True(PlayerController.HasGirl);
+		Assert.Same(Boy.transform, Girl.transform.parent);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: thrown, she flies the way he faces for the throw width, then brakes and floats.
+	[Fact]
+	public void ThrownSheFliesAheadOfTheBoyThenFloats()
+	{
+		Start();
+		Frames(3);
+		float from = Girl.transform.position.x;
+		Frames(1, "ThrowGirl");
+		Frames(30);
+		Assert.IsType<StateBalloonThrow>(Girl.CurrentMovementState);
+		Assert.True(Girl.rigidbody.velocity.x > 0f);
+		Assert.True(Posted("SFX_Boy_ThrowGirl"));
+
+		Frames(100);
+		Assert.IsType<StateBalloonFloat>(Girl.CurrentMovementState);
+		Assert.True(Girl.transform.position.x >= from + God.GOD.Settings.settingsGirl.ThrowBehaviour.throwWidthWalk);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: let go beside him she is not taken back at once; popped above him he catches her, mood kept.
+	[Fact]
+	public void LetGoSheIsNotTakenBackAtOnceButFallingOnTheBoySheIsCaught()
+	{
+		Start();
+		Frames(3);
+		Frames(1, "GirlInteraction");
+		Frames(20);
+		Assert.IsType<StateBalloonFloat>(Girl.CurrentMovementState);
+
+		Frames(1, "GirlInteraction");
+		Frames(5);
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+		Assert.True(Posted("SFX_Boy_CatchGirl"));
+		Assert.IsType<StateBalloonMoodMotivated>(Girl.CurrentJoyState);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: left sitting longer than allowedTimeSitting she gives up; the level restarts at the checkpoint.
+	[Fact]
+	public void LeftSittingTooLongSheGivesUpAndTheLevelRestarts()
+	{
+		Start();
+		DropHer("Right");
+		Frames(200);
+		Assert.False(Posted("SFX_Girl_Alone"));
+
+		Frames(200);
+		Assert.True(Posted("SFX_Girl_Alone"));
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+		Assert.Equal(Scenes.Checkpoint0Position.x, Boy.transform.position.x, 2);
+		Assert.Contains("GirlDiedOnceAlone=\"1\"", File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: floated out of reach the screen grays, and after allowedTimeOutOfDistance the level restarts.
+	[Fact]
+	public void FloatingTooFarTooLongGraysTheScreenThenTheLevelRestarts()
+	{
+		Start();
+		Frames(3);
+		Frames(1, "GirlInteraction");
+		Frames(300);
+		Assert.IsType<StateBalloonFloat>(Girl.CurrentMovementState);
+		Assert.InRange(Camera.main.GetComponent<GrayscaleEffect>().effectAmount, 0.3f, 0.99f);
+
+		Frames(100);
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+		Assert.InRange(Girl.transform.position.y, 1f, 2f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: let go in the wind zone (x 46 to 50) she rises faster than her balloon alone lifts her.
+	[Fact]
+	public void InTheWindZoneSheRisesFasterThanHerBalloonLiftsHer()
+	{
+		StartAtCheckpoint1();
+		Frames(93, "Right");
+		Frames(40, "Right", "Jump");
+		Frames(30, "Right");
+		Frames(1, "GirlInteraction");
+		Frames(50);
+		Assert.InRange(Girl.transform.position.x, 46f, 50f);
+		Assert.True(Girl.rigidbody.velocity.y > Girl.FlyForce.force.y + 2f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: popped above the one-way platform she falls through it to the floor; the hint is saved as seen.
+	[Fact]
+	public void PoppedAboveTheOneWayPlatformSheFallsThroughToTheFloor()
+	{
+		LetHerGoOnThePlatform();
+		Frames(30, "Right");
+		Frames(20);
+		Frames(1, "GirlInteraction");
+		Frames(70);
+		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
+		Assert.Equal(35f, Girl.transform.position.x, 1);
+		Assert.InRange(Girl.transform.position.y, 0f, 0.5f);
+		Assert.Contains("DidGirlFlyThroughPlatform=\"1\"", File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: floating up against the slanted ceiling (GirlSlidingSurface) she slides along it to its high end.
+	[Fact]
+	public void FloatingUpUnderTheSlantedCeilingSheSlidesAlongIt()
+	{
+		LetHerGoOnThePlatform();
+		Frames(200);
+		Assert.True(Posted("SFX_Girl_SlideWall"));
+		Assert.True(Girl.transform.position.x > 36.5f);
+		Assert.Empty(Host.Exceptions);
+	}
+}

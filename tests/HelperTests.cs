@@ -1,0 +1,275 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class HelperTests : Play
+{
+	static readonly Vector2 Hidden = new Vector2(-1f, -1f);
+
+	// The dialogue shown: its x and y in the dialogue map (the plane's offset on its 1024 atlas), or Hidden.
+	static Vector2 ShownDialogue()
+	{
+		GameObject plane = Camera.main.transform.Find("IngameUI/DialoguePlane").gameObject;
+		Vector3 offset = (Vector3)plane.renderer.material.GetTextureOffset("_MainTex") * 1024f;
+		return plane.active ? new Vector2(offset.x, 1f - offset.y) : Hidden;
+	}
+
+	static GameObject Box(string name, Vector3 position, Vector3 center, Vector3 size, bool trigger)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = trigger;
+		box.center = center;
+		box.size = size;
+		return go;
+	}
+
+	// A trigger box on the floor at x that the boy starts, with a SwitchableDialogue filled before it wakes.
+	static void DialogueZone(float x, bool continous, float wait, params string[] names)
+	{
+		GameObject go = Box("DialogueZone", new Vector3(x, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(1f, 4f, 4f), true);
+		go.SetActive(false);
+		TriggerZone zone = go.AddComponent<TriggerZone>();
+		zone.triggeredByBoy = true;
+		SwitchableDialogue dialogue = go.AddComponent<SwitchableDialogue>();
+		dialogue.continousPlaying = continous;
+		dialogue.dialogueNames.AddRange(names);
+		foreach (string name in names)
+			dialogue.waitTimesAfterDialogue.Add(wait);
+		zone.triggerObjects.Add(dialogue);
+		go.SetActive(true);
+	}
+
+	// Releases the girl, walks 8 m away and drops her: she falls and sits on the floor.
+	static void LeaveTheGirlSitting()
+	{
+		Frames(1, "GirlInteraction");
+		Frames(80, "Left");
+		Frames(1, "GirlInteraction");
+		Frames(75);
+		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
+	}
+
+	// Until she sat too long and the boy respawned with her (no grumpy girl is left to the next test).
+	static void SitTooLong()
+	{
+		for (int i = 0; i < 400 && Girl.CurrentMovementState is StateBalloonSit; i++)
+			Frames(1);
+		Frames(1);
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+	}
+
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+	}
+
+	// Job 16: a SwitchableDialogue shows and voices its next line as a cutscene each time the boy walks in.
+	[Fact]
+	public void DialogueZoneShowsAndSpeaksItsLinesInTurn()
+	{
+		Start();
+		DialogueZone(2f, false, 1f, "dialogue_g_feat_003", "dialogue_g_feat_004");
+
+		Frames(20, "Right");
+		Assert.Equal(new Vector2(0f, 128f), ShownDialogue());
+		Assert.True(Posted(GlobalNames.AUDIO_VOICE));
+		Assert.True(God.GOD.CutsceneActive);
+		Frames(100);
+		Assert.Equal(Hidden, ShownDialogue());
+		Assert.True(God.GOD.CutsceneActive);
+		Frames(50);
+		Assert.False(God.GOD.CutsceneActive);
+
+		Frames(30, "Left");
+		Frames(30, "Right");
+		Assert.Equal(new Vector2(512f, 128f), ShownDialogue());
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 16: a continuous dialogue shows its lines in one go, stopping each voice; an unknown line shows nothing.
+	[Fact]
+	public void ContinuousDialogueKeepsItsPlaneUpAndUnknownLinesShowNothing()
+	{
+		Start();
+		DialogueZone(1.5f, false, 0f, "dialogue_unknown");
+		DialogueZone(4f, true, 0f, "dialogue_g_feat_003", "dialogue_g_feat_004");
+
+		Frames(15, "Right");
+		Assert.True(God.GOD.CutsceneActive);
+		Assert.Equal(Hidden, ShownDialogue());
+		Frames(20, "Right");
+		Assert.Equal(new Vector2(0f, 128f), ShownDialogue());
+		Frames(100);
+		Assert.Equal(new Vector2(512f, 128f), ShownDialogue());
+		Assert.True(Posted(GlobalNames.AUDIO_VOICE, Fabric.EventAction.StopSound));
+		Frames(100);
+		Assert.Equal(Hidden, ShownDialogue());
+		Assert.False(God.GOD.CutsceneActive);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 16: the game's own lines: the grumpy girl left sitting complains; the respawn explains it (hint_007, saved).
+	[Fact]
+	public void HintsPlayWhenTheGirlIsLeftSitting()
+	{
+		Start();
+		LeaveTheGirlSitting();
+		Assert.InRange(ShownDialogue().y, 832f, 896f);
+		SitTooLong();
+		Assert.Equal(new Vector2(512f, 0f), ShownDialogue());
+		Assert.Contains("WasGirlAwayFromBoy=\"1\"", File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 22: the girl arrow points at her from minRadius while she is away, and is hidden while he holds her.
+	[Fact]
+	public void GirlArrowPointsAtTheGirlWhileSheIsAway()
+	{
+		Start();
+		Renderer arrow = GameObject.Find("GirlArrow").renderer;
+		Assert.False(arrow.enabled);
+		LeaveTheGirlSitting();
+		Assert.True(arrow.enabled);
+		Near((Girl.transform.position - Boy.transform.position).normalized * 2f, arrow.transform.localPosition);
+		SitTooLong();
+		Assert.False(arrow.enabled);
+	}
+
+	// Job 22: the girl's face blends to her mood's face: grumpy after her fall, motivated again after the respawn.
+	[Fact]
+	public void GirlFaceBlendsToHerMood()
+	{
+		Start();
+		Material face = GameObject.Find("girl_mesh").renderer.materials[1];
+		LeaveTheGirlSitting();
+		Assert.Equal(0.5f, face.GetTextureOffset("_BlendTex").x);
+		Assert.Equal(0f, face.GetTextureOffset("_MainTex").x);
+		Assert.InRange(face.GetFloat("_BlendWeight"), 0.01f, 1f);
+		Frames(60);
+		Assert.Equal(0.5f, face.GetTextureOffset("_MainTex").x);
+		Assert.Equal(0f, face.GetFloat("_BlendWeight"));
+		SitTooLong();
+		Frames(60);
+		Assert.Equal(0f, face.GetTextureOffset("_MainTex").x);
+	}
+
+	// Job 22: bubbles above the boy and the girl, ObjectFollower with and without followMovement, MoveWithMe on x only.
+	[Fact]
+	public void FollowersKeepUpWithWhatTheyFollow()
+	{
+		Start();
+		BubbleFollower boyBubble = new GameObject("BoyBubble").AddComponent<BubbleFollower>();
+		BubbleFollower girlBubble = new GameObject("GirlBubble").AddComponent<BubbleFollower>();
+		girlBubble.followPlayer = false;
+		girlBubble.followGirl = true;
+		ObjectFollower follower = new GameObject("Follower").AddComponent<ObjectFollower>();
+		follower.objectToFollow = Boy.gameObject;
+		follower.followMovement = true;
+		ObjectFollower placed = new GameObject("Placed").AddComponent<ObjectFollower>();
+		placed.objectToFollow = Boy.gameObject;
+		MoveWithMe mover = new GameObject("Mover").AddComponent<MoveWithMe>();
+		mover.transform.position = new Vector3(0f, 5f, 0f);
+		mover.moveInAxis = new Vector3(1f, 0f, 0f);
+		mover.offset = new Vector3(2f, 0f, 0f);
+
+		Frames(40, "Right");
+		Vector3 boy = Boy.transform.position;
+		Assert.True(Girl.transform.eulerAngles.y < 180f);
+		Near(boy + boyBubble.boyOffset, boyBubble.transform.position);
+		Near(Girl.transform.position + girlBubble.girlOffset, girlBubble.transform.position);
+		Near(boy, follower.transform.position);
+		Near(Scenes.Checkpoint0Position, placed.transform.position);
+		Near(new Vector3(boy.x + 2f, 5f, 0f), mover.transform.position);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 22: DisableOnOutScreen switches the crawler's scripts off out of the screen, and on again when seen.
+	[Fact]
+	public void OutOfScreenCrawlerIsSwitchedOff()
+	{
+		Start();
+		GameObject crawler = GameObject.Find("Crawler_01");
+		crawler.AddComponent<DisableOnOutScreen>();
+		Frames(1);
+		CrawlerController controller = crawler.GetComponent<CrawlerController>();
+		crawler.SendMessage("OnBecameInvisible", null);
+		Vector3 at = crawler.transform.position;
+		Frames(20);
+		Assert.False(controller.enabled);
+		Near(at, crawler.transform.position);
+		crawler.SendMessage("OnBecameVisible", null);
+		Frames(20);
+		Assert.True(controller.enabled);
+		Assert.True(Vector3.Distance(at, crawler.transform.position) > 0.5f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 22: the zipper chosen in the menu is the one the boy wears.
+	[Fact]
+	public void BoyWearsTheChosenZipper()
+	{
+		GlobalParameters.CurrentZipperType = ZipperSkin.ZipperType.W2_1;
+		Start();
+		Assert.NotNull(GameObject.Find("Zipper/" + GlobalNames.NAME_ZIPPER_W1_1));
+		Assert.Null(GameObject.Find("Zipper/" + GlobalNames.NAME_ZIPPER_STANDARD));
+	}
+
+	// Job 22: a FastMovingPlatform takes the boy who steps on it along (he becomes its child), and lets go when he leaves.
+	[Fact]
+	public void FastMovingPlatformTakesTheBoyAlong()
+	{
+		Start();
+		GameObject platform = Box("FastPlatform", new Vector3(5.5f, 1f, 0f), new Vector3(0f, 1f, 0f), new Vector3(3f, 2f, 4f), true);
+		BoxCollider floor = platform.AddComponent<BoxCollider>();
+		floor.center = new Vector3(0f, -0.25f, 0f);
+		floor.size = new Vector3(3f, 0.5f, 4f);
+		platform.AddComponent<FastMovingPlatform>();
+
+		Frames(5);
+		Frames(10, "Jump", "Right");
+		Frames(22, "Right");
+		Frames(8);
+		Assert.Same(platform.transform, Boy.transform.parent);
+		Frames(80, "Right");
+		Assert.Null(Boy.transform.parent);
+	}
+
+	// Job 22 and 16: the dropped girl falls through a PlatformDropThrough to the boy; hint_006 explains it, saved.
+	[Fact]
+	public void DroppedGirlFallsThroughADropThroughPlatform()
+	{
+		Start();
+		Frames(1, "GirlInteraction");
+		Frames(100);
+		GameObject platform = Box("DropThrough", new Vector3(-0.6f, 5.5f, 0f), new Vector3(0f, -0.25f, 0f), new Vector3(4f, 0.5f, 4f), false);
+		platform.layer = LayerMask.NameToLayer("Floor");
+		platform.AddComponent<PlatformDropThrough>();
+		Frames(1, "GirlInteraction");
+		Frames(60);
+		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
+		Assert.Equal(Vector2.zero, ShownDialogue());
+		Assert.Contains("DidGirlFlyThroughPlatform=\"1\"", File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 22: the step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood on a crate.
+	[Fact]
+	public void FootstepsSoundByGroundMaterial()
+	{
+		Start();
+		GameObject crate = Box("Crate", new Vector3(5.5f, 0f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(3f, 1f, 4f), false);
+		crate.layer = LayerMask.NameToLayer("Floor");
+		crate.AddComponent<GroundMaterial>().isWood = true;
+		Frames(5);
+		Messenger.Invoke("SFX_Boy_JumpLand");
+		Assert.True(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_GRASS));
+		Assert.False(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_WOOD));
+		Frames(10, "Jump", "Right");
+		Frames(30, "Right");
+		Assert.Equal(1f, Boy.transform.position.y, 1);
+		Messenger.Invoke("SFX_Boy_JumpLand");
+		Assert.True(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_WOOD));
+	}
+}
