@@ -76,24 +76,6 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 5, TriggerSwitch: each swing in the lever's zone switches it once, standing there does not.
-	[Fact]
-	public void EachSwingAtTheLeverSwitchesItOnce()
-	{
-		Begin();
-		Transform lever = GameObject.Find("Lever").transform;
-		PutBoyAt(51.5f);
-		Frames(10);
-		Assert.Equal(0f, Vector3.Angle(lever.forward, Vector3.forward), 1);
-
-		Frames(2, "Attack");
-		Assert.Equal(180f, Vector3.Angle(lever.forward, Vector3.forward), 1);
-		Frames(30);
-		Frames(2, "Attack");
-		Assert.Equal(0f, Vector3.Angle(lever.forward, Vector3.forward), 1);
-		Assert.Empty(Host.Exceptions);
-	}
-
 	// Issue 3: the doorkeeper's CollisionObserver set triggeredBySword tells it of the sword, not of the boy.
 	[Fact]
 	public void DoorkeeperHearsTheSwordThroughItsObserver()

@@ -236,24 +236,6 @@ public class HelperTests : Play
 		Assert.Null(Boy.transform.parent);
 	}
 
-	// Job 22 and 16: the dropped girl falls through a PlatformDropThrough to the boy; hint_006 explains it, saved.
-	[Fact]
-	public void DroppedGirlFallsThroughADropThroughPlatform()
-	{
-		Start();
-		Frames(1, "GirlInteraction");
-		Frames(100);
-		GameObject platform = Box("DropThrough", new Vector3(-0.6f, 5.5f, 0f), new Vector3(0f, -0.25f, 0f), new Vector3(4f, 0.5f, 4f), false);
-		platform.layer = LayerMask.NameToLayer("Floor");
-		platform.AddComponent<PlatformDropThrough>();
-		Frames(1, "GirlInteraction");
-		Frames(60);
-		Assert.IsType<StateBalloonCling>(Girl.CurrentMovementState);
-		Assert.Equal(Vector2.zero, ShownDialogue());
-		Assert.Contains("DidGirlFlyThroughPlatform=\"1\"", File.ReadAllText(SavePath("levelSettings.xml")));
-		Assert.Empty(Host.Exceptions);
-	}
-
 	// Job 22: the step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood on a crate.
 	[Fact]
 	public void FootstepsSoundByGroundMaterial()

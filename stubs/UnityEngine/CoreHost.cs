@@ -81,7 +81,6 @@ namespace UnityEngine
 				Coroutines.Run(true);
 				Scene.RunDestroys();
 				Scene.RunSyncLoad();
-				Input.EndFrame();
 			}
 			finally
 			{
@@ -186,7 +185,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<string> held = new HashSet<string>();
-		static HashSet<string> heldBefore = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static void SetButton(string name, bool held)
@@ -218,32 +216,6 @@ namespace UnityEngine
 			return held.Contains(buttonName);
 		}
 
-		// Held this frame and not the frame before.
-		public static bool GetButtonDown(string buttonName)
-		{
-			return held.Contains(buttonName) && !heldBefore.Contains(buttonName);
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			return !held.Contains(buttonName) && heldBefore.Contains(buttonName);
-		}
-
-		public static bool GetKey(string name)
-		{
-			return GetButton(name);
-		}
-
-		public static bool GetKeyDown(string name)
-		{
-			return GetButtonDown(name);
-		}
-
-		public static bool GetKeyUp(string name)
-		{
-			return GetButtonUp(name);
-		}
-
 		public static float GetAxis(string axisName)
 		{
 			float value;
@@ -255,15 +227,9 @@ namespace UnityEngine
 			return new string[0];
 		}
 
-		internal static void EndFrame()
-		{
-			heldBefore = new HashSet<string>(held);
-		}
-
 		internal static void Reset()
 		{
 			held.Clear();
-			heldBefore.Clear();
 			axes.Clear();
 		}
 	}

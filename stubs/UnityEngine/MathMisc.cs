@@ -152,20 +152,6 @@ namespace UnityEngine
 		public Vector3 min { get { return m_Center - m_Extents; } }
 		public Vector3 max { get { return m_Center + m_Extents; } }
 
-		// Faces included, as Unity.
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-
-		// Touching boxes intersect, as Unity.
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, otherLo = bounds.min, otherHi = bounds.max;
-			return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y && lo.z <= otherHi.z && hi.z >= otherLo.z;
-		}
-
 		public override string ToString()
 		{
 			return "Center: " + m_Center + ", Extents: " + m_Extents;
@@ -174,40 +160,12 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly object gate = new object();
-		static System.Random generator = new System.Random();
-		static int currentSeed;
-
-		// Setting it restarts the sequence, so that a run can be repeated.
-		public static int seed
-		{
-			get { return currentSeed; }
-			set
-			{
-				lock (gate)
-				{
-					currentSeed = value;
-					generator = new System.Random(value);
-				}
-			}
-		}
-
-		// 0 to 1, both included.
-		public static float value
-		{
-			get
-			{
-				lock (gate)
-				{
-					return (float)(generator.Next() / (double)(int.MaxValue - 1));
-				}
-			}
-		}
+		static readonly System.Random generator = new System.Random();
 
 		// min to max, both included.
 		public static float Range(float min, float max)
 		{
-			return min + (max - min) * value;
+			return min + (max - min) * (float)(generator.Next() / (double)(int.MaxValue - 1));
 		}
 
 		// min included, max excluded (as Unity, min itself when they are equal; max excluded and min included
@@ -218,10 +176,7 @@ namespace UnityEngine
 			{
 				return min;
 			}
-			lock (gate)
-			{
-				return min < max ? generator.Next(min, max) : min - generator.Next(0, min - max);
-			}
+			return min < max ? generator.Next(min, max) : min - generator.Next(0, min - max);
 		}
 	}
 }

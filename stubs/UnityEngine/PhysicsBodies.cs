@@ -28,9 +28,6 @@ namespace UnityEngine
 
 		public bool freezeRotation { get; set; }
 
-		// set in the scene file: slows the body down each step
-		public float drag { get; set; }
-
 		// AddForce calls waiting for the next physics step, summed by mode.
 		Vector3 force;
 		Vector3 acceleration;
@@ -80,7 +77,6 @@ namespace UnityEngine
 			ConstantForce constant = GetComponent<ConstantForce>();
 			if (constant != null && constant.enabled)
 				v += constant.force / mass * dt;
-			v *= Mathf.Clamp01(1f - drag * dt);
 			velocity = v;
 			stepVelocity = v;
 			Vector3 motion = v * dt;
