@@ -285,27 +285,27 @@ public class SettingsIngameUI
 [Serializable]
 public class SettingsScore
 {
-	public float maxTimeForLevel = 600f; // in seconds, the level clock stops there
-	public int pointsForSecondsLeft = 10; // time bonus for each second left of maxTimeForLevel
-	public float superModeActivationTime = 5f; // time to collect the next item before the super mode progress is lost
-	public int superModeActivationScore = 10; // items to collect in a row for the super mode
-	public float startingSuperModeDuration = 7f;
-	public float maxSuperModeDuration = 10f;
-	public float superModeTimeGain = 0.4f; // super mode time gained by each item collected in super mode
-	public float timeGain = 0.5f;
-	public int enthusiasticMultipier = 2; // points multiplier in super mode
-	public int coinMultiplier = 10;
-	public int crawlerMultiplier = 50;
-	public int majorCoinMultiplier = 500;
-	public int pointsForGoldBadge = 5000;
-	public int pointsForSilverBadge = 2500;
+    public float maxTimeForLevel = 600f; // in seconds, the level clock stops there
+    public int pointsForSecondsLeft = 10; // time bonus for each second left of maxTimeForLevel
+    public float superModeActivationTime = 5f; // time to collect the next item before the super mode progress is lost
+    public int superModeActivationScore = 10; // items to collect in a row for the super mode
+    public float startingSuperModeDuration = 7f;
+    public float maxSuperModeDuration = 10f;
+    public float superModeTimeGain = 0.4f; // super mode time gained by each item collected in super mode
+    public float timeGain = 0.5f;
+    public int enthusiasticMultipier = 2; // points multiplier in super mode
+    public int coinMultiplier = 10;
+    public int crawlerMultiplier = 50;
+    public int majorCoinMultiplier = 500;
+    public int pointsForGoldBadge = 5000;
+    public int pointsForSilverBadge = 2500;
 }
 
 [Serializable]
 public class SettingsCoin
 {
-	public GameObject collectParticleSystem;
-	public GameObject collectMajorParticleSystem;
+    public GameObject collectParticleSystem;
+    public GameObject collectMajorParticleSystem;
 }
 
 [Serializable]
