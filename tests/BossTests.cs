@@ -123,12 +123,6 @@ public class BossTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	static void PlaceBoy(float x)
-	{
-		Boy.transform.position = new Vector3(x, 0f, 0f);
-		Frames(1);
-	}
-
 	static void Swing()
 	{
 		Frames(1, "Attack");

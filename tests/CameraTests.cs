@@ -5,16 +5,10 @@ public class CameraTests : Play
 {
 	static Vector3 Cam { get { return Camera.main.transform.position; } }
 
-	// A trigger box on the floor at x, inactive so that its scripts wake with their fields set (as from a scene file).
 	static GameObject Zone(float x)
 	{
-		GameObject go = new GameObject("Zone");
+		GameObject go = Box("Zone", new Vector3(x, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(2f, 4f, 4f), true);
 		go.SetActive(false);
-		go.transform.position = new Vector3(x, 0f, 0f);
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 2f, 0f);
-		box.size = new Vector3(2f, 4f, 4f);
 		return go;
 	}
 

@@ -110,12 +110,6 @@ public class CollectTests : Play
 
 	static IngameUIManager Hud { get { return God.GOD.GetComponent<IngameUIManager>(); } }
 
-	static void PlaceBoy(float x, float y)
-	{
-		Boy.transform.position = new Vector3(x, y, 0f);
-		Frames(1);
-	}
-
 	static string Shown(GameObject plane)
 	{
 		Material material = plane.renderer.material;

@@ -20,12 +20,6 @@ public abstract class Fight : Play
 		Assert.True(done());
 	}
 
-	protected static void PutBoyAt(float x)
-	{
-		Boy.transform.position = new Vector3(x, 0f, 0f);
-		Frames(2);
-	}
-
 	protected static void AddThorns(float x)
 	{
 		GameObject thorns = new GameObject("DeathZone_Added");
@@ -81,7 +75,8 @@ public class CombatTests : Fight
 	public void DoorkeeperHearsTheSwordThroughItsObserver()
 	{
 		Begin();
-		PutBoyAt(56.9f);
+		PlaceBoy(56.9f);
+		Frames(1);
 		Frames(10);
 		Assert.False(Posted("SFX_Enemy_Doorkeeper_Hurt"));
 

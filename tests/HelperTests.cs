@@ -14,17 +14,6 @@ public class HelperTests : Play
 		return plane.active ? new Vector2(offset.x, 1f - offset.y) : Hidden;
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector3 center, Vector3 size, bool trigger)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = position;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = trigger;
-		box.center = center;
-		box.size = size;
-		return go;
-	}
-
 	// A trigger box on the floor at x that the boy starts, with a SwitchableDialogue filled before it wakes.
 	static void DialogueZone(float x, bool continous, float wait, params string[] names)
 	{

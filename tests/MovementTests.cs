@@ -80,7 +80,7 @@ public class MovementTests : MovementPlay
 	public void WalkingOffALedgeFallsAndLands()
 	{
 		Settle();
-		Box("Ledge", new Vector3(-5f, 0.5f, 0f), new Vector3(6f, 1f, 4f));
+		Floor("Ledge", new Vector3(-5f, 0.5f, 0f), new Vector3(6f, 1f, 4f));
 		Frames(60, "Left", "Jump");
 		Assert.Equal(1f, Boy.transform.position.y, 2);
 		Assert.Same(Boy.pStateMove, Boy.FSM.CurrentState);
@@ -111,7 +111,7 @@ public class MovementTests : MovementPlay
 	public void HeadBumpEndsTheJump()
 	{
 		Settle();
-		Box("Ceiling", new Vector3(0f, 4f, 0f), new Vector3(4f, 1f, 4f));
+		Floor("Ceiling", new Vector3(0f, 4f, 0f), new Vector3(4f, 1f, 4f));
 		float peak = Peak(10, "Jump");
 		Assert.Equal(1.5f, peak, 1);
 		Assert.Same(Boy.pStateFall, Boy.FSM.CurrentState);
@@ -173,11 +173,9 @@ public class MovementTests : MovementPlay
 		return speed;
 	}
 
-	static void Box(string name, Vector3 position, Vector3 size)
+	static void Floor(string name, Vector3 position, Vector3 size)
 	{
-		GameObject box = new GameObject(name);
-		box.layer = LayerMask.NameToLayer("Floor");
-		box.transform.position = position;
-		box.AddComponent<BoxCollider>().size = size;
+		Box(name, position, Vector3.zero, size, false).layer = LayerMask.NameToLayer("Floor");
 	}
+
 }

@@ -65,6 +65,25 @@ public abstract class Play : IDisposable
 
 	protected static BalloonController Girl { get { return God.GOD.GirlBallonController; } }
 
+	// Puts the boy there, as if he had walked, and runs a frame.
+	protected static void PlaceBoy(float x, float y = 0f)
+	{
+		Boy.transform.position = new Vector3(x, y, 0f);
+		Frames(1);
+	}
+
+	// A box collider as a scene object holds it.
+	protected static GameObject Box(string name, Vector3 position, Vector3 center, Vector3 size, bool trigger)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = position;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = trigger;
+		box.center = center;
+		box.size = size;
+		return go;
+	}
+
 	protected static string SavePath(string file) { return Path.Combine(Application.dataPath, "Data", file); }
 
 	// Whether the game posted this Fabric event with this action since the test began.

@@ -289,13 +289,8 @@ public class ScriptingTests : Play
 
 	static T Zone<T>(float x) where T : Component
 	{
-		GameObject go = new GameObject(typeof(T).Name);
+		GameObject go = Box(typeof(T).Name, new Vector3(x, 0f, 0f), new Vector3(0f, 1.1f, 0f), new Vector3(1f, 2f, 4f), true);
 		go.SetActive(false);
-		go.transform.position = new Vector3(x, 0f, 0f);
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 1.1f, 0f);
-		box.size = new Vector3(1f, 2f, 4f);
 		T trigger = go.AddComponent<T>();
 		if (trigger is TriggerZone)
 			(trigger as TriggerZone).triggeredByBoy = true;

@@ -170,13 +170,9 @@ public class SoundTests : Play
 
 	static GameObject Box(float x)
 	{
-		GameObject go = new GameObject("Box");
+		GameObject go = Box("Box", new Vector3(x, 0f, 0f), new Vector3(0f, 1.1f, 0f), new Vector3(1f, 2f, 4f), true);
 		go.SetActive(false);
-		go.transform.position = new Vector3(x, 0f, 0f);
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 1.1f, 0f);
-		box.size = new Vector3(1f, 2f, 4f);
 		return go;
 	}
+
 }
