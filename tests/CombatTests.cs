@@ -22,13 +22,8 @@ public abstract class Fight : Play
 
 	protected static void AddThorns(float x)
 	{
-		GameObject thorns = new GameObject("DeathZone_Added");
+		GameObject thorns = Box("DeathZone_Added", new Vector3(x, 0f, 0f), new Vector3(0f, 0.25f, 0f), new Vector3(2f, 0.5f, 4f), true);
 		thorns.tag = GlobalNames.TAG_DEATHZONE;
-		thorns.transform.position = new Vector3(x, 0f, 0f);
-		BoxCollider box = thorns.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 0.25f, 0f);
-		box.size = new Vector3(2f, 0.5f, 4f);
 		TriggerDamageZone zone = thorns.AddComponent<TriggerDamageZone>();
 		zone.damageType = TriggerDamageZone.DamageType.TYPE_DEATH;
 		zone.effects = TriggerDamageZone.Effects.EFFECTS_BOTH;

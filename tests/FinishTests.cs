@@ -114,13 +114,7 @@ public class FinishTests : Play
 	static void StartWithNextLevelTrigger()
 	{
 		Start();
-		GameObject trigger = new GameObject("NextLevelTrigger");
-		trigger.transform.position = new Vector3(6f, 0f, 0f);
-		BoxCollider box = trigger.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 2f, 0f);
-		box.size = new Vector3(1f, 4f, 4f);
-		trigger.AddComponent<TriggerOnFinishLevel>().nextLevel = 0;
+		Box("NextLevelTrigger", new Vector3(6f, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(1f, 4f, 4f), true).AddComponent<TriggerOnFinishLevel>().nextLevel = 0;
 		Frames(2);
 	}
 

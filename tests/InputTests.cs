@@ -98,12 +98,7 @@ public class InputTests : MovementPlay
 
 	static void LockZone(params BQInput.Controls[] controls)
 	{
-		GameObject zone = new GameObject("LockZone");
-		zone.transform.position = new Vector3(3f, 0f, 0f);
-		BoxCollider box = zone.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 5f, 0f);
-		box.size = new Vector3(1f, 10f, 4f);
+		GameObject zone = Box("LockZone", new Vector3(3f, 0f, 0f), new Vector3(0f, 5f, 0f), new Vector3(1f, 10f, 4f), true);
 		TriggerZone trigger = zone.AddComponent<TriggerZone>();
 		trigger.triggeredByBoy = true;
 		SwitchableLockInput lockInput = zone.AddComponent<SwitchableLockInput>();
