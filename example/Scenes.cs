@@ -10,12 +10,15 @@ using UnityEngine;
 public static class Scenes
 {
 	// The level list in build order (Application.loadedLevel is the index):
-	// 0 the main menu, 1 the loading screen, 2 the first level, 3 the in-game menu that God loads additively.
+	// 0 the main menu, 1 the loading screen, 2 the first level, 3 the second level, 4 the end of the demo,
+	// 5 the in-game menu that God loads additively.
 	// GodMenu unlocks level button i once HighestLevel (the highest loadedLevel played) is above i + 1, so the
-	// first level has index 2 and a second level would have index 3 (TriggerOnFinishLevel's ++level).
+	// first level has index 2 and the second index 3 (TriggerOnFinishLevel's ++level goes on to the next).
 	public const string MainMenu = "mainMenu";
 	public const string LoadingScreen = GlobalNames.SCENE_LOADING_SCREEN;
 	public const string Level1 = GlobalNames.SCENE_LEVEL_W1_LEVEL1;
+	public const string Level2 = GlobalNames.SCENE_LEVEL_W2_LEVEL1;
+	public const string DemoEnd = GlobalNames.SCENE_LEVEL_DEMO_END;
 	public const string IngameMenu = GlobalNames.SCENE_INGAME_MENU;
 
 	// Where the boy stands at the start of the first level (checkpoint 0) and where checkpoint 1 is.
@@ -30,7 +33,12 @@ public static class Scenes
 		Host.RegisterLevel(MainMenu, BuildMainMenu);
 		Host.RegisterLevel(LoadingScreen, BuildLoadingScreen);
 		Host.RegisterLevel(Level1, BuildLevel1);
+		Host.RegisterLevel(Level2, BuildLevel2);
+		Host.RegisterLevel(DemoEnd, BuildDemoEnd);
 		Host.RegisterLevel(IngameMenu, BuildIngameMenu);
+		RegisterLoaderGroups(Level1, Level1Groups);
+		RegisterLoaderGroups(Level2, Level2Groups);
+		RegisterLoaderGroups(DemoEnd, DemoEndGroups);
 	}
 
 	#region Clip ids (the names the scripts play)
@@ -80,6 +88,45 @@ public static class Scenes
 
 	static void BuildLevel1()
 	{
+		Dictionary<string, GameObject> sounds = BuildLevelBase(Checkpoint0Position, Level1Groups);
+		BuildGeometry();
+		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
+		BuildCheckpoint("Checkpoint_1", 1, Checkpoint1Position);
+		BuildLevelScripting(sounds);
+		BuildDoorkeeper();
+		BuildSpiderArena(sounds);
+		BuildFinish();
+	}
+
+	// The level's resources, one loader group per checkpoint: the coins and enemies from that checkpoint to the
+	// next (God respawns the groups from the current checkpoint on, from Resources/Level/<level>/loader).
+	static readonly Action<GameObject>[] Level1Groups = { Level1Group0, Level1Group1 };
+
+	static void Level1Group0(GameObject group)
+	{
+		BuildCoin("Coin_01", group, new Vector3(3f, 1f, 0f));
+		BuildCoin("Coin_02", group, new Vector3(4f, 1f, 0f));
+		BuildCoin("Coin_03", group, new Vector3(5f, 1f, 0f));
+		BuildCoin("Coin_04", group, new Vector3(9f, 1f, 0f));
+		BuildCoin("Coin_05", group, new Vector3(10f, 1f, 0f));
+		BuildMajorCoin("MajorCoin_0", group, new Vector3(7f, 3.2f, 0f), 0);
+		BuildCrawler("Crawler_01", group, new Vector3(15f, 0f, 0f), 12f, 18f);
+		BuildCoin("Coin_06", group, new Vector3(26f, 1f, 0f));
+		BuildCoin("Coin_07", group, new Vector3(27f, 1f, 0f));
+		BuildCoin("Coin_08", group, new Vector3(28f, 1f, 0f));
+	}
+
+	static void Level1Group1(GameObject group)
+	{
+		BuildMajorCoin("MajorCoin_1", group, new Vector3(35f, 5f, 0f), 1);
+		BuildMajorCoin("MajorCoin_2", group, new Vector3(66f, 1f, 0f), 2);
+	}
+
+	// The parts every level shares: GOD (settings, score, UI, dialogues), the sound and the voices, the enemy
+	// manager, the loader groups, the camera with the in-game UI, the girl, and the boy where the level starts.
+	// Returns the sounds by event name.
+	static Dictionary<string, GameObject> BuildLevelBase(Vector3 start, Action<GameObject>[] groups)
+	{
 		Texture2D uiAtlas = new Texture2D(1024, 1024);
 		uiAtlas.name = "tex_ingameGUI";
 
@@ -119,35 +166,20 @@ public static class Scenes
 		dialogueManager.voiceObject = sounds[GlobalNames.AUDIO_VOICE];
 		BuildVoices();
 
-		BuildGeometry();
-		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
-		BuildCheckpoint("Checkpoint_1", 1, Checkpoint1Position);
-
 		// The enemy manager before the enemies: they add themselves to it in their Start.
 		GameObject enemyManager = Obj("EnemyManager", null, Vector3.zero);
 		enemyManager.tag = GlobalNames.TAG_ENEMYMANAGER;
 		enemyManager.AddComponent<EnemyManager>();
 
-		// The loader group: the level's resources, one group per checkpoint (God respawns them by number).
 		GameObject loaderGroup = Obj("LoaderGroup", null, Vector3.zero);
 		loaderGroup.tag = GlobalNames.TAG_LOADER_GROUP;
-		GameObject loader0 = Obj(GlobalNames.RESOURCE_LOADER_GROUP + "0", loaderGroup, Vector3.zero);
-		GameObject loader1 = Obj(GlobalNames.RESOURCE_LOADER_GROUP + "1", loaderGroup, Vector3.zero);
-		BuildCoin("Coin_01", loader0, new Vector3(3f, 1f, 0f));
-		BuildCoin("Coin_02", loader0, new Vector3(4f, 1f, 0f));
-		BuildCoin("Coin_03", loader0, new Vector3(5f, 1f, 0f));
-		BuildCoin("Coin_04", loader0, new Vector3(9f, 1f, 0f));
-		BuildCoin("Coin_05", loader0, new Vector3(10f, 1f, 0f));
-		BuildMajorCoin("MajorCoin_0", loader0, new Vector3(7f, 3.2f, 0f), 0);
-		BuildCrawler("Crawler_01", loader0, new Vector3(15f, 0f, 0f), 12f, 18f);
-		BuildCoin("Coin_06", loader1, new Vector3(26f, 1f, 0f));
-		BuildCoin("Coin_07", loader1, new Vector3(27f, 1f, 0f));
-		BuildCoin("Coin_08", loader1, new Vector3(28f, 1f, 0f));
-		BuildMajorCoin("MajorCoin_1", loader1, new Vector3(35f, 5f, 0f), 1);
-		BuildMajorCoin("MajorCoin_2", loader1, new Vector3(66f, 1f, 0f), 2);
+		for (int i = 0; i < groups.Length; i++)
+		{
+			LoaderGroup(i, loaderGroup, groups[i]);
+		}
 
 		// The camera with the in-game UI in front of it.
-		GameObject camera = Obj("Main Camera", null, new Vector3(0f, 2f, -20f));
+		GameObject camera = Obj("Main Camera", null, start + new Vector3(0f, 2f, -20f));
 		camera.tag = GlobalNames.TAG_MAINCAMERA;
 		camera.AddComponent<Camera>();
 		camera.AddComponent<BQCamera>();
@@ -160,13 +192,29 @@ public static class Scenes
 
 		// The girl before the boy: the boy's animation script reads her GirlAnimationBlend in its Awake.
 		GameObject girlCenter;
-		BalloonController girl = BuildGirl(out girlCenter);
-		BuildBoy(girl, girlCenter);
+		BalloonController girl = BuildGirl(start, out girlCenter);
+		BuildBoy(start, girl, girlCenter);
+		return sounds;
+	}
 
-		BuildLevelScripting(sounds);
-		BuildDoorkeeper();
-		BuildSpiderArena(sounds);
-		BuildFinish();
+	// Loader group i (LOADER_GRP_0<i>), with the INACTIVE_GRP child that God hides on respawn, filled with its
+	// coins and enemies: the same in the scene and in the Resources folder.
+	static GameObject LoaderGroup(int i, GameObject parent, Action<GameObject> fill)
+	{
+		GameObject group = Obj(GlobalNames.RESOURCE_LOADER_GROUP + i, parent, Vector3.zero);
+		Obj(GlobalNames.RESOURCE_INACTIVE_GROUP, group, Vector3.zero);
+		fill(group);
+		return group;
+	}
+
+	// The loader groups as prefabs of the Resources folder, at Resources/Level/<level>/loader/LOADER_GRP_0<i>.
+	static void RegisterLoaderGroups(string level, Action<GameObject>[] groups)
+	{
+		for (int i = 0; i < groups.Length; i++)
+		{
+			int index = i;
+			Host.RegisterResource("Level/" + level + "/loader/" + GlobalNames.RESOURCE_LOADER_GROUP + i, () => LoaderGroup(index, null, groups[index]));
+		}
 	}
 
 	// The floor the level runs on, the walls at its ends, a one-way platform, a slope and a ceiling.
@@ -285,10 +333,10 @@ public static class Scenes
 		right.AddComponent<WaypointDrawer>();
 	}
 
-	static BalloonController BuildGirl(out GameObject center)
+	static BalloonController BuildGirl(Vector3 start, out GameObject center)
 	{
 		// Saved as she is while the boy holds her: kinematic, her collider a trigger.
-		GameObject girl = Obj("Girl", null, new Vector3(-0.6f, 1.6f, 0f));
+		GameObject girl = Obj("Girl", null, start + new Vector3(-0.6f, 1.6f, 0f));
 		girl.tag = GlobalNames.TAG_GIRL;
 		girl.layer = LayerPlay;
 		SphereCollider body = girl.AddComponent<SphereCollider>();
@@ -337,9 +385,9 @@ public static class Scenes
 		return controller;
 	}
 
-	static void BuildBoy(BalloonController girl, GameObject girlCenter)
+	static void BuildBoy(Vector3 start, BalloonController girl, GameObject girlCenter)
 	{
-		GameObject boy = Obj("Boy", null, Checkpoint0Position);
+		GameObject boy = Obj("Boy", null, start);
 		boy.tag = GlobalNames.TAG_PLAYER;
 		boy.layer = LayerPlay;
 		boy.transform.eulerAngles = new Vector3(0f, 90f, 0f);	// facing right: GirlRotationAxes.x
@@ -622,7 +670,7 @@ public static class Scenes
 		controller.musicFade = fade;
 	}
 
-	// The end of the level: the finishing screen, then back to the level picker of the main menu.
+	// The end of the level: the finishing screen, then on to the second level through the loading screen.
 	static void BuildFinish()
 	{
 		GameObject finish = Obj("FinishTrigger", null, new Vector3(100f, 0f, 0f));
@@ -635,10 +683,9 @@ public static class Scenes
 		zone.triggerOnce = true;
 		zone.executeTriggerExit = false;
 		SwitchableLoadFinishingScreen finishingScreen = finish.AddComponent<SwitchableLoadFinishingScreen>();
-		SwitchableLoadMainMenu toMenu = finish.AddComponent<SwitchableLoadMainMenu>();
-		toMenu.mainMenuScene = MainMenu;
-		toMenu.mainMenuScreen = "LevelPicker";
-		finishingScreen.SwitchablesOnFinish.Add(toMenu);
+		SwitchableLoadLevel next = finish.AddComponent<SwitchableLoadLevel>();
+		next.levelToLoad = Level2;
+		finishingScreen.SwitchablesOnFinish.Add(next);
 		zone.triggerObjects.Add(finishingScreen);
 	}
 
@@ -711,6 +758,364 @@ public static class Scenes
 			clips.Add(clip);
 		}
 		voices.AddComponent<VoiceContainer>().voiceList = clips.ToArray();
+	}
+
+	#endregion
+
+	#region w2_level1
+
+	// The second level: along one route from its start, one use of each level part that the first level has
+	// not (the x of each is in the comments), ten coins in a row for the super mode, a crawler at the height of
+	// the thrown girl, the trampoline, and at its end the way on to the next level in build order (demoEnd).
+	public static readonly Vector3 Level2Checkpoint1Position = new Vector3(104f, 0f, 0f);
+
+	static void BuildLevel2()
+	{
+		Dictionary<string, GameObject> sounds = BuildLevelBase(Checkpoint0Position, Level2Groups);
+		// The crawler that DisableOnOutScreen switches is seen further away than the enemy manager's distance.
+		GameObject.FindGameObjectWithTag(GlobalNames.TAG_GOD).GetComponent<BQSettings>().settingsEnemies.DisableAtDistance = 40f;
+		GameObject level = Obj("Level", null, Vector3.zero);
+		Floor(level, -20f, 200f);
+		Wall("Wall_Start", level, -15f);
+		Wall("Wall_End", level, 195f);
+		CameraLock("CameraLock_Left", level, -8f, TriggerCameraLock.LockDirection.LOCK_LEFT);
+		CameraLock("CameraLock_Right", level, 188f, TriggerCameraLock.LockDirection.LOCK_RIGHT);
+		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
+		BuildCheckpoint("Checkpoint_1", 1, Level2Checkpoint1Position);
+
+		BuildFollowers();
+		BuildShowHideZone(level, 18f);
+		BuildPushBlock(level, 30f);
+		BuildDoor(level, 40f);
+		BuildTutorialZone(level, 46f);
+		BuildLockZone(level, 52f);
+		BuildCameraZone(level, 56f);
+		BuildEnvironmentFader(level, sounds, 60f);
+		BuildSparks(level, 64f);
+		// 70: the pedestal of Crawler_02 (loader group 0), 74: a fast moving platform.
+		Pedestal(level, 70f);
+		GameObject platform = Obj("FastMovingPlatform", level, new Vector3(76f, 1f, 0f));
+		platform.layer = LayerFloor;
+		BoxCollider stand = platform.AddComponent<BoxCollider>();
+		stand.isTrigger = true;
+		stand.center = new Vector3(0f, 1f, 0f);
+		stand.size = new Vector3(3f, 2f, 4f);
+		BoxCollider floor = platform.AddComponent<BoxCollider>();
+		floor.center = new Vector3(0f, -0.25f, 0f);
+		floor.size = new Vector3(3f, 0.5f, 4f);
+		platform.AddComponent<MeshRenderer>().material = Mat("mat_Wood", null);
+		platform.AddComponent<FastMovingPlatform>();
+		BuildDamageZones(level, 84f, 94f);
+		BuildTrampoline(level, 94f);
+
+		// 120: the end: with the girl, on to the next level in build order.
+		GameObject end = Zone("FinishLevel", level, 120f, new Vector3(2f, 4f, 4f));
+		end.AddComponent<TriggerOnFinishLevel>();
+	}
+
+	static readonly Action<GameObject>[] Level2Groups = { Level2Group0, Level2Group1 };
+
+	static void Level2Group0(GameObject group)
+	{
+		// 4 to 13: ten coins in a row (settingsScore.superModeActivationScore): the super mode starts, and the
+		// three after them count twice.
+		for (int i = 1; i <= 13; i++)
+		{
+			BuildCoin("Coin_" + i.ToString("00"), group, new Vector3(3f + i, 1f, 0f));
+		}
+		// -11 to -7: a crawler seen at the start, switched off by DisableOnOutScreen once the camera leaves it.
+		BuildCrawler("Crawler_01", group, new Vector3(-9f, 0f, 0f), -11f, -7f);
+		GameObject crawler = group.transform.Find("Crawler_01").gameObject;
+		crawler.AddComponent<MeshRenderer>().material = Mat("mat_Rootcrawler", null);
+		crawler.AddComponent<DisableOnOutScreen>();
+		// 70: on the pedestal, at the height of the thrown girl; it stays on its walkpoints.
+		BuildCrawler("Crawler_02", group, new Vector3(70f, PedestalHeight, 0f), 69.5f, 70.5f);
+		group.transform.Find("Crawler_02").GetComponent<CrawlerController>().followBoyOnDistance = 0f;
+	}
+
+	static void Level2Group1(GameObject group)
+	{
+		BuildCoin("Coin_14", group, new Vector3(108f, 1f, 0f));
+		BuildCoin("Coin_15", group, new Vector3(109f, 1f, 0f));
+	}
+
+	const float PedestalHeight = 2.3f;
+
+	static void Pedestal(GameObject level, float x)
+	{
+		GameObject pedestal = Obj("Pedestal", level, new Vector3(x, 0f, 0f));
+		pedestal.layer = LayerFloor;
+		BoxCollider box = pedestal.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, PedestalHeight / 2f, 0f);
+		box.size = new Vector3(3f, PedestalHeight, 4f);
+		pedestal.AddComponent<MeshRenderer>().material = Mat("mat_Rock", null);
+	}
+
+	static void Floor(GameObject level, float from, float to)
+	{
+		GameObject floor = Obj("Floor", level, new Vector3((from + to) / 2f, 0f, 0f));
+		floor.tag = GlobalNames.TAG_FLOOR;
+		floor.layer = LayerFloor;
+		BoxCollider floorBox = floor.AddComponent<BoxCollider>();
+		floorBox.center = new Vector3(0f, -0.5f, 0f);
+		floorBox.size = new Vector3(to - from, 1f, 10f);
+		floor.AddComponent<MeshRenderer>().material = Mat("mat_Ground", null);
+		floor.AddComponent<GroundMaterial>();
+	}
+
+	// A trigger box standing on the floor at x.
+	static GameObject Zone(string name, GameObject parent, float x, Vector3 size)
+	{
+		GameObject go = Obj(name, parent, new Vector3(x, 0f, 0f));
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0f, size.y / 2f, 0f);
+		box.size = size;
+		return go;
+	}
+
+	static TriggerZone BoyZone(string name, GameObject parent, float x, Vector3 size)
+	{
+		TriggerZone zone = Zone(name, parent, x, size).AddComponent<TriggerZone>();
+		zone.triggeredByBoy = true;
+		return zone;
+	}
+
+	// A piece of scenery drawn by a renderer.
+	static GameObject Thing(string name, GameObject parent, Vector3 position)
+	{
+		GameObject go = Obj(name, parent, Vector3.zero);
+		go.transform.position = position;
+		go.AddComponent<MeshRenderer>().material = Mat("mat_" + name, null);
+		return go;
+	}
+
+	static S Add<S>(Trigger trigger, GameObject on) where S : Switchable
+	{
+		S switchable = on.AddComponent<S>();
+		trigger.triggerObjects.Add(switchable);
+		return switchable;
+	}
+
+	// Thought bubbles above the boy and the girl, a light that follows the boy, a sign placed where he starts,
+	// and the clouds that move along with him on x.
+	static void BuildFollowers()
+	{
+		GameObject followers = Obj("Followers", null, Vector3.zero);
+		Thing("BoyBubble", followers, Vector3.zero).AddComponent<BubbleFollower>();
+		BubbleFollower girlBubble = Thing("GirlBubble", followers, Vector3.zero).AddComponent<BubbleFollower>();
+		girlBubble.followPlayer = false;
+		girlBubble.followGirl = true;
+		GameObject boy = GameObject.FindGameObjectWithTag(GlobalNames.TAG_PLAYER);
+		ObjectFollower light = Thing("BoyLight", followers, Vector3.zero).AddComponent<ObjectFollower>();
+		light.objectToFollow = boy;
+		light.followMovement = true;
+		Thing("StartSign", followers, Vector3.zero).AddComponent<ObjectFollower>().objectToFollow = boy;
+		MoveWithMe clouds = Thing("Clouds", followers, new Vector3(0f, 12f, 10f)).AddComponent<MoveWithMe>();
+		clouds.moveInAxis = new Vector3(1f, 0f, 0f);
+		clouds.offset = new Vector3(2f, 0f, 0f);
+	}
+
+	// 18: walking in builds a bridge (shown, and a crate spawned on it), takes a rock away, turns a statue into
+	// rubble, fades a ghost out, and gives a wall its broken mesh; walking out again fades the ghost back in.
+	// A second, once-only spawn puts a crate where the rock was.
+	static void BuildShowHideZone(GameObject level, float x)
+	{
+		GameObject prefabs = Obj("ShowHidePrefabs", level, Vector3.zero);
+		GameObject crate = Thing("Crate", prefabs, Vector3.zero);
+		crate.tag = "Crate";
+		GameObject rubble = Thing("Rubble", prefabs, Vector3.zero);
+		prefabs.SetActive(false);
+		GameObject bridge = Thing("Bridge", level, new Vector3(x + 2f, 1f, 0f));
+		bridge.SetActive(false);
+		GameObject rock = Thing("Rock", level, new Vector3(x + 3f, 1f, 0f));
+		GameObject statue = Thing("Statue", level, new Vector3(x + 4f, 1f, 0f));
+		GameObject ghost = Thing("Ghost", level, new Vector3(x + 5f, 1f, 0f));
+		GameObject wall = Thing("BrokenWall", level, new Vector3(x + 6f, 1f, 0f));
+		wall.AddComponent<MeshFilter>().mesh = new Mesh();
+
+		TriggerZone zone = BoyZone("ShowHideZone", level, x, new Vector3(1f, 2.2f, 4f));
+		SwitchableSpawn spawn = Add<SwitchableSpawn>(zone, zone.gameObject);
+		spawn.objectToSpawn = crate;
+		spawn.spawnPosition = bridge.transform;
+		Add<SwitchableEnableDisableObjects>(zone, zone.gameObject).objects.Add(bridge);
+		Add<SwitchableDestory>(zone, zone.gameObject).objectsToDestroy.Add(rock);
+		SwitchableReplaceObject replace = Add<SwitchableReplaceObject>(zone, statue);
+		replace.replacementObject = rubble;
+		replace.usePositionOrientation = true;
+		Add<SwitchableFadeInOut>(zone, ghost);
+		SwitchableMeshReplace broken = Add<SwitchableMeshReplace>(zone, wall);
+		broken.replacementMesh = new Mesh();
+		broken.replacementMaterial = Mat("mat_BrokenWall", null);
+
+		TriggerZone once = BoyZone("ShowHideZoneOnce", level, x, new Vector3(1f, 2.2f, 4f));
+		once.triggerOnce = true;
+		SwitchableSpawn spawnOnce = Add<SwitchableSpawn>(once, once.gameObject);
+		spawnOnce.objectToSpawn = crate;
+		spawnOnce.spawnPosition = rock.transform;
+	}
+
+	// 30: a block the boy pushes against (then jumps over): it moves a platform up to its target, then flips a
+	// lever; while he pushes, a fan turns and a lift rises.
+	static void BuildPushBlock(GameObject level, float x)
+	{
+		GameObject block = Obj("PushBlock", level, new Vector3(x, 0f, 0f));
+		block.layer = LayerFloor;
+		BoxCollider box = block.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, 0.5f, 0f);
+		box.size = new Vector3(1f, 1f, 4f);
+		block.AddComponent<MeshRenderer>().material = Mat("mat_Crate", null);
+		TriggerOnCollision trigger = block.AddComponent<TriggerOnCollision>();
+
+		GameObject platform = Thing("MovingPlatform", level, new Vector3(x + 2f, 1f, 2f));
+		GameObject target = Obj("MovingPlatformTarget", level, Vector3.zero);
+		target.transform.position = new Vector3(x + 2f, 4f, 2f);
+		SwitchableMoveGameObject move = Add<SwitchableMoveGameObject>(trigger, platform);
+		move.objectToMove = platform;
+		move.targetPosition = target.transform;
+		move.moveDuration = 0.4f;
+		move.SwitchablesOnFinish.Add(Thing("PushLever", level, new Vector3(x + 3f, 1f, 2f)).AddComponent<SwitchableLever>());
+		Add<SwitchableRotator>(trigger, Thing("Fan", level, new Vector3(x + 4f, 3f, 2f))).axis = new Vector3(0f, 0f, 5f);
+		SwitchablePlatformTranslate lift = Add<SwitchablePlatformTranslate>(trigger, Thing("Lift", level, new Vector3(x + 5f, 1f, 2f)));
+		lift.y = true;
+		lift.positiveDirection = true;
+		lift.speed = 1f;
+		lift.maxMovement = 0.3f;
+	}
+
+	// 40: a door trigger: going in plays the door's opening on its hinge; going out raises the gate after it.
+	static void BuildDoor(GameObject level, float x)
+	{
+		GameObject trigger = Zone("DoorTrigger", level, x, new Vector3(1f, 2.2f, 4f));
+		trigger.AddComponent<Rigidbody>().isKinematic = true;
+		TriggerDoorAnimation doorTrigger = trigger.AddComponent<TriggerDoorAnimation>();
+		GameObject door = Thing("Door", level, new Vector3(x + 1f, 1f, 2f));
+		GameObject hinge = Obj("Hinge", door, Vector3.zero);
+		GameObject gate = Thing("Gate", level, new Vector3(x + 2f, 1f, 2f));
+		Clips(door.AddComponent<Animation>(), 0.5f, "door_open");
+		Clips(gate.AddComponent<Animation>(), 0.5f, "gate_up", "gate_idle");
+		SwitchableAdditiveAnimations open = door.AddComponent<SwitchableAdditiveAnimations>();
+		open.animationsToTrigger.Add(door.animation["door_open"].clip);
+		open.jointsToAddAnimationsTo.Add(hinge.transform);
+		SwitchableAnimations up = gate.AddComponent<SwitchableAnimations>();
+		up.playAllAutomatically = true;
+		up.animationsToTrigger.Add(gate.animation["gate_up"].clip);
+		up.animationsToTrigger.Add(gate.animation["gate_idle"].clip);
+		open.SwitchablesOnFinish.Add(up);
+		doorTrigger.door = door;
+		doorTrigger.animationName = "door_open";
+	}
+
+	// 46: a cutscene that waits for a jump: going in starts it, a jump inside ends it.
+	static void BuildTutorialZone(GameObject level, float x)
+	{
+		TriggerZone zone = BoyZone("JumpTutorial", level, x, new Vector3(3f, 10f, 4f));
+		zone.triggerOnce = true;
+		Add<SwitchableFireEvent>(zone, zone.gameObject).eventNames.Add(GlobalNames.EVENT_CUTSCENE_ACTIVE);
+		SwitchableWaitForInput wait = Add<SwitchableWaitForInput>(zone, zone.gameObject);
+		wait.controlsToWait.Add(BQInput.Controls.Jump);
+		GameObject end = Obj("CutsceneEnd", zone.gameObject, Vector3.zero);
+		SwitchableFireEvent fire = end.AddComponent<SwitchableFireEvent>();
+		fire.eventNames.Add(GlobalNames.EVENT_CUTSCENE_INACTIVE);
+		wait.SwitchablesOnFinish.Add(fire);
+	}
+
+	// 52: Right and the double jump are locked for a second: he stops in the zone, then walks on.
+	static void BuildLockZone(GameObject level, float x)
+	{
+		TriggerZone zone = BoyZone("LockZone", level, x, new Vector3(1f, 10f, 4f));
+		zone.triggerOnce = true;
+		SwitchableLockInput lockInput = Add<SwitchableLockInput>(zone, zone.gameObject);
+		lockInput.controlsToLock.Add(BQInput.Controls.Right);
+		lockInput.controlsToLock.Add(BQInput.Controls.DoubleJump);
+		lockInput.lockInput = true;
+		lockInput.lockDuration = 1f;
+	}
+
+	// 56: a camera zone: the camera shows the trampoline ahead for a second, then comes back to the boy.
+	static void BuildCameraZone(GameObject level, float x)
+	{
+		TriggerZone zone = BoyZone("CameraZone", level, x, new Vector3(2f, 4f, 4f));
+		zone.triggerOnce = true;
+		SwitchableCameraMove move = Add<SwitchableCameraMove>(zone, zone.gameObject);
+		move.areaToVisit = Obj("TrampolineView", level, Vector3.zero).transform;
+		move.areaToVisit.position = new Vector3(94f, 6f, 0f);
+		move.finishTime = 1f;
+	}
+
+	// 60: the environment fader: the first environment sound fades out, the second in, and God tracks it.
+	static void BuildEnvironmentFader(GameObject level, Dictionary<string, GameObject> sounds, float x)
+	{
+		TriggerZone zone = BoyZone("EnvironmentZone", level, x, new Vector3(2f, 4f, 4f));
+		zone.triggerOnce = true;
+		zone.gameObject.tag = GlobalNames.ENV_SOUNDFADER;
+		SwitchableSoundfade fade = Add<SwitchableSoundfade>(zone, zone.gameObject);
+		fade.changeTheme = false;
+		fade.changeEnv = true;
+		fade.fadingResolution = 0.2f;
+		fade.oldSound.soundObject = sounds[GlobalNames.AUDIO_ENVIRONMENT_1];
+		fade.oldSound.fadeOutValue = 2f;
+		fade.newSound.soundObject = sounds[GlobalNames.AUDIO_ENVIRONMENT_2];
+		fade.newSound.fadeInValue = 2f;
+	}
+
+	// 64: sparks where the boy walks in.
+	static void BuildSparks(GameObject level, float x)
+	{
+		TriggerParticlesOnPosition sparks = Zone("SparksZone", level, x, new Vector3(1f, 2.2f, 4f)).AddComponent<TriggerParticlesOnPosition>();
+		sparks.triggeredByBoy = true;
+		sparks.particleSystem = Particles("Sparks", level, new Vector3(x, 20f, 0f));
+		sparks.particleSystem.SetActive(false);
+	}
+
+	// 84: thorns that cost the boy a mood step; 94: high up over the trampoline, thorns that pop the balloon of
+	// the girl let go below them.
+	static void BuildDamageZones(GameObject level, float moodX, float popX)
+	{
+		TriggerDamageZone mood = Zone("MoodThorns", level, moodX, new Vector3(1f, 0.5f, 4f)).AddComponent<TriggerDamageZone>();
+		mood.damageType = TriggerDamageZone.DamageType.TYPE_MOOD_DECREASE;
+		mood.effects = TriggerDamageZone.Effects.EFFECTS_BOY;
+		GameObject high = Zone("PopThorns", level, popX, new Vector3(4f, 1f, 4f));
+		high.transform.position = new Vector3(popX, 5f, 0f);
+		TriggerDamageZone pop = high.AddComponent<TriggerDamageZone>();
+		pop.damageType = TriggerDamageZone.DamageType.TYPE_POP;
+		pop.effects = TriggerDamageZone.Effects.EFFECTS_GIRL;
+	}
+
+	// 94: the trampoline: the girl falling onto it bounces up.
+	static void BuildTrampoline(GameObject level, float x)
+	{
+		GameObject trampoline = Obj(GlobalNames.NAME_TRAMPOLINE_COLLIDER, level, new Vector3(x, 0f, 0f));
+		trampoline.tag = GlobalNames.TAG_TRAMPOLINE;
+		trampoline.layer = LayerFloor;
+		BoxCollider box = trampoline.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, 0.25f, 0f);
+		box.size = new Vector3(3f, 0.5f, 4f);
+		trampoline.AddComponent<MeshRenderer>().material = Mat("mat_Trampoline", null);
+		trampoline.AddComponent<Trampoline>().impact = new Vector3(0f, 400f, 0f);
+	}
+
+	#endregion
+
+	#region demoEnd
+
+	// The end of the demo: the shared parts and one crawler, and the way back to the main menu.
+	static void BuildDemoEnd()
+	{
+		BuildLevelBase(Checkpoint0Position, DemoEndGroups);
+		GameObject level = Obj("Level", null, Vector3.zero);
+		Floor(level, -20f, 40f);
+		Wall("Wall_Start", level, -15f);
+		Wall("Wall_End", level, 35f);
+		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
+		Zone("FinishTrigger", level, 25f, new Vector3(2f, 4f, 4f)).AddComponent<TriggerFinish>().levelToLoad = MainMenu;
+	}
+
+	static readonly Action<GameObject>[] DemoEndGroups = { DemoEndGroup0 };
+
+	static void DemoEndGroup0(GameObject group)
+	{
+		BuildCrawler("Crawler_01", group, new Vector3(10f, 0f, 0f), 8f, 12f);
 	}
 
 	#endregion

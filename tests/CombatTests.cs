@@ -140,6 +140,27 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 6, issue 13: dying before checkpoint 1 brings back from the Resources folder the crawler killed and the coins taken.
+	[Fact]
+	public void DeathBeforeCheckpoint1BringsBackItsCoinsAndCrawler()
+	{
+		Begin();
+		AddThorns(18.5f);
+		FramesUntil(() => crawler.transform.position.x - Boy.transform.position.x < 2.2f, "Right");
+		Frames(1, "Attack");
+		FramesUntil(() => crawler == null);
+		Assert.True(Score > 0 && GameObject.Find("Coin_05") == null);
+
+		FramesUntil(() => Posted(GlobalNames.AUDIO_SFX_BOY_DEATH), "Right");
+		FramesUntil(() => Boy.transform.position.x < 1f);
+		Frames(2);
+		Assert.Equal(0, Score);
+		for (int i = 1; i <= 5; i++)
+			Assert.NotNull(GameObject.Find("Coin_0" + i));
+		Assert.NotNull(GameObject.Find(GlobalNames.RESOURCE_LOADER_GROUP + "0/Crawler_01"));
+		Assert.Empty(Host.Exceptions);
+	}
+
 	void RunRightTo(float x)
 	{
 		for (int i = 0; i < 600 && Boy.transform.position.x < x; i++)

@@ -6,7 +6,8 @@ using Xunit;
 
 public class FinishTests : Play
 {
-	// Job 20 (issues 3, 5, 8): the picker shows "?", the finish counts score and time bonus, shows the badge, saves the high score, and the picker shows it.
+	// Job 20 (issues 3, 5, 8, 14): the picker shows "?", the finish counts score and time bonus, shows the badge, saves the high score,
+	// the second level follows through the loading screen, and back in the menu the picker shows the score and offers level 2.
 	[Fact]
 	public void FinishingTheLevelCountsShowsTheBadgeAndTheBestScoreInThePicker()
 	{
@@ -42,9 +43,16 @@ public class FinishTests : Play
 			Assert.Null(GameObject.Find("FinishScreen/BadgeSilver"));
 			Assert.Contains("Level=\"w1_level1\" Time=\"" + (int)time + "\" Score=\"" + total + "\" Badge=\"2\"", File.ReadAllText(SavePath("gameSettings.xml")));
 
-			Frames(200);
-			Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
-			Frames(1);
+			bool loadingScreen = false;
+			for (int i = 0; i < 300 && Application.loadedLevelName != Scenes.Level2; i++, Frames(1))
+				loadingScreen |= Application.loadedLevelName == Scenes.LoadingScreen;
+			Assert.True(loadingScreen);
+			Frames(2);
+			Press("MenuShow");
+			Press("Up");
+			Press("MenuSelect");
+			Press("MenuSelect");
+			Assert.True(GameObject.Find("LevelPicker/Button_w2_level1").GetComponent<TriggerMenuButton>().selectable);
 			Assert.True(GameObject.Find("LevelPicker/Button_w1_level1/BadgeGold").active);
 			Assert.Equal(total.ToString(), Shown("LevelPicker/LevelScore"));
 			Assert.Equal(shownTime, Shown("LevelPicker/LevelTime"));

@@ -98,11 +98,14 @@ namespace UnityEngine
 		}
 	}
 
-	// Text files shipped under the build's Resources folder, loaded as TextAssets.
+	// Text files shipped under the build's Resources folder, loaded as TextAssets, and the GameObject assets
+	// (prefabs) that the host registers under a Resources path.
 	public static class Resources
 	{
 		static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".csv", ".html", ".htm", ".yaml", ".bytes", ".fnt" };
 		static readonly Dictionary<string, TextAsset> loaded = new Dictionary<string, TextAsset>();
+		internal static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
+		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 		static string Root
 		{
@@ -150,6 +153,27 @@ namespace UnityEngine
 					}
 				}
 			}
+			if (type.IsAssignableFrom(typeof(GameObject)))
+			{
+				// The prefabs in the folder (and below it), sorted by name; each is made once, outside the scene.
+				string folder = path.Replace('\\', '/').TrimEnd('/');
+				List<GameObject> assets = new List<GameObject>();
+				foreach (KeyValuePair<string, Func<GameObject>> entry in prefabBuilders)
+				{
+					if (entry.Key.StartsWith(folder + "/"))
+					{
+						GameObject prefab;
+						if (!prefabs.TryGetValue(entry.Key, out prefab))
+						{
+							prefab = Scene.BuildAsset(entry.Value);
+							prefabs[entry.Key] = prefab;
+						}
+						assets.Add(prefab);
+					}
+				}
+				assets.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+				found.AddRange(assets);
+			}
 			return found.ToArray();
 		}
 
@@ -168,6 +192,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			loaded.Clear();
+			prefabs.Clear();
 		}
 	}
 

@@ -42,6 +42,14 @@ namespace UnityEngine
 			}
 		}
 
+		// A GameObject asset (a prefab in the project's Resources folder) at a Resources path ("folder/name"), made
+		// by build when Resources.LoadAll first asks for its folder; a path registered again gets the new builder.
+		public static void RegisterResource(string path, Func<GameObject> build)
+		{
+			Resources.prefabBuilders[path] = build;
+			Resources.prefabs.Remove(path);
+		}
+
 		// One frame: loads asked for asynchronously, fixed steps (FixedUpdate, physics), Start, Update,
 		// coroutines, animation, LateUpdate, end-of-frame coroutines, delayed destroys, a LoadLevel asked for.
 		public static void Frame()

@@ -350,6 +350,27 @@ namespace UnityEngine
 			}
 		}
 
+		// Runs a builder of an asset (a prefab): what it makes is kept out of the scene, so it gets no messages,
+		// is not found and stays when a level loads; its clones are scene objects.
+		internal static GameObject BuildAsset(Func<GameObject> builder)
+		{
+			int firstObject = objects.Count;
+			int firstBehaviour = behaviours.Count;
+			GameObject asset;
+			loadingDepth++;
+			try
+			{
+				asset = builder();
+			}
+			finally
+			{
+				loadingDepth--;
+				objects.RemoveRange(firstObject, objects.Count - firstObject);
+				behaviours.RemoveRange(firstBehaviour, behaviours.Count - firstBehaviour);
+			}
+			return asset;
+		}
+
 		internal static void DestroyAll()
 		{
 			foreach (GameObject go in objects.ToArray())
