@@ -50,7 +50,7 @@ public class MovementTests : MovementPlay
 		Assert.True(Girl.GetComponentInChildren<Animation>().IsPlaying("bg_idle7"));
 	}
 
-	// Job 3: he jumps jumpHeightWithGirl with the girl, a second press double-jumps and releases her, alone he jumps jumpHeightAlone.
+	// Job 3: he jumps jumpHeightWithGirl with the girl, a second press double-jumps jumpHeightAlone (issue 15) and releases her, alone he jumps jumpHeightAlone.
 	[Fact]
 	public void JumpsDoubleJumpsWithTheGirlAndJumpsAloneAfterwards()
 	{
@@ -62,12 +62,14 @@ public class MovementTests : MovementPlay
 		Frames(1);
 		Frames(10, "Jump");
 		Frames(3);
+		float start = 0f;
+		Messenger.AddListener("release girl", () => start = Boy.transform.position.y);
 		Frames(1, "Jump");
 		Assert.Same(Boy.pStateDoubleJump, Boy.FSM.CurrentState);
 		Frames(2, "Jump");
 		Assert.False(PlayerController.HasGirl);
 		Assert.NotSame(Girl.bStateCling, Girl.CurrentMovementState);
-		Frames(70);
+		Assert.Equal(start + Boy.Settings.jumpHeightAlone, Peak(70), 1);
 		Assert.Same(Boy.pStateStand, Boy.FSM.CurrentState);
 
 		Assert.Equal(Boy.Settings.jumpHeightAlone, Peak(60, "Jump"), 1);

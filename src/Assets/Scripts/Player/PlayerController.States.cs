@@ -92,6 +92,8 @@ public class StateDoubleJump : IStateBaseJump
                 playerController.AnimationBlend.OnEnterDoubleJump();
                 Messenger.Invoke("release girl");
                 StartJump(playerController, playerController.Settings.jumpHeightAlone);
+                // base.Execute applied this frame's gravity before the start: again after it, as in a jump's first frame
+                base.Execute(playerController);
             }
         }
         else if (playerController.Movement.y <= 0f)
