@@ -91,7 +91,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 18 (issue 5): quality, full screen and volumes change on the options screen (clamped at the top), shown from the atlas, saved, applied by the next run.
+	// Job 18 (issue 5): quality, full screen and volumes change on the options screen (clamped at the top), shown from the atlas, saved, applied by the next run (its menu too, issue 15).
 	[Fact]
 	public void OptionsAreChangedSavedAndAppliedByTheNextRun()
 	{
@@ -120,6 +120,7 @@ public class MenuTests : Play
 		NewProcess();
 		GlobalParameters.CurrentMusicVolume = 0;
 		Start(Scenes.MainMenu);
+		Assert.Equal(2f / 3f, Group("AudioMusic"), 3);
 		Assert.Equal((int)QualityLevel.Beautiful, QualitySettings.GetQualityLevel());
 		Assert.True(Screen.fullScreen);
 		Start();

@@ -62,6 +62,8 @@ public class GodMenu : MonoBehaviour {
                     go.active = true;
             }
         }
+
+        AdjustSoundVolumes();
     }
 
     private void Update()
