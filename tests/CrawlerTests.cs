@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -105,6 +106,24 @@ public class CrawlerTests : Fight
 		Assert.True(Vector3.Distance(Boy.transform.position, crawler.transform.position) <= far);
 		Frames(10);
 		Assert.NotEqual(x, crawler.transform.position.x);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Issue 15: a dead crawler leaves the enemy manager, which still switches the others off when far and on when near.
+	[Fact]
+	public void DeadCrawlerLeavesTheManagerWhichStillSwitchesTheOthers()
+	{
+		Begin();
+		CrawlerController other = ((GameObject)Object.Instantiate(crawler.gameObject, new Vector3(60f, 0f, 0f), crawler.transform.rotation)).GetComponent<CrawlerController>();
+		FramesUntil(() => crawler.transform.position.x - Boy.transform.position.x < 3.5f, "Right");
+		FramesUntil(() => crawler.CurrentState is StateCrawlerDie, "Right", "Jump");
+		FramesUntil(() => crawler == null);
+		List<IEnemy> watched = (List<IEnemy>)typeof(EnemyManager).GetField("enemies", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(God.GOD.EnemyManager);
+		Assert.Same(other, Assert.Single(watched));
+		Assert.False(other.gameObject.active);
+		PlaceBoy(50f);
+		Assert.True(other.gameObject.active);
+		Assert.Same(other, Assert.Single(watched));
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -21,6 +21,11 @@ public abstract class IEnemy : MonoBehaviour
         Messenger<PlayerController.InjureBodypart>.RemoveListener("die, player! (prepare player for death)", OnPlayerDies);
     }
 
+    void OnDestroy()
+    {
+        enemyManager.Remove(this);
+    }
+
     public void Watch(PlayerController playerController)
     {
         Debug.Log(Vector3.Distance(playerController.transform.position, this.transform.position));
