@@ -65,8 +65,12 @@ public static class Scenes
 	static readonly string[] ShortClips =
 	{
 		"b_sword0", "b_sword0_ex", "b_sword1", "b_sword1_ex", "b_sword2", "b_sword2_ex", "b_fight_ex",
-		"bg_push", "bg_push_en", "bg_push_mid", "bg_push_ex", "b_catch_en", "g_balloon", "g_crash", "headshake", "ga_boy_shake"
+		"bg_push", "bg_push_mid", "bg_push_ex", "b_catch_en", "g_balloon", "g_crash", "headshake", "ga_boy_shake"
 	};
+
+	// The girl's push start: the throw starts at its middle (GirlAnimationBlend.Update), which must come within the
+	// 0.2 s her walk and run cross-fades, asked for each frame the boy moves, take to fade it out.
+	static readonly string[] QuickClips = { "bg_push_en" };
 
 	static readonly string[] CrawlerClips = { "e_rootcrawler_walk0", "e_rootcrawler_die", "e_rootcrawler_irritated" };
 	static readonly string[] DoorkeeperClips = { "e_doorkeeper_aggro", "e_doorkeeper_hurt", "e_doorkeeper_idle", "e_doorkeeper_death" };
@@ -1108,12 +1112,14 @@ public static class Scenes
 		}
 	}
 
-	// A character's clips: a second each, the death ones two, the swings and quick reactions half a second.
+	// A character's clips: a second each, the death ones two, the swings and quick reactions half a second, the
+	// push start 0.3 s.
 	static void AddCharacterClips(Animation animation, string[] names)
 	{
 		foreach (string name in names)
 		{
-			float length = Array.IndexOf(LongClips, name) >= 0 ? 2f : Array.IndexOf(ShortClips, name) >= 0 ? 0.5f : 1f;
+			float length = Array.IndexOf(LongClips, name) >= 0 ? 2f : Array.IndexOf(ShortClips, name) >= 0 ? 0.5f :
+				Array.IndexOf(QuickClips, name) >= 0 ? 0.3f : 1f;
 			animation.AddClip(Clip(name, length), name);
 		}
 	}

@@ -1,4 +1,5 @@
-// Stand-in for Unity 4's legacy Animation component: states of named clips that advance with game time (no poses).
+// Stand-in for Unity 4's legacy Animation component: states of named clips that advance with game time and fade
+// their weights (CrossFade, Blend), with no poses.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -20,8 +21,8 @@ namespace UnityEngine
 	{
 		List<AnimationState> states = new List<AnimationState>();
 
-		// States waiting (PlayQueued, CrossFadeQueued) until no state of their layer plays.
-		List<AnimationState> queue = new List<AnimationState>();
+		// States waiting (PlayQueued, CrossFadeQueued) until no state of their layer plays, with their fade length.
+		List<KeyValuePair<AnimationState, float>> queue = new List<KeyValuePair<AnimationState, float>>();
 
 		public AnimationCullingType cullingType { get; set; }
 
@@ -32,7 +33,7 @@ namespace UnityEngine
 			if (old != null)
 			{
 				states.Remove(old);
-				queue.RemoveAll(q => q == old);
+				queue.RemoveAll(q => q.Key == old);
 			}
 			states.Add(new AnimationState(clip, newName));
 		}
@@ -75,15 +76,20 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Fading is not modelled: the state plays at once at full weight and the others of its layer stop.
 		public void CrossFade(string animation)
 		{
-			Play(animation, PlayMode.StopSameLayer);
+			CrossFade(animation, 0.3f);
 		}
 
+		// As Unity: the state fades in to full weight over fadeLength (a playing one is not rewound) while the
+		// others of its layer fade out, still playing, and stop when they reach no weight.
 		public void CrossFade(string animation, float fadeLength)
 		{
-			Play(animation, PlayMode.StopSameLayer);
+			AnimationState state = this[animation];
+			if (state != null)
+			{
+				CrossFade(state, fadeLength);
+			}
 		}
 
 		public AnimationState PlayQueued(string animation)
@@ -93,25 +99,22 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			if (LayerBusy(state.layer))
-			{
-				queue.Add(state);
-			}
-			else
-			{
-				StartQueued(state);
-			}
-			return state;
+			return Queue(state, 0f);
 		}
 
 		public AnimationState CrossFadeQueued(string animation)
 		{
-			return PlayQueued(animation);
+			return CrossFadeQueued(animation, 0.3f);
 		}
 
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
 		{
-			return PlayQueued(animation);
+			AnimationState state = this[animation];
+			if (state == null)
+			{
+				return null;
+			}
+			return Queue(state, fadeLength);
 		}
 
 		public void Blend(string animation, float targetWeight)
@@ -124,8 +127,8 @@ namespace UnityEngine
 			AnimationState state = this[animation];
 			if (state != null)
 			{
-				state.weight = targetWeight;
-				state.enabled = true;
+				Enable(state);
+				Fade(state, targetWeight, fadeLength, false);
 			}
 		}
 
@@ -144,7 +147,7 @@ namespace UnityEngine
 			if (state != null)
 			{
 				StopState(state);
-				queue.RemoveAll(q => q == state);
+				queue.RemoveAll(q => q.Key == state);
 			}
 		}
 
@@ -183,6 +186,21 @@ namespace UnityEngine
 					continue;
 				}
 				state.time += dt * state.speed;
+				if (state.fadeSpeed > 0f)
+				{
+					float step = state.fadeSpeed * dt;
+					state.weight = state.weight < state.targetWeight ?
+						Mathf.Min(state.weight + step, state.targetWeight) : Mathf.Max(state.weight - step, state.targetWeight);
+					if (state.weight == state.targetWeight)
+					{
+						state.fadeSpeed = 0f;
+						if (state.stopWhenFaded)
+						{
+							StopState(state);
+							continue;
+						}
+					}
+				}
 				// Loop and ClampForever keep playing (time goes on past length, as in Unity); Once stops at the end.
 				WrapMode mode = state.wrapMode;
 				if (mode != WrapMode.Loop && mode != WrapMode.ClampForever)
@@ -196,12 +214,12 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < queue.Count; i++)
 			{
-				AnimationState state = queue[i];
-				if (!LayerBusy(state.layer))
+				KeyValuePair<AnimationState, float> queued = queue[i];
+				if (!LayerBusy(queued.Key.layer))
 				{
 					queue.RemoveAt(i);
 					i--;
-					StartQueued(state);
+					StartQueued(queued.Key, queued.Value);
 				}
 			}
 		}
@@ -217,18 +235,78 @@ namespace UnityEngine
 			}
 			state.enabled = true;
 			state.weight = 1f;
+			state.fadeSpeed = 0f;
 		}
 
-		void StartQueued(AnimationState state)
+		void CrossFade(AnimationState state, float fadeLength)
 		{
-			StartState(state, PlayMode.StopSameLayer);
+			foreach (AnimationState other in states)
+			{
+				if (other != state && other.enabled && other.layer == state.layer)
+				{
+					Fade(other, 0f, fadeLength, true);
+				}
+			}
+			Enable(state);
+			Fade(state, 1f, fadeLength, false);
+		}
+
+		AnimationState Queue(AnimationState state, float fadeLength)
+		{
+			if (LayerBusy(state.layer))
+			{
+				queue.Add(new KeyValuePair<AnimationState, float>(state, fadeLength));
+			}
+			else
+			{
+				StartQueued(state, fadeLength);
+			}
+			return state;
+		}
+
+		void StartQueued(AnimationState state, float fadeLength)
+		{
 			state.time = 0f;
+			CrossFade(state, fadeLength);
+		}
+
+		// A state that was not playing starts from no weight.
+		static void Enable(AnimationState state)
+		{
+			if (!state.enabled)
+			{
+				state.enabled = true;
+				state.weight = 0f;
+			}
+		}
+
+		// Sets the state's weight going to target over fadeLength (at once for none); a fade under way to the same
+		// target is not slowed down by asking again. stop: the state stops when it gets there.
+		static void Fade(AnimationState state, float target, float fadeLength, bool stop)
+		{
+			float speed = fadeLength > 0f ? Mathf.Abs(target - state.weight) / fadeLength : 0f;
+			if (state.fadeSpeed > 0f && state.targetWeight == target)
+			{
+				speed = Mathf.Max(speed, state.fadeSpeed);
+			}
+			state.targetWeight = target;
+			state.fadeSpeed = speed;
+			state.stopWhenFaded = stop;
+			if (speed == 0f)
+			{
+				state.weight = target;
+				if (stop)
+				{
+					StopState(state);
+				}
+			}
 		}
 
 		static void StopState(AnimationState state)
 		{
 			state.enabled = false;
 			state.time = 0f;
+			state.fadeSpeed = 0f;
 		}
 
 		bool LayerBusy(int layer)
@@ -244,13 +322,13 @@ namespace UnityEngine
 			{
 				copies.Add(state.Copy());
 			}
-			List<AnimationState> queued = new List<AnimationState>();
-			foreach (AnimationState state in queue)
+			List<KeyValuePair<AnimationState, float>> queued = new List<KeyValuePair<AnimationState, float>>();
+			foreach (KeyValuePair<AnimationState, float> entry in queue)
 			{
-				int index = states.IndexOf(state);
+				int index = states.IndexOf(entry.Key);
 				if (index >= 0)
 				{
-					queued.Add(copies[index]);
+					queued.Add(new KeyValuePair<AnimationState, float>(copies[index], entry.Value));
 				}
 			}
 			states = copies;

@@ -1,4 +1,5 @@
-// Stand-in for Unity 4's legacy animation data: AnimationState, AnimationClip (a name and a length) and WrapMode.
+// Stand-in for Unity 4's legacy animation data: AnimationState (time, weight and its fade), AnimationClip (a name and a
+// length) and WrapMode.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,6 +45,12 @@ namespace UnityEngine
 
 		public float weight { get; set; }
 
+		// A fade (Animation.CrossFade, Blend): the weight goes to targetWeight at fadeSpeed a second (0: no fade),
+		// and the state stops there if stopWhenFaded.
+		internal float targetWeight;
+		internal float fadeSpeed;
+		internal bool stopWhenFaded;
+
 		public float speed { get; set; }
 
 		public float time { get; set; }
@@ -79,6 +86,9 @@ namespace UnityEngine
 			AnimationState copy = new AnimationState(clip, name);
 			copy.enabled = enabled;
 			copy.weight = weight;
+			copy.targetWeight = targetWeight;
+			copy.fadeSpeed = fadeSpeed;
+			copy.stopWhenFaded = stopWhenFaded;
 			copy.speed = speed;
 			copy.time = time;
 			copy.layer = layer;
