@@ -78,6 +78,29 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 7: thrown while he walks or runs (his pace cross-fades her clips each frame, fading out her push start,
+	// whose middle starts the throw), she flies ahead the walk or run throw width.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ThrownWhileHeWalksOrRunsSheFliesAhead(bool run)
+	{
+		Start();
+		string pace = run ? "Sprint" : "Right";
+		Frames(20, "Right", pace);
+		Frames(1, "Right", pace, "ThrowGirl");
+		for (int i = 0; i < 20 && !(Girl.CurrentMovementState is StateBalloonThrow); i++)
+			Frames(1, "Right", pace);
+		Assert.IsType<StateBalloonThrow>(Girl.CurrentMovementState);
+		float from = Girl.transform.position.x;
+
+		Frames(110);
+		SettingsGirlThrow settings = God.GOD.Settings.settingsGirl.ThrowBehaviour;
+		Assert.True(Girl.transform.position.x >= from + (run ? settings.throwWidthRun : settings.throwWidthWalk));
+		Assert.True(Girl.transform.position.x > Boy.transform.position.x + 1f);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 7: let go beside him she is not taken back at once; popped above him he catches her, mood kept.
 	[Fact]
 	public void LetGoSheIsNotTakenBackAtOnceButFallingOnTheBoySheIsCaught()
