@@ -779,7 +779,8 @@ public static class Scenes
 		// The crawler that DisableOnOutScreen switches is seen further away than the enemy manager's distance.
 		GameObject.FindGameObjectWithTag(GlobalNames.TAG_GOD).GetComponent<BQSettings>().settingsEnemies.DisableAtDistance = 40f;
 		GameObject level = Obj("Level", null, Vector3.zero);
-		Floor(level, -20f, 200f);
+		Floor(level, -20f, 96f);
+		Floor(level, 99f, 200f);	// the trampoline between, at the floor's height
 		Wall("Wall_Start", level, -15f);
 		Wall("Wall_End", level, 195f);
 		CameraLock("CameraLock_Left", level, -8f, TriggerCameraLock.LockDirection.LOCK_LEFT);
@@ -809,8 +810,8 @@ public static class Scenes
 		floor.size = new Vector3(3f, 0.5f, 4f);
 		platform.AddComponent<MeshRenderer>().material = Mat("mat_Wood", null);
 		platform.AddComponent<FastMovingPlatform>();
-		BuildDamageZones(level, 84f, 94f);
-		BuildTrampoline(level, 94f);
+		BuildDamageZones(level, 84f, 97.5f);
+		BuildTrampoline(level, 97.5f);
 
 		// 120: the end: with the girl, on to the next level in build order.
 		GameObject end = Zone("FinishLevel", level, 120f, new Vector3(2f, 4f, 4f));
@@ -1043,7 +1044,7 @@ public static class Scenes
 		zone.triggerOnce = true;
 		SwitchableCameraMove move = Add<SwitchableCameraMove>(zone, zone.gameObject);
 		move.areaToVisit = Obj("TrampolineView", level, Vector3.zero).transform;
-		move.areaToVisit.position = new Vector3(94f, 6f, 0f);
+		move.areaToVisit.position = new Vector3(97.5f, 6f, 0f);
 		move.finishTime = 1f;
 	}
 
@@ -1072,7 +1073,7 @@ public static class Scenes
 		sparks.particleSystem.SetActive(false);
 	}
 
-	// 84: thorns that cost the boy a mood step; 94: high up over the trampoline, thorns that pop the balloon of
+	// 84: thorns that cost the boy a mood step; 97.5: high up over the trampoline, thorns that pop the balloon of
 	// the girl let go below them.
 	static void BuildDamageZones(GameObject level, float moodX, float popX)
 	{
@@ -1086,15 +1087,15 @@ public static class Scenes
 		pop.effects = TriggerDamageZone.Effects.EFFECTS_GIRL;
 	}
 
-	// 94: the trampoline: the girl falling onto it bounces up.
+	// 97.5: the trampoline: the girl falling onto it bounces up (the boy lets her go at 94.5, she drifts onto it).
 	static void BuildTrampoline(GameObject level, float x)
 	{
 		GameObject trampoline = Obj(GlobalNames.NAME_TRAMPOLINE_COLLIDER, level, new Vector3(x, 0f, 0f));
 		trampoline.tag = GlobalNames.TAG_TRAMPOLINE;
 		trampoline.layer = LayerFloor;
 		BoxCollider box = trampoline.AddComponent<BoxCollider>();
-		box.center = new Vector3(0f, 0.25f, 0f);
-		box.size = new Vector3(3f, 0.5f, 4f);
+		box.center = new Vector3(0f, -0.5f, 0f);
+		box.size = new Vector3(3f, 1f, 10f);
 		trampoline.AddComponent<MeshRenderer>().material = Mat("mat_Trampoline", null);
 		trampoline.AddComponent<Trampoline>().impact = new Vector3(0f, 400f, 0f);
 	}
