@@ -5,7 +5,10 @@
 //
 // Each line of standard input is one frame: the buttons held during it, by the names the game reads
 // (Left Right Up Down Jump Sprint SlowFall Attack GirlInteraction ThrowGirl MenuShow MenuSelect), separated by
-// spaces; an empty line holds nothing. It stops at the end of the input. Each output line is
+// spaces; an empty line holds nothing. The mouse too: "Mouse:X,Y" moves it to (X, Y), in pixels of the 1024 x 768
+// screen from its bottom left corner (it stays there), and "Click" holds its left button during that frame; the
+// game hears it through the camera (OnMouseEnter, OnMouseDown on the button under it). It stops at the end of the
+// input. Each output line is
 //   <frame> <loaded level> boy=(<x>, <y>) <boy's state> girl=<movement state> mood=<mood state> score=<score>
 // ("-" where the loaded level has no such thing, e.g. in the menu). The game's log goes to standard error.
 // It also stops when the game quits (Application.Quit, the main menu's quit question).
@@ -42,7 +45,18 @@ public static class Program
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
-				HashSet<string> now = new HashSet<string>(line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+				HashSet<string> now = new HashSet<string>();
+				bool click = false;
+				foreach (string token in line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					if (token.StartsWith("Mouse:"))
+						MoveMouse(token);
+					else if (token == "Click")
+						click = true;
+					else
+						now.Add(token);
+				}
+				Input.mouseLeftButton = click;
 				foreach (string button in held)
 				{
 					if (!now.Contains(button))
@@ -75,6 +89,18 @@ public static class Program
 			{
 			}
 		}
+	}
+
+	// "Mouse:X,Y": the mouse to (X, Y), in screen pixels from the bottom left corner.
+	static void MoveMouse(string token)
+	{
+		string[] xy = token.Substring("Mouse:".Length).Split(',');
+		float x, y;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+			&& float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+			Input.mousePosition = new Vector3(x, y, 0f);
+		else
+			Console.Error.WriteLine("Bad mouse position '" + token + "' (Mouse:X,Y, in pixels of the " + Screen.width + "x" + Screen.height + " screen).");
 	}
 
 	// The buttons BQInput reads: one per control, named as the control (the double jump reads Jump).

@@ -841,7 +841,8 @@ public static class Scenes
 		menu.menuCamera = camera;
 
 		// The screens (tag "MenuGroup"); the camera moves to the one shown. Each screen's buttons are its
-		// children; the manager is added after them so that they are awake when it selects the first one.
+		// children, 5 in front of the camera (z = 5) for the mouse's ray to hit them; the manager is added after
+		// them so that they are awake when it selects the first one.
 		GameObject mainScreen = Obj("MainMenu", null, new Vector3(0f, 0f, 0f));
 		GameObject pickerScreen = Obj("LevelPicker", null, new Vector3(30f, 0f, 0f));
 		GameObject optionsScreen = Obj("Options", null, new Vector3(60f, 0f, 0f));
@@ -849,13 +850,13 @@ public static class Scenes
 		GameObject quitScreen = Obj("QuitQuestion", null, new Vector3(120f, 0f, 0f));
 
 		// Main menu: play (level picker), options, zipper, quit (asks first).
-		TriggerMenuButton play = Button("Button_Play", mainScreen, new Vector3(0f, 1.5f, 0f));
+		TriggerMenuButton play = Button("Button_Play", mainScreen, new Vector3(0f, 1.5f, 5f));
 		GoTo(play, pickerScreen, camera);
-		TriggerMenuButton options = Button("Button_Options", mainScreen, new Vector3(0f, 0.5f, 0f));
+		TriggerMenuButton options = Button("Button_Options", mainScreen, new Vector3(0f, 0.5f, 5f));
 		GoTo(options, optionsScreen, camera);
-		TriggerMenuButton zipper = Button("Button_Zipper", mainScreen, new Vector3(0f, -0.5f, 0f));
+		TriggerMenuButton zipper = Button("Button_Zipper", mainScreen, new Vector3(0f, -0.5f, 5f));
 		GoTo(zipper, zipperScreen, camera);
-		TriggerMenuButton quit = Button("Button_Quit", mainScreen, new Vector3(0f, -1.5f, 0f));
+		TriggerMenuButton quit = Button("Button_Quit", mainScreen, new Vector3(0f, -1.5f, 5f));
 		quit.soundType = TriggerMenuButton.ButtonSoundType.BACK;
 		SwitchableDisplayYesNoMessage question = quit.gameObject.AddComponent<SwitchableDisplayYesNoMessage>();
 		quit.triggerObjects.Add(question);
@@ -866,9 +867,9 @@ public static class Scenes
 		TriggerMenuLabel levelName = Label("LevelName", pickerScreen, new Vector3(0f, 2f, 0f), "fin_title_" + Level1, menuAtlas);
 		ProgressCounter levelTime = Counter("LevelTime", pickerScreen, new Vector3(0f, -2f, 0f), 5, uiAtlas, ProgressCounter.CounterType.UNDEFINED);
 		ProgressCounter levelScore = Counter("LevelScore", pickerScreen, new Vector3(0f, -2.5f, 0f), 6, uiAtlas, ProgressCounter.CounterType.UNDEFINED);
-		TriggerMenuButtonObjectLevelPicker level1 = LevelButton(Level1, pickerScreen, new Vector3(-2f, 0f, 0f), levelName, levelTime, levelScore);
-		TriggerMenuButtonObjectLevelPicker level2 = LevelButton(GlobalNames.SCENE_LEVEL_W2_LEVEL1, pickerScreen, new Vector3(2f, 0f, 0f), levelName, levelTime, levelScore);
-		TriggerMenuButton pickerBack = Button("Button_Back", pickerScreen, new Vector3(0f, -1f, 0f));
+		TriggerMenuButtonObjectLevelPicker level1 = LevelButton(Level1, pickerScreen, new Vector3(-2f, 0f, 5f), levelName, levelTime, levelScore);
+		TriggerMenuButtonObjectLevelPicker level2 = LevelButton(GlobalNames.SCENE_LEVEL_W2_LEVEL1, pickerScreen, new Vector3(2f, 0f, 5f), levelName, levelTime, levelScore);
+		TriggerMenuButton pickerBack = Button("Button_Back", pickerScreen, new Vector3(0f, -1f, 5f));
 		pickerBack.soundType = TriggerMenuButton.ButtonSoundType.BACK;
 		GoTo(pickerBack, mainScreen, camera);
 		Screen<MinimapButtonManager>(pickerScreen, level1, level2, pickerBack);
@@ -879,18 +880,18 @@ public static class Scenes
 		TriggerMenuLabel qualityLabel = Label("QualityLabel", optionsScreen, new Vector3(1f, 1.5f, 0f), "gen_0", menuAtlas);
 		TriggerMenuLabel musicLabel = Label("MusicVolumeLabel", optionsScreen, new Vector3(1f, 0f, 0f), "gen_3", menuAtlas);
 		TriggerMenuLabel effectsLabel = Label("EffectsVolumeLabel", optionsScreen, new Vector3(1f, -1f, 0f), "gen_3", menuAtlas);
-		TriggerMenuButton qualityDown = Button("Button_QualityDown", optionsScreen, new Vector3(-1f, 1.5f, 0f));
+		TriggerMenuButton qualityDown = Button("Button_QualityDown", optionsScreen, new Vector3(-1f, 1.5f, 5f));
 		qualityDown.triggerObjects.Add(qualityDown.gameObject.AddComponent<SwitchableIncreaseDecreaseGraphicOptions>());
 		((SwitchableIncreaseDecreaseGraphicOptions)qualityDown.triggerObjects[0]).increase = false;
-		TriggerMenuButton qualityUp = Button("Button_QualityUp", optionsScreen, new Vector3(0f, 1.5f, 0f));
+		TriggerMenuButton qualityUp = Button("Button_QualityUp", optionsScreen, new Vector3(0f, 1.5f, 5f));
 		qualityUp.triggerObjects.Add(qualityUp.gameObject.AddComponent<SwitchableIncreaseDecreaseGraphicOptions>());
-		TriggerMenuButtonPlane fullScreen = PlaneButton("Button_FullScreen", optionsScreen, new Vector3(0f, 0.5f, 0f), "gen_on", menuAtlas);
+		TriggerMenuButtonPlane fullScreen = PlaneButton("Button_FullScreen", optionsScreen, new Vector3(0f, 0.5f, 5f), "gen_on", menuAtlas);
 		fullScreen.triggerObjects.Add(fullScreen.gameObject.AddComponent<SwitchableToggleFullscreen>());
-		TriggerMenuButton musicDown = VolumeButton("Button_MusicDown", optionsScreen, new Vector3(-1f, 0f, 0f), false, false);
-		TriggerMenuButton musicUp = VolumeButton("Button_MusicUp", optionsScreen, new Vector3(0f, 0f, 0f), true, false);
-		TriggerMenuButton effectsDown = VolumeButton("Button_EffectsDown", optionsScreen, new Vector3(-1f, -1f, 0f), false, true);
-		TriggerMenuButton effectsUp = VolumeButton("Button_EffectsUp", optionsScreen, new Vector3(0f, -1f, 0f), true, true);
-		TriggerMenuButton optionsBack = Button("Button_Back", optionsScreen, new Vector3(0f, -2f, 0f));
+		TriggerMenuButton musicDown = VolumeButton("Button_MusicDown", optionsScreen, new Vector3(-1f, 0f, 5f), false, false);
+		TriggerMenuButton musicUp = VolumeButton("Button_MusicUp", optionsScreen, new Vector3(0f, 0f, 5f), true, false);
+		TriggerMenuButton effectsDown = VolumeButton("Button_EffectsDown", optionsScreen, new Vector3(-1f, -1f, 5f), false, true);
+		TriggerMenuButton effectsUp = VolumeButton("Button_EffectsUp", optionsScreen, new Vector3(0f, -1f, 5f), true, true);
+		TriggerMenuButton optionsBack = Button("Button_Back", optionsScreen, new Vector3(0f, -2f, 5f));
 		optionsBack.soundType = TriggerMenuButton.ButtonSoundType.BACK;
 		SwitchableEnableDisableObjects closeOptions = optionsBack.gameObject.AddComponent<SwitchableEnableDisableObjects>();
 		closeOptions.objects.Add(optionsScreen);
@@ -910,10 +911,10 @@ public static class Scenes
 			.disableMenuOnButtonAction = false;
 
 		// Zipper choice: the standard one, and the one won by collecting every major collectible of level 1.
-		TriggerMenuButton zipperStandard = Button("Button_Zipper_0_0", zipperScreen, new Vector3(-1f, 0f, 0f));
+		TriggerMenuButton zipperStandard = Button("Button_Zipper_0_0", zipperScreen, new Vector3(-1f, 0f, 5f));
 		zipperStandard.triggerObjects.Add(Zipper(zipperStandard, ZipperSkin.ZipperType.W0_0));
 		GoTo(zipperStandard, mainScreen, camera);
-		TriggerMenuButton zipperWon = Button("Button_Zipper_2_1", zipperScreen, new Vector3(1f, 0f, 0f));
+		TriggerMenuButton zipperWon = Button("Button_Zipper_2_1", zipperScreen, new Vector3(1f, 0f, 5f));
 		zipperWon.triggerObjects.Add(Zipper(zipperWon, ZipperSkin.ZipperType.W2_1));
 		GoTo(zipperWon, mainScreen, camera);
 		ZipperButtonManager zipperManager = Screen<ZipperButtonManager>(zipperScreen, zipperStandard, zipperWon);
@@ -921,8 +922,8 @@ public static class Scenes
 		zipperManager.levelNames.Add(Level1);
 
 		// Quit question: yes quits, no goes back (the main menu's quit button hands these to the buttons).
-		TriggerMenuButton yes = Button("Button_Yes", quitScreen, new Vector3(-1f, 0f, 0f));
-		TriggerMenuButton no = Button("Button_No", quitScreen, new Vector3(1f, 0f, 0f));
+		TriggerMenuButton yes = Button("Button_Yes", quitScreen, new Vector3(-1f, 0f, 5f));
+		TriggerMenuButton no = Button("Button_No", quitScreen, new Vector3(1f, 0f, 5f));
 		no.soundType = TriggerMenuButton.ButtonSoundType.BACK;
 		ButtonManager yesNo = Screen<ButtonManager>(quitScreen, yes, no);
 		GameObject answers = Obj("Answers", quitScreen, Vector3.zero);

@@ -5,6 +5,9 @@ public class CameraTests : Play
 {
 	static Vector3 Cam { get { return Camera.main.transform.position; } }
 
+	// The grayscale amount the camera's image effect last drew with.
+	static float Gray { get { return Graphics.lastBlitMaterial.GetFloat("_EffectAmount"); } }
+
 	static GameObject Zone(float x)
 	{
 		GameObject go = Box("Zone", new Vector3(x, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(2f, 4f, 4f), true);
@@ -61,20 +64,20 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15 / issue 7: stops at the left lock, zooms out and grays while the girl is away, back on the boy at respawn.
+	// Job 15 / issues 7, 13: stops at the left lock, zooms out and draws grayer while the girl is away, back on the boy at respawn.
 	[Fact]
 	public void StopsAtTheLockGraysAndResetsOnRespawn()
 	{
 		Start();
-		GrayscaleEffect gray = Camera.main.GetComponent<GrayscaleEffect>();
+		Assert.Equal(0f, Gray);
 		Frames(1, "GirlInteraction");
 		Frames(140, "Left");
 		Assert.Equal(-11f, Boy.transform.position.x, 0);
 		Assert.Equal(-4f, Cam.x, 1);
 		Assert.True(Cam.z < -30f);
-		float grayBefore = gray.effectAmount;
+		float grayBefore = Gray;
 		Frames(50);
-		Assert.InRange(gray.effectAmount, grayBefore + 0.1f, 1f);
+		Assert.InRange(Gray, grayBefore + 0.1f, 1f);
 
 		for (int i = 0; i < 300 && Boy.transform.position.x < -5f; i++)
 			Frames(1);
@@ -83,7 +86,7 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15: RenderSettingsCamera sets its fog for the camera's rendering and gives the level's fog back after.
+	// Job 15 / issue 13: RenderSettingsCamera's fog is in force while its camera renders; the level's fog is back after.
 	[Fact]
 	public void FogIsTheCamerasWhileItRenders()
 	{
@@ -91,12 +94,10 @@ public class CameraTests : Play
 		RenderSettings.fog = false;
 		RenderSettings.fogStartDistance = 1f;
 		RenderSettings.fogEndDistance = 2f;
-
-		Camera.main.gameObject.SendMessage("OnPreRender", null);
-		Assert.True(RenderSettings.fog);
-		Assert.Equal(20f, RenderSettings.fogStartDistance);
-		Assert.Equal(80f, RenderSettings.fogEndDistance);
-		Camera.main.gameObject.SendMessage("OnPostRender", null);
+		Frames(1);
+		Assert.True(Camera.main.renderedFog);
+		Assert.Equal(20f, Camera.main.renderedFogStartDistance);
+		Assert.Equal(80f, Camera.main.renderedFogEndDistance);
 		Assert.False(RenderSettings.fog);
 		Assert.Equal(1f, RenderSettings.fogStartDistance);
 		Assert.Equal(2f, RenderSettings.fogEndDistance);

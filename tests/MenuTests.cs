@@ -66,6 +66,22 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 17 / issue 13: the mouse through the camera: over Options it is the current button, its click opens the options screen.
+	[Fact]
+	public void TheMouseOverOptionsSelectsItAndItsClickOpensTheOptions()
+	{
+		Start(Scenes.MainMenu);
+		Input.mousePosition = new Vector3(512f, 451f, 0f);
+		Frames(1);
+		Assert.Equal("Button_Options", Selected("MainMenu"));
+		Input.mouseLeftButton = true;
+		Host.Frame();
+		Assert.Null(GameObject.Find("MainMenu"));
+		Assert.True(GameObject.Find("Options").active);
+		Assert.Equal(new Vector3(60f, 0f, 0f), GodMenu.GOD.menuCamera.transform.position);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 17: saved progress unlocks the next level and its path, shows the badge, and offers the zipper won with all majors.
 	[Fact]
 	public void SavedProgressUnlocksTheNextLevelTheBadgeAndTheWonZipper()

@@ -1,4 +1,5 @@
-// Stand-in for Unity 4's UnityEngine: the frame loop a host drives (Host), Time and the Input device.
+// Stand-in for Unity 4's UnityEngine: the frame loop a host drives (Host), Time and the Input device (with the mouse
+// and its messages).
 using System;
 using System.Collections.Generic;
 
@@ -42,8 +43,9 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: loads asked for asynchronously, fixed steps (FixedUpdate, physics), Start, Update,
-		// coroutines, animation, LateUpdate, end-of-frame coroutines, delayed destroys, a LoadLevel asked for.
+		// One frame: loads asked for asynchronously, fixed steps (FixedUpdate, physics), the mouse's messages, Start,
+		// Update, coroutines, animation, LateUpdate, rendering (the cameras' and renderers' messages), end-of-frame
+		// coroutines, delayed destroys, a LoadLevel asked for.
 		public static void Frame()
 		{
 			if (InFrame)
@@ -73,11 +75,13 @@ namespace UnityEngine
 						InFixedStep = false;
 					}
 				}
+				Input.SendMouseEvents();
 				Scene.RunStarts();
 				Scene.RunPass("Update");
 				Coroutines.Run(false);
 				Animation.Advance(Time.deltaTime);
 				Scene.RunPass("LateUpdate");
+				Camera.RenderAll();
 				Coroutines.Run(true);
 				Scene.RunDestroys();
 				Scene.RunSyncLoad();
@@ -97,7 +101,7 @@ namespace UnityEngine
 		}
 
 		// Between tests: destroys every object at once and puts the engine's state back to its start.
-		// The registered levels, FrameTime and Application.dataPath stay.
+		// The registered levels, FrameTime, the screen's size and Application.dataPath stay.
 		public static void Reset()
 		{
 			if (InFrame)
@@ -112,6 +116,8 @@ namespace UnityEngine
 			Input.Reset();
 			QualitySettings.Reset();
 			RenderSettings.Reset();
+			Camera.Reset();
+			Graphics.Reset();
 			Screen.fullScreen = false;
 			Resources.Reset();
 			exceptions.Clear();
@@ -181,11 +187,22 @@ namespace UnityEngine
 		}
 	}
 
-	// A device: the host says which buttons and keys are held and where the axes are, before each frame.
+	// A device: the host says which buttons and keys are held, where the axes are and where the mouse is, before
+	// each frame.
 	public static class Input
 	{
 		static HashSet<string> held = new HashSet<string>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		// The collider under the mouse, and the left button, at the last frame.
+		static Collider underMouse;
+		static bool mouseWasDown;
+
+		// Host: where the mouse is, in screen pixels from the bottom left corner.
+		public static Vector3 mousePosition { get; set; }
+
+		// Host: whether the mouse's left button is held.
+		public static bool mouseLeftButton { get; set; }
 
 		public static void SetButton(string name, bool held)
 		{
@@ -204,11 +221,12 @@ namespace UnityEngine
 			axes[name] = value;
 		}
 
-		// Lets go of every button and key and centres every axis.
+		// Lets go of every button and key (and the mouse's) and centres every axis.
 		public static void ReleaseAll()
 		{
 			held.Clear();
 			axes.Clear();
+			mouseLeftButton = false;
 		}
 
 		public static bool GetButton(string buttonName)
@@ -227,10 +245,49 @@ namespace UnityEngine
 			return new string[0];
 		}
 
+		// Before Update, as Unity's mouse events: the ray through Camera.main at the mouse finds the collider under
+		// it; OnMouseExit and OnMouseEnter when that collider changes, OnMouseDown on it when the left button goes down.
+		internal static void SendMouseEvents()
+		{
+			Collider hit = null;
+			Camera camera = Camera.main;
+			if (camera != null)
+			{
+				Vector3 origin, direction;
+				RaycastHit hitInfo;
+				camera.ScreenRay(mousePosition, out origin, out direction);
+				if (Physics.Raycast(origin, direction, out hitInfo, camera.farClipPlane - camera.nearClipPlane))
+				{
+					hit = hitInfo.collider;
+				}
+			}
+			if (hit != underMouse)
+			{
+				if (underMouse != null)
+				{
+					underMouse.gameObject.SendMessageInternal("OnMouseExit", null);
+				}
+				if (hit != null)
+				{
+					hit.gameObject.SendMessageInternal("OnMouseEnter", null);
+				}
+				underMouse = hit;
+			}
+			if (hit != null && mouseLeftButton && !mouseWasDown)
+			{
+				hit.gameObject.SendMessageInternal("OnMouseDown", null);
+			}
+			mouseWasDown = mouseLeftButton;
+		}
+
 		internal static void Reset()
 		{
 			held.Clear();
 			axes.Clear();
+			mousePosition = Vector3.zero;
+			mouseLeftButton = false;
+			underMouse = null;
+			mouseWasDown = false;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's UnityEngine: calling the scripts' messages (Awake, Update, SendMessage...) by name.
+// Stand-in for Unity 4's UnityEngine: calling the scripts' messages (Awake, Update, SendMessage, OnRenderImage...) by name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +19,7 @@ namespace UnityEngine
 				|| type == typeof(MonoBehaviour) || type == typeof(ScriptableObject);
 		}
 
-		// The methods of that name taking at most one parameter, public or private, most derived class first.
+		// The methods of that name taking at most two parameters, public or private, most derived class first.
 		static MethodInfo[] Methods(Type type, string name)
 		{
 			Dictionary<string, MethodInfo[]> byName;
@@ -36,7 +36,7 @@ namespace UnityEngine
 				{
 					foreach (MethodInfo m in t.GetMethods(Declared))
 					{
-						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1)
+						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 2)
 						{
 							found.Add(m);
 						}
@@ -53,6 +53,16 @@ namespace UnityEngine
 		{
 			MethodInfo m = Plain(target.GetType(), name);
 			return m == null ? null : Finish(target, Invoke(m, target, null));
+		}
+
+		// A message of two arguments (OnRenderImage(source, destination)).
+		internal static void Call(Object target, string name, object first, object second)
+		{
+			MethodInfo m = Array.Find(Methods(target.GetType(), name), x => x.GetParameters().Length == 2);
+			if (m != null)
+			{
+				Invoke(m, target, new object[] { first, second });
+			}
 		}
 
 		static MethodInfo Plain(Type type, string name)

@@ -1,4 +1,5 @@
-// Stand-in for Unity 4's UnityEngine: layers, screen, quality and render settings, gizmos, Graphics and the script attributes.
+// Stand-in for Unity 4's UnityEngine: layers, screen (size, full screen), quality and render settings, gizmos, Graphics
+// (Blit's last material kept) and the script attributes.
 using System;
 
 namespace UnityEngine
@@ -27,6 +28,11 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static bool fullScreen { get; set; }
+
+		// Host: the screen's size in pixels (fixed; the cameras' views and the mouse are over it).
+		public static int width { get; set; } = 1024;
+
+		public static int height { get; set; } = 768;
 	}
 
 	public enum QualityLevel
@@ -99,10 +105,20 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn; Blit keeps what it last drew with, for reading back.
 	public static class Graphics
 	{
+		// Read back: a copy of the material the last Blit drew with, with its values as they were then.
+		public static Material lastBlitMaterial { get; private set; }
+
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
 		{
+			lastBlitMaterial = new Material(mat);
+		}
+
+		internal static void Reset()
+		{
+			lastBlitMaterial = null;
 		}
 	}
 
