@@ -938,7 +938,9 @@ public static class Scenes
 		SwitchableSpawn spawn = Add<SwitchableSpawn>(zone, zone.gameObject);
 		spawn.objectToSpawn = crate;
 		spawn.spawnPosition = bridge.transform;
-		Add<SwitchableEnableDisableObjects>(zone, zone.gameObject).objects.Add(bridge);
+		SwitchableEnableDisableObjects show = Add<SwitchableEnableDisableObjects>(zone, zone.gameObject);
+		show.objects.Add(bridge);
+		show.enable = true;
 		Add<SwitchableDestory>(zone, zone.gameObject).objectsToDestroy.Add(rock);
 		SwitchableReplaceObject replace = Add<SwitchableReplaceObject>(zone, statue);
 		replace.replacementObject = rubble;

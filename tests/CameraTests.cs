@@ -12,20 +12,6 @@ public class CameraTests : Play
 		return go;
 	}
 
-	// A TriggerZone at x = 3 that the boy starts, showing the area at (20, 8) for a second.
-	static void CameraMoveZone()
-	{
-		GameObject zone = Zone(3f);
-		TriggerZone trigger = zone.AddComponent<TriggerZone>();
-		trigger.triggeredByBoy = true;
-		SwitchableCameraMove move = zone.AddComponent<SwitchableCameraMove>();
-		move.areaToVisit = new GameObject("Area").transform;
-		move.areaToVisit.position = new Vector3(20f, 8f, 0f);
-		move.finishTime = 1f;
-		trigger.triggerObjects.Add(move);
-		zone.SetActive(true);
-	}
-
 	// Job 15 / issue 7: follows the boy walking right, higher by a TriggerCameraAdjustment while he is in it.
 	[Fact]
 	public void FollowsTheBoyAndRisesInAnAdjustmentTrigger()
@@ -50,13 +36,13 @@ public class CameraTests : Play
 	[Fact]
 	public void CameraMoveVisitsItsAreaAndComesBack()
 	{
-		Start();
-		CameraMoveZone();
-		Frames(30, "Right");
-		Assert.Equal(20f, Cam.x, 1);
-		Assert.Equal(8f, Cam.y, 1);
+		Start(Scenes.Level2);
+		PlaceBoy(54f);
+		Frames(15, "Right");
+		Assert.Equal(94f, Cam.x, 1);
+		Assert.Equal(6f, Cam.y, 1);
 		Frames(50);
-		Assert.Equal(0f, Cam.x, 1);
+		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);
 		Assert.Equal(2f, Cam.y, 1);
 		Assert.Empty(Host.Exceptions);
 	}

@@ -148,29 +148,18 @@ public class HelperTests : Play
 	[Fact]
 	public void FollowersKeepUpWithWhatTheyFollow()
 	{
-		Start();
-		BubbleFollower boyBubble = new GameObject("BoyBubble").AddComponent<BubbleFollower>();
-		BubbleFollower girlBubble = new GameObject("GirlBubble").AddComponent<BubbleFollower>();
-		girlBubble.followPlayer = false;
-		girlBubble.followGirl = true;
-		ObjectFollower follower = new GameObject("Follower").AddComponent<ObjectFollower>();
-		follower.objectToFollow = Boy.gameObject;
-		follower.followMovement = true;
-		ObjectFollower placed = new GameObject("Placed").AddComponent<ObjectFollower>();
-		placed.objectToFollow = Boy.gameObject;
-		MoveWithMe mover = new GameObject("Mover").AddComponent<MoveWithMe>();
-		mover.transform.position = new Vector3(0f, 5f, 0f);
-		mover.moveInAxis = new Vector3(1f, 0f, 0f);
-		mover.offset = new Vector3(2f, 0f, 0f);
-
+		Start(Scenes.Level2);
 		Frames(40, "Right");
+
 		Vector3 boy = Boy.transform.position;
 		Assert.True(Girl.transform.eulerAngles.y < 180f);
+		BubbleFollower boyBubble = GameObject.Find("BoyBubble").GetComponent<BubbleFollower>();
+		BubbleFollower girlBubble = GameObject.Find("GirlBubble").GetComponent<BubbleFollower>();
 		Near(boy + boyBubble.boyOffset, boyBubble.transform.position);
 		Near(Girl.transform.position + girlBubble.girlOffset, girlBubble.transform.position);
-		Near(boy, follower.transform.position);
-		Near(Scenes.Checkpoint0Position, placed.transform.position);
-		Near(new Vector3(boy.x + 2f, 5f, 0f), mover.transform.position);
+		Near(boy, GameObject.Find("BoyLight").transform.position);
+		Near(Scenes.Checkpoint0Position, GameObject.Find("StartSign").transform.position);
+		Near(new Vector3(boy.x + 2f, 12f, 10f), GameObject.Find("Clouds").transform.position);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -209,37 +198,30 @@ public class HelperTests : Play
 	[Fact]
 	public void FastMovingPlatformTakesTheBoyAlong()
 	{
-		Start();
-		GameObject platform = Box("FastPlatform", new Vector3(5.5f, 1f, 0f), new Vector3(0f, 1f, 0f), new Vector3(3f, 2f, 4f), true);
-		BoxCollider floor = platform.AddComponent<BoxCollider>();
-		floor.center = new Vector3(0f, -0.25f, 0f);
-		floor.size = new Vector3(3f, 0.5f, 4f);
-		platform.AddComponent<FastMovingPlatform>();
+		Start(Scenes.Level2);
+		PlaceBoy(72.5f);
 
 		Frames(5);
 		Frames(10, "Jump", "Right");
 		Frames(22, "Right");
 		Frames(8);
-		Assert.Same(platform.transform, Boy.transform.parent);
+		Assert.Same(GameObject.Find("FastMovingPlatform").transform, Boy.transform.parent);
 		Frames(80, "Right");
 		Assert.Null(Boy.transform.parent);
 	}
 
-	// Job 22: the step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood on a crate.
+	// Job 22: the step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood (Platform_DropThrough).
 	[Fact]
 	public void FootstepsSoundByGroundMaterial()
 	{
 		Start();
-		GameObject crate = Box("Crate", new Vector3(5.5f, 0f, 0f), new Vector3(0f, 0.5f, 0f), new Vector3(3f, 1f, 4f), false);
-		crate.layer = LayerMask.NameToLayer("Floor");
-		crate.AddComponent<GroundMaterial>().isWood = true;
 		Frames(5);
 		Messenger.Invoke("SFX_Boy_JumpLand");
 		Assert.True(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_GRASS));
 		Assert.False(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_WOOD));
-		Frames(10, "Jump", "Right");
-		Frames(30, "Right");
-		Assert.Equal(1f, Boy.transform.position.y, 1);
+		PlaceBoy(35f, 3f);
+		Frames(10);
+		Assert.Equal(3f, Boy.transform.position.y, 1);
 		Messenger.Invoke("SFX_Boy_JumpLand");
 		Assert.True(Posted(GlobalNames.AUDIO_SFX_BOY_FOOTSTEPS_WOOD));
 	}

@@ -29,8 +29,8 @@ public class InputTests : MovementPlay
 	[Fact]
 	public void SwitchableLockInputStopsHimUntilItsDurationEnds()
 	{
-		Settle();
-		LockZone(BQInput.Controls.Right, BQInput.Controls.DoubleJump);
+		Start(Scenes.Level2);
+		PlaceBoy(50f);
 		Assert.True(Until(60, () => BQInput.Locked[(int)BQInput.Controls.Right], "Right") < 60);
 		float x = Boy.transform.position.x;
 		Frames(5, "Right");
@@ -94,18 +94,6 @@ public class InputTests : MovementPlay
 		Assert.True(Boy.transform.position.x > Scenes.Checkpoint0Position.x + 0.5f);
 		Assert.Empty(Host.Exceptions);
 		Assert.True(dying >= Boy.Settings.DieTime / 0.02f - 2, "he was dying for " + dying + " frames");
-	}
-
-	static void LockZone(params BQInput.Controls[] controls)
-	{
-		GameObject zone = Box("LockZone", new Vector3(3f, 0f, 0f), new Vector3(0f, 5f, 0f), new Vector3(1f, 10f, 4f), true);
-		TriggerZone trigger = zone.AddComponent<TriggerZone>();
-		trigger.triggeredByBoy = true;
-		SwitchableLockInput lockInput = zone.AddComponent<SwitchableLockInput>();
-		lockInput.controlsToLock.AddRange(controls);
-		lockInput.lockInput = true;
-		lockInput.lockDuration = 1f;
-		trigger.triggerObjects.Add(lockInput);
 	}
 
 	static void Axis(int n, float value)

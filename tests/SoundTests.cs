@@ -31,18 +31,14 @@ public class SoundTests : Play
 	[Fact]
 	public void EnvironmentFadeUsesEachSoundsRate()
 	{
-		Start();
-		TriggerZone zone = Zone(-2f);
-		SwitchableSoundfade fade = Fade(zone, GlobalNames.AUDIO_ENVIRONMENT_1, GlobalNames.AUDIO_ENVIRONMENT_2);
-		fade.changeTheme = false;
-		fade.changeEnv = true;
-		fade.fadingResolution = 0.2f;
-		fade.oldSound.fadeOutValue = 5f;
-		fade.newSound.fadeInValue = 5f;
-		zone.gameObject.SetActive(true);
+		Start(Scenes.Level2);
+		PlaceBoy(57.5f);
 
-		Frames(15, "Left");
+		Frames(10, "Right");
 		Frames(10);
+		Assert.Equal(0.6f, Audio(GlobalNames.AUDIO_ENVIRONMENT_1).Volume, 2);
+		Assert.Equal(0.4f, Audio(GlobalNames.AUDIO_ENVIRONMENT_2).Volume, 2);
+		Frames(40);
 
 		Assert.False(Audio(GlobalNames.AUDIO_ENVIRONMENT_1).IsPlaying);
 		Assert.Equal(GlobalNames.AUDIO_ENVIRONMENT_2, GlobalParameters.CurrentPlayingEnv);
