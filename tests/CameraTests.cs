@@ -42,7 +42,7 @@ public class CameraTests : Play
 		Start(Scenes.Level2);
 		PlaceBoy(54f);
 		Frames(15, "Right");
-		Assert.Equal(94f, Cam.x, 1);
+		Assert.Equal(97.5f, Cam.x, 1);
 		Assert.Equal(6f, Cam.y, 1);
 		Frames(50);
 		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);

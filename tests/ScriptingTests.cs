@@ -151,9 +151,9 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerDamageZone lowers the mood once per visit of the boy and pops the balloon of the girl let go.
+	// Job 13: TriggerDamageZone lowers the mood once per visit of the boy and pops the balloon of the girl let go (over the trampoline).
 	[Fact]
-	public void DamageZonesLowerTheMoodAndPopTheBalloon()
+	public void DamageZonesLowerTheMoodAndPopTheBalloonOverTheTrampoline()
 	{
 		Start(Scenes.Level2);
 		PlaceBoy(82f);
@@ -161,12 +161,23 @@ public class ScriptingTests : Play
 		Frames(25, "Right");
 		Frames(30);
 		Assert.True(Girl.CurrentJoyState is StateBalloonMoodGrumpy);
-		PlaceBoy(94f);
+		PlaceBoy(90f);
+		Frames(46, "Right");
 		Frames(1, "GirlInteraction");
-		Frames(60);
+		for (int i = 0; i < 150 && !(Girl.CurrentMovementState is StateBalloonTrampoline); i++)
+			Frames(1);
 
 		Assert.True(Girl.AnimationBlend.popParticleSystem.active);
 		Assert.True(Girl.CurrentJoyState is StateBalloonMoodGrumpy);
+		// Job 7: she falls onto the trampoline and bounces up, then falls again, unhurt.
+		Assert.IsType<StateBalloonTrampoline>(Girl.CurrentMovementState);
+		Assert.True(Posted(GlobalNames.AUDIO_SFX_GENERAL_TRAMPOLINE));
+		float low = Girl.transform.position.y;
+		Frames(20);
+		Assert.True(Girl.transform.position.y > low + 1f);
+		Frames(30);
+		Assert.IsType<StateBalloonFall>(Girl.CurrentMovementState);
+		Assert.IsType<StateBalloonTrampoline>(Girl.PreviousMovementState);
 		Assert.Empty(Host.Exceptions);
 	}
 
