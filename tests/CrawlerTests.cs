@@ -70,20 +70,16 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 10: the thrown girl kills a crawler in her way (one standing at its walkpoint, as tall as her flight).
+	// Job 10: the thrown girl kills the crawler in her way (w2_level1's, on the pedestal at the height of her flight).
 	[Fact]
 	public void ThrownGirlKillsTheCrawler()
 	{
-		Begin();
-		crawler.walkSpeed = 0f;
-		crawler.followBoyOnDistance = 0f;
-		BoxCollider body = crawler.GetComponent<BoxCollider>();
-		body.center = new Vector3(0f, 1.5f, 0f);
-		body.size = new Vector3(1.2f, 3f, 1f);
-		FramesUntil(() => Boy.transform.position.x >= 10f, "Right");
-		Frames(10);
+		Start(Scenes.Level2);
+		PlaceBoy(66f);
+		CrawlerController crawler = GameObject.Find("Crawler_02").GetComponent<CrawlerController>();
+		Frames(20, "Right");
 
-		Frames(1, "ThrowGirl");
+		Frames(1, "Right", "ThrowGirl");
 		FramesUntil(() => crawler.CurrentState is StateCrawlerDie);
 		Assert.IsType<StateBalloonThrow>(Girl.CurrentMovementState);
 		Assert.IsType<StateBalloonMoodMotivated>(Mood);

@@ -102,30 +102,6 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 20: TriggerOnFinishLevel loads the next level when the boy comes with the girl, and not without her.
-	[Fact]
-	public void TheNextLevelLoadsOnlyWhenTheBoyBringsTheGirl()
-	{
-		StartWithNextLevelTrigger();
-		Press("GirlInteraction");
-		WalkRight(3f, 8f);
-		Frames(2);
-		Assert.Equal(Scenes.Level1, Application.loadedLevelName);
-
-		StartWithNextLevelTrigger();
-		WalkRight(3f, 8f);
-		Frames(2);
-		Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	static void StartWithNextLevelTrigger()
-	{
-		Start();
-		Box("NextLevelTrigger", new Vector3(6f, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(1f, 4f, 4f), true).AddComponent<TriggerOnFinishLevel>().nextLevel = 0;
-		Frames(2);
-	}
-
 	// Press and release a button.
 	static void Press(string button)
 	{

@@ -163,21 +163,22 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 22: DisableOnOutScreen switches the crawler's scripts off out of the screen, and on again when seen.
+	// Job 22: DisableOnOutScreen switches w2_level1's first crawler's scripts off once the camera leaves it, on again when it is back.
 	[Fact]
 	public void OutOfScreenCrawlerIsSwitchedOff()
 	{
-		Start();
+		Start(Scenes.Level2);
 		GameObject crawler = GameObject.Find("Crawler_01");
-		crawler.AddComponent<DisableOnOutScreen>();
-		Frames(1);
 		CrawlerController controller = crawler.GetComponent<CrawlerController>();
-		crawler.SendMessage("OnBecameInvisible", null);
+		Frames(1);
+		PlaceBoy(28f);
+		Frames(5);
 		Vector3 at = crawler.transform.position;
 		Frames(20);
 		Assert.False(controller.enabled);
+		Assert.True(crawler.active);
 		Near(at, crawler.transform.position);
-		crawler.SendMessage("OnBecameVisible", null);
+		PlaceBoy(0f);
 		Frames(20);
 		Assert.True(controller.enabled);
 		Assert.True(Vector3.Distance(at, crawler.transform.position) > 0.5f);

@@ -17,33 +17,20 @@ public class MoodTests : GirlPlay
 			&& Mathf.Abs(offset.y - position.y / material.mainTexture.height) < 1e-5f;
 	}
 
-	static void AddCoins(params float[] xs)
-	{
-		foreach (float x in xs)
-		{
-			GameObject coin = new GameObject("Coin_Added");
-			coin.tag = GlobalNames.TAG_COIN;
-			coin.transform.position = new Vector3(x, 1f, 0f);
-			coin.AddComponent<SphereCollider>().isTrigger = true;
-			coin.AddComponent<MeshRenderer>().material = new Material();
-			coin.AddComponent<Coin>();
-		}
-	}
-
+	// w2_level1's ten coins in a row, from x 4 to 13.
 	static void CollectTenCoins()
 	{
-		AddCoins(1f, 2f, 6f, 7f, 8f);
-		Frames(95, "Right");
+		Start(Scenes.Level2);
+		for (int i = 0; i < 200 && !(Girl.CurrentJoyState is StateBalloonMoodEnthusiastic); i++)
+			Frames(1, "Right");
+		Frames(1);
 	}
 
 	// Job 8: ten coins collected fast make her enthusiastic: double points, the HUD, until the timer runs out.
 	[Fact]
 	public void TenCoinsCollectedFastStartTheSuperModeUntilItsTimeRunsOut()
 	{
-		Start();
-		AddCoins(-2f, -3f);
 		CollectTenCoins();
-		Assert.IsType<StateBalloonMoodEnthusiastic>(Girl.CurrentJoyState);
 		Assert.True(Score.superModeTimerActive);
 		Assert.Equal(100, Score.CurrentScore);
 		Assert.True(Shows(UI.moodPlane, "state3"));
@@ -51,8 +38,8 @@ public class MoodTests : GirlPlay
 		Assert.True(Boy.particleTrailEnthusiastic.active);
 		Assert.True(Posted("Theme_Enthusiastic_OneShot"));
 
-		Frames(80, "Left", "Sprint");
-		Assert.Equal(140, Score.CurrentScore);
+		Frames(40, "Right");
+		Assert.Equal(160, Score.CurrentScore);
 
 		Frames(400);
 		Assert.IsType<StateBalloonMoodMotivated>(Girl.CurrentJoyState);
@@ -81,7 +68,6 @@ public class MoodTests : GirlPlay
 	[Fact]
 	public void HurtInSuperModeSheEndsItMotivated()
 	{
-		Start();
 		CollectTenCoins();
 		DropHer("Left");
 		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);

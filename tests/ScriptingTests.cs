@@ -123,31 +123,43 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerOnFinishLevel with no level set loads the one after this in build order (FinishTests: the girl rule).
+	// Jobs 13, 20: TriggerOnFinishLevel at w2_level1's end loads the next level in build order (demoEnd), only with the girl.
 	[Fact]
-	public void FinishLevelLoadsTheNextInBuildOrder()
+	public void FinishLevelLoadsTheNextInBuildOrderWithTheGirl()
 	{
-		Start();
-		Wake(Zone<TriggerOnFinishLevel>(-2f));
+		Start(Scenes.Level2);
+		PlaceBoy(116f);
+		Frames(1, "GirlInteraction");
+		Frames(60, "Right");
+		Assert.Equal(Scenes.Level2, Application.loadedLevelName);
 
-		Frames(20, "Left");
-
-		Assert.Equal(3, Application.loadedLevel);
+		Start(Scenes.Level2);
+		PlaceBoy(116f);
+		Frames(60, "Right");
+		Assert.Equal(Scenes.DemoEnd, Application.loadedLevelName);
+		Assert.Equal(4, Application.loadedLevel);
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerFinish loads its level when something walks in.
+	// Jobs 13, 20: at the demo's end there is no pause menu, the crawler hurts nobody, the TriggerFinish loads the main
+	// menu, and HighestLevel is not raised.
 	[Fact]
-	public void FinishTriggerLoadsItsLevel()
+	public void DemoEndHasNoMenuNoHarmAndLeadsBackToTheMainMenu()
 	{
-		Start();
-		TriggerFinish finish = Zone<TriggerFinish>(-2f);
-		finish.levelToLoad = Scenes.MainMenu;
-		Wake(finish);
-
-		Frames(30, "Left");
+		GlobalParameters.HighestLevel = 3;
+		Start(Scenes.DemoEnd);
+		Frames(1, "MenuShow");
+		Assert.False(God.GOD.IngameMenuObject.active);
+		for (int i = 0; i < 400 && Application.loadedLevelName == Scenes.DemoEnd; i++)
+		{
+			Assert.False(Boy.IsPushedFromEnemy);
+			Assert.IsType<StateBalloonMoodMotivated>(Girl.CurrentJoyState);
+			Frames(1, "Right");
+		}
 
 		Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
+		Assert.Equal(3, GlobalParameters.HighestLevel);
+		Assert.Contains("HighestLevel=\"3\"", System.IO.File.ReadAllText(SavePath("levelSettings.xml")));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -203,18 +215,5 @@ public class ScriptingTests : Play
 			xs.Add((float)System.Math.Round(crate.transform.position.x));
 		xs.Sort();
 		return xs.ToArray();
-	}
-
-	static T Zone<T>(float x) where T : Component
-	{
-		GameObject go = Box(typeof(T).Name, new Vector3(x, 0f, 0f), new Vector3(0f, 1.1f, 0f), new Vector3(1f, 2f, 4f), true);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
-	static void Wake(params Object[] objects)
-	{
-		foreach (Object o in objects)
-			(o is Component ? (o as Component).gameObject : o as GameObject).SetActive(true);
 	}
 }
