@@ -1,7 +1,7 @@
 // The example host: starts a scene on the engine stand-in, feeds the input device from standard input and
 // prints what the game did, one line a frame.
 //
-//   dotnet run --project example [level]      level: w1_level1 (default), mainMenu, loadingScreen
+//   dotnet run --project example [level]      level: w1_level1 (default), w2_level1, demoEnd, mainMenu, loadingScreen
 //
 // Each line of standard input is one frame: the buttons held during it, by the names the game reads
 // (Left Right Up Down Jump Sprint SlowFall Attack GirlInteraction ThrowGirl MenuShow MenuSelect), separated by
@@ -10,7 +10,9 @@
 // game hears it through the camera (OnMouseEnter, OnMouseDown on the button under it). It stops at the end of the
 // input. Each output line is
 //   <frame> <loaded level> boy=(<x>, <y>) <boy's state> girl=<movement state> mood=<mood state> score=<score>
-// ("-" where the loaded level has no such thing, e.g. in the menu). The game's log goes to standard error.
+//   cam=(<x>, <y>) sounds=<the sounds started in the frame>
+// ("-" where the loaded level has no such thing, e.g. in the menu; no cam or sounds where there are none).
+// The game's log goes to standard error.
 // It also stops when the game quits (Application.Quit, the main menu's quit question).
 using System;
 using System.Collections.Generic;
@@ -70,8 +72,9 @@ public static class Program
 				}
 				held = now;
 
+				int posted = Fabric.EventManager.Instance.Posted.Count;
 				Host.Frame();
-				Console.WriteLine(Describe());
+				Console.WriteLine(Describe() + Sounds(posted));
 				if (Host.QuitRequested)
 				{
 					break;
@@ -141,7 +144,26 @@ public static class Program
 			score = "score=" + God.GOD.LevelScoreManager.CurrentScore.ToString(c);
 		}
 
-		return Host.FrameCount.ToString(c) + " " + Application.loadedLevelName + " " + boy + " " + girl + " " + score;
+		string camera = "";
+		if (Camera.main != null)
+		{
+			Vector3 p = Camera.main.transform.position;
+			camera = string.Format(c, " cam=({0:F2}, {1:F2})", p.x, p.y);
+		}
+		return Host.FrameCount.ToString(c) + " " + Application.loadedLevelName + " " + boy + " " + girl + " " + score + camera;
+	}
+
+	// The sounds the game started during the frame (the Fabric events posted to play), after the first one posted.
+	static string Sounds(int first)
+	{
+		List<string> names = new List<string>();
+		List<Fabric.PostedEvent> posted = Fabric.EventManager.Instance.Posted;
+		for (int i = first; i < posted.Count; i++)
+		{
+			if (posted[i].action == Fabric.EventAction.PlaySound && !string.IsNullOrEmpty(posted[i].eventName))
+				names.Add(posted[i].eventName);
+		}
+		return names.Count > 0 ? " sounds=" + string.Join(",", names) : "";
 	}
 
 	static string StateName(object state)

@@ -1039,10 +1039,11 @@ public static class Scenes
 		lockInput.lockDuration = 1f;
 	}
 
-	// 56: a camera zone: the camera shows the trampoline ahead for a second, then comes back to the boy.
+	// 56: a camera zone: the camera shows the trampoline ahead for a second, then comes back to the boy (the zone is
+	// wide enough for the boy to walk in it for that second: SwitchableCameraMove updates only while he is in it).
 	static void BuildCameraZone(GameObject level, float x)
 	{
-		TriggerZone zone = BoyZone("CameraZone", level, x, new Vector3(2f, 4f, 4f));
+		TriggerZone zone = BoyZone("CameraZone", level, x, new Vector3(6f, 4f, 4f));
 		zone.triggerOnce = true;
 		SwitchableCameraMove move = Add<SwitchableCameraMove>(zone, zone.gameObject);
 		move.areaToVisit = Obj("TrampolineView", level, Vector3.zero).transform;
