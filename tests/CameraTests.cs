@@ -8,24 +8,16 @@ public class CameraTests : Play
 	// The grayscale amount the camera's image effect last drew with.
 	static float Gray { get { return Graphics.lastBlitMaterial.GetFloat("_EffectAmount"); } }
 
-	static GameObject Zone(float x)
-	{
-		GameObject go = Box("Zone", new Vector3(x, 0f, 0f), new Vector3(0f, 2f, 0f), new Vector3(2f, 4f, 4f), true);
-		go.SetActive(false);
-		return go;
-	}
-
-	// Job 15 / issue 7: follows the boy walking right, higher by a TriggerCameraAdjustment while he is in it.
+	// Job 15 / issue 7: follows the boy walking right, higher by w1_level1's TriggerCameraAdjustment (x 55) while he is in it.
 	[Fact]
 	public void FollowsTheBoyAndRisesInAnAdjustmentTrigger()
 	{
 		Start();
-		GameObject zone = Zone(7f);
-		zone.AddComponent<TriggerCameraAdjustment>().adjustmenDirection = new Vector3(0f, 1f, 0f);
-		zone.SetActive(true);
+		PlaceBoy(48f);
+		Frames(60);
 
 		Frames(70, "Right");
-		Assert.InRange(Boy.transform.position.x, 6f, 7.5f);
+		Assert.InRange(Boy.transform.position.x, 54f, 55.5f);
 		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);
 		Assert.Equal(3f, Cam.y, 1);
 		Frames(40, "Right");
