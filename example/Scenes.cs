@@ -92,7 +92,7 @@ public static class Scenes
 
 	static void BuildLevel1()
 	{
-		Dictionary<string, GameObject> sounds = BuildLevelBase(Checkpoint0Position, Level1Groups);
+		Dictionary<string, GameObject> sounds = BuildLevelBase(Level1Groups);
 		BuildGeometry();
 		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
 		BuildCheckpoint("Checkpoint_1", 1, Checkpoint1Position);
@@ -127,9 +127,9 @@ public static class Scenes
 	}
 
 	// The parts every level shares: GOD (settings, score, UI, dialogues), the sound and the voices, the enemy
-	// manager, the loader groups, the camera with the in-game UI, the girl, and the boy where the level starts.
+	// manager, the loader groups, the camera with the in-game UI, the girl, and the boy at checkpoint 0.
 	// Returns the sounds by event name.
-	static Dictionary<string, GameObject> BuildLevelBase(Vector3 start, Action<GameObject>[] groups)
+	static Dictionary<string, GameObject> BuildLevelBase(Action<GameObject>[] groups)
 	{
 		Texture2D uiAtlas = new Texture2D(1024, 1024);
 		uiAtlas.name = "tex_ingameGUI";
@@ -183,7 +183,7 @@ public static class Scenes
 		}
 
 		// The camera with the in-game UI in front of it.
-		GameObject camera = Obj("Main Camera", null, start + new Vector3(0f, 2f, -20f));
+		GameObject camera = Obj("Main Camera", null, new Vector3(0f, 2f, -20f));
 		camera.tag = GlobalNames.TAG_MAINCAMERA;
 		camera.AddComponent<Camera>();
 		camera.AddComponent<BQCamera>();
@@ -196,8 +196,8 @@ public static class Scenes
 
 		// The girl before the boy: the boy's animation script reads her GirlAnimationBlend in its Awake.
 		GameObject girlCenter;
-		BalloonController girl = BuildGirl(start, out girlCenter);
-		BuildBoy(start, girl, girlCenter);
+		BalloonController girl = BuildGirl(out girlCenter);
+		BuildBoy(girl, girlCenter);
 		return sounds;
 	}
 
@@ -226,14 +226,7 @@ public static class Scenes
 	{
 		GameObject level = Obj("Level", null, Vector3.zero);
 
-		GameObject floor = Obj("Floor", level, new Vector3(45f, 0f, 0f));
-		floor.tag = GlobalNames.TAG_FLOOR;
-		floor.layer = LayerFloor;
-		BoxCollider floorBox = floor.AddComponent<BoxCollider>();
-		floorBox.center = new Vector3(0f, -0.5f, 0f);
-		floorBox.size = new Vector3(140f, 1f, 10f);	// x from -25 to 115, top at y = 0
-		floor.AddComponent<MeshRenderer>().material = Mat("mat_Ground", null);
-		floor.AddComponent<GroundMaterial>();
+		Floor(level, -25f, 115f);
 
 		Wall("Wall_Start", level, -12f);
 		Wall("Wall_End", level, 110f);
@@ -337,10 +330,10 @@ public static class Scenes
 		right.AddComponent<WaypointDrawer>();
 	}
 
-	static BalloonController BuildGirl(Vector3 start, out GameObject center)
+	static BalloonController BuildGirl(out GameObject center)
 	{
 		// Saved as she is while the boy holds her: kinematic, her collider a trigger.
-		GameObject girl = Obj("Girl", null, start + new Vector3(-0.6f, 1.6f, 0f));
+		GameObject girl = Obj("Girl", null, new Vector3(-0.6f, 1.6f, 0f));
 		girl.tag = GlobalNames.TAG_GIRL;
 		girl.layer = LayerPlay;
 		SphereCollider body = girl.AddComponent<SphereCollider>();
@@ -389,9 +382,9 @@ public static class Scenes
 		return controller;
 	}
 
-	static void BuildBoy(Vector3 start, BalloonController girl, GameObject girlCenter)
+	static void BuildBoy(BalloonController girl, GameObject girlCenter)
 	{
-		GameObject boy = Obj("Boy", null, start);
+		GameObject boy = Obj("Boy", null, Checkpoint0Position);
 		boy.tag = GlobalNames.TAG_PLAYER;
 		boy.layer = LayerPlay;
 		boy.transform.eulerAngles = new Vector3(0f, 90f, 0f);	// facing right: GirlRotationAxes.x
@@ -580,12 +573,8 @@ public static class Scenes
 
 	static void CameraLock(string name, GameObject parent, float x, TriggerCameraLock.LockDirection direction)
 	{
-		GameObject go = Obj(name, parent, new Vector3(x, 0f, 0f));
+		GameObject go = Zone(name, parent, x, new Vector3(1f, 10f, 4f));
 		go.tag = GlobalNames.TAG_CAMERA_BOUNDARY;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 5f, 0f);
-		box.size = new Vector3(1f, 10f, 4f);
 		go.AddComponent<TriggerCameraLock>().lockDirection = direction;
 	}
 
@@ -677,13 +666,8 @@ public static class Scenes
 	// The end of the level: the finishing screen, then on to the second level through the loading screen.
 	static void BuildFinish()
 	{
-		GameObject finish = Obj("FinishTrigger", null, new Vector3(100f, 0f, 0f));
-		BoxCollider box = finish.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.center = new Vector3(0f, 2f, 0f);
-		box.size = new Vector3(2f, 4f, 4f);
-		TriggerZone zone = finish.AddComponent<TriggerZone>();
-		zone.triggeredByBoy = true;
+		TriggerZone zone = BoyZone("FinishTrigger", null, 100f, new Vector3(2f, 4f, 4f));
+		GameObject finish = zone.gameObject;
 		zone.triggerOnce = true;
 		zone.executeTriggerExit = false;
 		SwitchableLoadFinishingScreen finishingScreen = finish.AddComponent<SwitchableLoadFinishingScreen>();
@@ -771,11 +755,11 @@ public static class Scenes
 	// The second level: along one route from its start, one use of each level part that the first level has
 	// not (the x of each is in the comments), ten coins in a row for the super mode, a crawler at the height of
 	// the thrown girl, the trampoline, and at its end the way on to the next level in build order (demoEnd).
-	public static readonly Vector3 Level2Checkpoint1Position = new Vector3(104f, 0f, 0f);
+	static readonly Vector3 Level2Checkpoint1Position = new Vector3(104f, 0f, 0f);
 
 	static void BuildLevel2()
 	{
-		Dictionary<string, GameObject> sounds = BuildLevelBase(Checkpoint0Position, Level2Groups);
+		Dictionary<string, GameObject> sounds = BuildLevelBase(Level2Groups);
 		// The crawler that DisableOnOutScreen switches is seen further away than the enemy manager's distance.
 		GameObject.FindGameObjectWithTag(GlobalNames.TAG_GOD).GetComponent<BQSettings>().settingsEnemies.DisableAtDistance = 40f;
 		GameObject level = Obj("Level", null, Vector3.zero);
@@ -1110,7 +1094,7 @@ public static class Scenes
 	// The end of the demo: the shared parts and one crawler, and the way back to the main menu.
 	static void BuildDemoEnd()
 	{
-		BuildLevelBase(Checkpoint0Position, DemoEndGroups);
+		BuildLevelBase(DemoEndGroups);
 		GameObject level = Obj("Level", null, Vector3.zero);
 		Floor(level, -20f, 40f);
 		Wall("Wall_Start", level, -15f);
