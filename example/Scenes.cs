@@ -13,7 +13,7 @@ public static class Scenes
 	// 0 the main menu, 1 the loading screen, 2 the first level, 3 the second level, 4 the end of the demo,
 	// 5 the in-game menu that God loads additively.
 	// GodMenu unlocks level button i once HighestLevel (the highest loadedLevel played) is above i + 1, so the
-	// first level has index 2 and the second index 3 (TriggerOnFinishLevel's ++level goes on to the next).
+	// first level has index 2 and the second index 3; demoEnd's TriggerOnFinishLevel goes back to index 0.
 	public const string MainMenu = "mainMenu";
 	public const string LoadingScreen = GlobalNames.SCENE_LOADING_SCREEN;
 	public const string Level1 = GlobalNames.SCENE_LEVEL_W1_LEVEL1;
@@ -99,7 +99,7 @@ public static class Scenes
 		BuildLevelScripting(sounds);
 		BuildDoorkeeper();
 		BuildSpiderArena(sounds);
-		BuildFinish();
+		BuildFinish(null, 100f, Level2);
 	}
 
 	// The level's resources, one loader group per checkpoint: the coins and enemies from that checkpoint to the
@@ -663,16 +663,16 @@ public static class Scenes
 		controller.musicFade = fade;
 	}
 
-	// The end of the level: the finishing screen, then on to the second level through the loading screen.
-	static void BuildFinish()
+	// The end of a level: the finishing screen, then on to the next level through the loading screen.
+	static void BuildFinish(GameObject parent, float x, string nextLevel)
 	{
-		TriggerZone zone = BoyZone("FinishTrigger", null, 100f, new Vector3(2f, 4f, 4f));
+		TriggerZone zone = BoyZone("FinishTrigger", parent, x, new Vector3(2f, 4f, 4f));
 		GameObject finish = zone.gameObject;
 		zone.triggerOnce = true;
 		zone.executeTriggerExit = false;
 		SwitchableLoadFinishingScreen finishingScreen = finish.AddComponent<SwitchableLoadFinishingScreen>();
 		SwitchableLoadLevel next = finish.AddComponent<SwitchableLoadLevel>();
-		next.levelToLoad = Level2;
+		next.levelToLoad = nextLevel;
 		finishingScreen.SwitchablesOnFinish.Add(next);
 		zone.triggerObjects.Add(finishingScreen);
 	}
@@ -781,10 +781,10 @@ public static class Scenes
 		BuildCameraZone(level, 56f);
 		BuildEnvironmentFader(level, sounds, 60f);
 		BuildSparks(level, 64f);
-		// 70: the pedestal of Crawler_02 (loader group 0), 74: a fast moving platform.
+		// 70: the pedestal of Crawler_02 (loader group 0), 76: a fast moving platform.
 		Pedestal(level, 70f);
+		// not on the floor's layer: the girl in its trigger would push the boy as a wall does
 		GameObject platform = Obj("FastMovingPlatform", level, new Vector3(76f, 1f, 0f));
-		platform.layer = LayerFloor;
 		BoxCollider stand = platform.AddComponent<BoxCollider>();
 		stand.isTrigger = true;
 		stand.center = new Vector3(0f, 1f, 0f);
@@ -794,12 +794,21 @@ public static class Scenes
 		floor.size = new Vector3(3f, 0.5f, 4f);
 		platform.AddComponent<MeshRenderer>().material = Mat("mat_Wood", null);
 		platform.AddComponent<FastMovingPlatform>();
+		// the boy on it starts it: it goes 6 to the right and back, for ever
+		TriggerZone start = platform.AddComponent<TriggerZone>();
+		start.triggeredByBoy = true;
+		start.executeTriggerExit = false;
+		SwitchablePlatformTranslate move = Add<SwitchablePlatformTranslate>(start, platform);
+		move.moveAlways = true;
+		move.x = true;
+		move.positiveDirection = true;
+		move.speed = 8f;
+		move.maxMovement = 6f;
 		BuildDamageZones(level, 84f, 97.5f);
 		BuildTrampoline(level, 97.5f);
 
-		// 120: the end: with the girl, on to the next level in build order.
-		GameObject end = Zone("FinishLevel", level, 120f, new Vector3(2f, 4f, 4f));
-		end.AddComponent<TriggerOnFinishLevel>();
+		// 120: the end: the finishing screen, then on to demoEnd.
+		BuildFinish(level, 120f, DemoEnd);
 	}
 
 	static readonly Action<GameObject>[] Level2Groups = { Level2Group0, Level2Group1 };
@@ -1023,12 +1032,13 @@ public static class Scenes
 		lockInput.lockDuration = 1f;
 	}
 
-	// 56: a camera zone: the camera shows the trampoline ahead for a second, then comes back to the boy (the zone is
-	// wide enough for the boy to walk in it for that second: SwitchableCameraMove updates only while he is in it).
+	// 56: a camera zone: the camera shows the trampoline ahead for a second, then comes back to the boy (leaving
+	// the zone does not stop it).
 	static void BuildCameraZone(GameObject level, float x)
 	{
-		TriggerZone zone = BoyZone("CameraZone", level, x, new Vector3(6f, 4f, 4f));
+		TriggerZone zone = BoyZone("CameraZone", level, x, new Vector3(2f, 4f, 4f));
 		zone.triggerOnce = true;
+		zone.executeTriggerExit = false;
 		SwitchableCameraMove move = Add<SwitchableCameraMove>(zone, zone.gameObject);
 		move.areaToVisit = Obj("TrampolineView", level, Vector3.zero).transform;
 		move.areaToVisit.position = new Vector3(97.5f, 6f, 0f);
@@ -1091,7 +1101,8 @@ public static class Scenes
 
 	#region demoEnd
 
-	// The end of the demo: the shared parts and one crawler, and the way back to the main menu.
+	// The end of the demo: the shared parts and one crawler, and the way back to the main menu: with the girl at
+	// x 25, without her at x 32 (TriggerFinish takes any collider: the trigger he picks her up with is there first).
 	static void BuildDemoEnd()
 	{
 		BuildLevelBase(DemoEndGroups);
@@ -1100,7 +1111,8 @@ public static class Scenes
 		Wall("Wall_Start", level, -15f);
 		Wall("Wall_End", level, 35f);
 		BuildCheckpoint("Checkpoint_0", 0, Checkpoint0Position);
-		Zone("FinishTrigger", level, 25f, new Vector3(2f, 4f, 4f)).AddComponent<TriggerFinish>().levelToLoad = MainMenu;
+		Zone("FinishLevel", level, 25f, new Vector3(2f, 4f, 4f)).AddComponent<TriggerOnFinishLevel>().nextLevel = 0;
+		Zone("FinishTrigger", level, 32f, new Vector3(2f, 4f, 4f)).AddComponent<TriggerFinish>().levelToLoad = MainMenu;
 	}
 
 	static readonly Action<GameObject>[] DemoEndGroups = { DemoEndGroup0 };
@@ -1121,9 +1133,11 @@ public static class Scenes
 		Texture2D menuAtlas = new Texture2D(1024, 1024);
 		menuAtlas.name = "tex_menuAtlas";
 
-		// The pause menu: resume, restart the level, back to the main menu.
+		// The pause menu: resume, restart the level, back to the main menu; seen (and clicked) through its own
+		// camera, over the level's.
 		GameObject pause = Obj("IngameMenu", null, new Vector3(0f, 0f, -15f));
 		pause.tag = GlobalNames.TAG_INGAME_MENU;
+		Obj("IngameMenuCamera", pause, new Vector3(0f, 0f, -5f)).AddComponent<Camera>().depth = 1f;
 		TriggerMenuButton resume = Button("Button_Resume", pause, new Vector3(0f, 1f, 0f));
 		TriggerMenuButton restart = Button("Button_Restart", pause, new Vector3(0f, 0f, 0f));
 		SwitchableLoadLevel reload = restart.gameObject.AddComponent<SwitchableLoadLevel>();

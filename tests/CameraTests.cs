@@ -27,17 +27,18 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15 / issue 7: a SwitchableCameraMove in a TriggerZone shows its area, and the boy again after finishTime.
+	// Job 15 / issues 7, 18: a SwitchableCameraMove in a TriggerZone shows its area, and the boy again after finishTime,
+	// though he has sprinted out of the zone before.
 	[Fact]
 	public void CameraMoveVisitsItsAreaAndComesBack()
 	{
 		Start(Scenes.Level2);
 		PlaceBoy(54f);
-		Frames(15, "Right");
+		Frames(15, "Right", "Sprint");
 		Assert.Equal(97.5f, Cam.x, 1);
 		Assert.Equal(6f, Cam.y, 1);
-		Frames(50);
-		Assert.Equal(Boy.transform.position.x - 5f, Cam.x, 1);
+		Frames(50, "Right", "Sprint");
+		Assert.Equal(Boy.transform.position.x - 5f / 1.5f, Cam.x, 1);
 		Assert.Equal(2f, Cam.y, 1);
 		Assert.Empty(Host.Exceptions);
 	}

@@ -66,6 +66,55 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 20 / issue 18: the second level ends as the first: the finishing screen saves its high score, demoEnd follows
+	// through the loading screen, its end goes back to the menu, and the picker shows level 2's score, time and badge.
+	[Fact]
+	public void TheSecondLevelsFinishIsSavedAndShownInThePicker()
+	{
+		Start(Scenes.Level2);
+		WalkRight(116f, 200f);
+		Assert.True(God.GOD.FinishingScreenObject.active);
+		float time = God.GOD.PassedGameTime;
+		int total = God.GOD.LevelScoreManager.CurrentScore + God.GOD.LevelScoreManager.TimeBonusScore;
+		Assert.Contains("Level=\"w2_level1\" Time=\"" + (int)time + "\" Score=\"" + total + "\" Badge=\"2\"", File.ReadAllText(SavePath("gameSettings.xml")));
+
+		bool loadingScreen = false;
+		for (int i = 0; i < 600 && Application.loadedLevelName != Scenes.DemoEnd; i++, Frames(1))
+			loadingScreen |= Application.loadedLevelName == Scenes.LoadingScreen;
+		Assert.True(loadingScreen);
+		Frames(2);
+		Assert.Equal(Scenes.Checkpoint0Position.x, Boy.transform.position.x, 2);
+		for (int i = 0; i < 400 && Application.loadedLevelName == Scenes.DemoEnd; i++)
+			Frames(1, "Right");
+		Press("MenuSelect");
+		Press("Down");
+		Assert.Equal("Button_w2_level1", GameObject.Find("LevelPicker").GetComponent<ButtonManager>().CurrentButton.name);
+		Assert.True(GameObject.Find("LevelPicker/Button_w2_level1/BadgeGold").active);
+		Assert.Equal(total.ToString(), Shown("LevelPicker/LevelScore"));
+		Assert.Equal(((int)time / 60).ToString("00") + ":" + ((int)time % 60).ToString("00"), Shown("LevelPicker/LevelTime"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 21 / issue 19: the next level begins from no score and no items: a death before its first checkpoint brings back
+	// none of the first level's.
+	[Fact]
+	public void TheNextLevelStartsWithoutTheLastLevelsScore()
+	{
+		Start();
+		WalkRight(25f, 31f);
+		Assert.Equal(30, GlobalParameters.CurrentScore);
+		WalkRight(96f, 200f);
+		for (int i = 0; i < 600 && Application.loadedLevelName != Scenes.Level2; i++)
+			Frames(1);
+		Frames(2);
+
+		DieBehindTheStart();
+		Assert.Equal(Scenes.Checkpoint0Position.x, Boy.transform.position.x, 2);
+		Assert.Equal(0, God.GOD.LevelScoreManager.CurrentScore);
+		Assert.Equal(0, God.GOD.LevelScoreManager.GetGameCount("Coin"));
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 21 (issue 5): levelSettings.xml written at a checkpoint is read back by the next run as it was written.
 	[Fact]
 	public void TheCheckpointSaveIsReadBackByTheNextRun()

@@ -195,18 +195,22 @@ public class HelperTests : Play
 		Assert.Null(GameObject.Find("Zipper/" + GlobalNames.NAME_ZIPPER_STANDARD));
 	}
 
-	// Job 22: a FastMovingPlatform takes the boy who steps on it along (he becomes its child), and lets go when he leaves.
+	// Job 22 / issues 18, 19: the fast platform, started by the boy who steps on it, takes him along (he becomes its
+	// child and keeps his place on it), and lets go when he leaves.
 	[Fact]
 	public void FastMovingPlatformTakesTheBoyAlong()
 	{
 		Start(Scenes.Level2);
-		PlaceBoy(72.5f);
-
+		PlaceBoy(75.5f, 1f);
+		Transform platform = GameObject.Find("FastMovingPlatform").transform;
 		Frames(5);
-		Frames(10, "Jump", "Right");
-		Frames(22, "Right");
-		Frames(8);
-		Assert.Same(GameObject.Find("FastMovingPlatform").transform, Boy.transform.parent);
+		Assert.Same(platform, Boy.transform.parent);
+		Vector3 onIt = Boy.transform.position - platform.position;
+		float x = platform.position.x;
+		Frames(20);
+		Assert.NotEqual(x, platform.position.x, 1);
+		Assert.Equal(onIt.x, (Boy.transform.position - platform.position).x, 3);
+		Assert.Equal(onIt.y, (Boy.transform.position - platform.position).y, 3);
 		Frames(80, "Right");
 		Assert.Null(Boy.transform.parent);
 	}

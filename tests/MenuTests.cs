@@ -178,6 +178,44 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 19 / issues 18, 19: far from the start the pause menu is clicked through its own camera: Resume, Restart (the same
+	// level: after a death its own loader groups come back), Main menu.
+	[Fact]
+	public void ThePauseMenuIsClickedThroughItsOwnCamera()
+	{
+		Start(Scenes.Level2);
+		PlaceBoy(50f);
+		Press("MenuShow");
+		Click(512f, 517f);
+		Assert.False(God.GOD.IngameMenuObject.active);
+		Assert.Equal(1f, Time.timeScale);
+
+		Press("MenuShow");
+		Click(512f, 384f);
+		Assert.Equal(Scenes.LoadingScreen, Application.loadedLevelName);
+		Frames(3);
+		Assert.Equal(Scenes.Level2, Application.loadedLevelName);
+		DieBehindTheStart();
+		Assert.Equal(Scenes.Level2, GlobalParameters.CurrentLevel);
+		Assert.NotNull(GameObject.Find("Coin_13"));
+
+		PlaceBoy(50f);
+		Press("MenuShow");
+		Click(512f, 251f);
+		Assert.True(GameObject.Find("MainMenu").active);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// A left click at (x, y) on the screen.
+	static void Click(float x, float y)
+	{
+		Input.mousePosition = new Vector3(x, y, 0f);
+		Frames(1);
+		Input.mouseLeftButton = true;
+		Host.Frame();
+		Frames(1);
+	}
+
 	static void Press(string button)
 	{
 		Frames(1, button);

@@ -72,6 +72,20 @@ public abstract class Play : IDisposable
 		Frames(1);
 	}
 
+	// Walks the boy of w2_level1 from x -5 into the crawler behind the start until it has killed him and he is back
+	// at his checkpoint.
+	protected static void DieBehindTheStart()
+	{
+		bool respawned = false;
+		Callback onRespawn = () => respawned = true;
+		Messenger.AddListener(GlobalNames.EVENT_PLAYER_DEAD, onRespawn);
+		PlaceBoy(-5f);
+		for (int i = 0; i < 500 && !respawned; i++)
+			Frames(1, "Left");
+		Messenger.RemoveListener(GlobalNames.EVENT_PLAYER_DEAD, onRespawn);
+		Frames(1);
+	}
+
 	// A box collider as a scene object holds it.
 	protected static GameObject Box(string name, Vector3 position, Vector3 center, Vector3 size, bool trigger)
 	{

@@ -123,26 +123,8 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 13, 20: TriggerOnFinishLevel at w2_level1's end loads the next level in build order (demoEnd), only with the girl.
-	[Fact]
-	public void FinishLevelLoadsTheNextInBuildOrderWithTheGirl()
-	{
-		Start(Scenes.Level2);
-		PlaceBoy(116f);
-		Frames(1, "GirlInteraction");
-		Frames(60, "Right");
-		Assert.Equal(Scenes.Level2, Application.loadedLevelName);
-
-		Start(Scenes.Level2);
-		PlaceBoy(116f);
-		Frames(60, "Right");
-		Assert.Equal(Scenes.DemoEnd, Application.loadedLevelName);
-		Assert.Equal(4, Application.loadedLevel);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	// Jobs 13, 20: at the demo's end there is no pause menu, the crawler hurts nobody, the TriggerFinish loads the main
-	// menu, and HighestLevel is not raised.
+	// Jobs 13, 20 / issue 18: at the demo's end there is no pause menu, the crawler hurts nobody, the boy with the girl
+	// goes back to the main menu by TriggerOnFinishLevel (x 25), and HighestLevel is not raised.
 	[Fact]
 	public void DemoEndHasNoMenuNoHarmAndLeadsBackToTheMainMenu()
 	{
@@ -150,17 +132,36 @@ public class ScriptingTests : Play
 		Start(Scenes.DemoEnd);
 		Frames(1, "MenuShow");
 		Assert.False(God.GOD.IngameMenuObject.active);
+		float x = WalkToTheMainMenu();
+
+		Assert.InRange(x, 23f, 25f);
+		Assert.Equal(3, GlobalParameters.HighestLevel);
+		Assert.Contains("HighestLevel=\"3\"", System.IO.File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Jobs 13, 20 / issue 18: without the girl TriggerOnFinishLevel lets the boy by, and TriggerFinish (x 32) loads the main menu.
+	[Fact]
+	public void DemoEndWithoutTheGirlEndsAtTheTriggerFinish()
+	{
+		Start(Scenes.DemoEnd);
+		Frames(1, "GirlInteraction");
+		Assert.InRange(WalkToTheMainMenu(), 26f, 28f);
+	}
+
+	// Holds Right in demoEnd (checking that nothing hurts) until the main menu is loaded; returns his last x there.
+	static float WalkToTheMainMenu()
+	{
+		float x = 0f;
 		for (int i = 0; i < 400 && Application.loadedLevelName == Scenes.DemoEnd; i++)
 		{
 			Assert.False(Boy.IsPushedFromEnemy);
 			Assert.IsType<StateBalloonMoodMotivated>(Girl.CurrentJoyState);
+			x = Boy.transform.position.x;
 			Frames(1, "Right");
 		}
-
 		Assert.Equal(Scenes.MainMenu, Application.loadedLevelName);
-		Assert.Equal(3, GlobalParameters.HighestLevel);
-		Assert.Contains("HighestLevel=\"3\"", System.IO.File.ReadAllText(SavePath("levelSettings.xml")));
-		Assert.Empty(Host.Exceptions);
+		return x;
 	}
 
 	// Job 13: TriggerDamageZone lowers the mood once per visit of the boy and pops the balloon of the girl let go (over the trampoline).

@@ -47,35 +47,21 @@ public class SoundTests : Play
 		Assert.Equal(1f, Audio(GlobalNames.AUDIO_ENVIRONMENT_2).Volume);
 	}
 
-	// Job 14: on respawn God stops the last theme and environment (the faded-in ones) and starts them again.
+	// Job 14 / issue 19: a respawn stops the environment that plays and restarts the checkpoint's, though the death
+	// saved the level after the fader.
 	[Fact]
-	public void RespawnRestartsTheLastThemeAndEnvironment()
+	public void RespawnPlaysTheCheckpointsEnvironmentOnly()
 	{
-		Start();
-		TriggerZone zone = Zone(-1.5f);
-		Fade(zone, GlobalNames.AUDIO_THEME_HAPPY, GlobalNames.AUDIO_THEME_NEUTRAL);
-		SwitchableSoundfade env = Fade(zone, GlobalNames.AUDIO_ENVIRONMENT_1, GlobalNames.AUDIO_ENVIRONMENT_2);
-		env.changeTheme = false;
-		env.changeEnv = true;
-		zone.gameObject.SetActive(true);
-		GameObject thorns = Box(-4f);
-		thorns.AddComponent<TriggerDamageZone>().effects = TriggerDamageZone.Effects.EFFECTS_BOTH;
-		thorns.SetActive(true);
+		Start(Scenes.Level2);
+		PlaceBoy(58f);
+		Frames(60, "Right");
+		Assert.True(Audio(GlobalNames.AUDIO_ENVIRONMENT_2).IsPlaying);
+		Assert.False(Audio(GlobalNames.AUDIO_ENVIRONMENT_1).IsPlaying);
 
-		Frames(15, "Left");
-		Frames(100);
-		Assert.True(Audio(GlobalNames.AUDIO_THEME_NEUTRAL).IsPlaying && Audio(GlobalNames.AUDIO_ENVIRONMENT_2).IsPlaying);
-		Fabric.EventManager.Instance.Posted.Clear();
-		Frames(16, "Left");
-		Frames(200);
-
-		Assert.Equal(0f, Boy.transform.position.x, 1);
-		foreach (string sound in new string[] { GlobalNames.AUDIO_THEME_NEUTRAL, GlobalNames.AUDIO_ENVIRONMENT_2 })
-		{
-			Assert.True(Posted(sound, Fabric.EventAction.StopSound) && Posted(sound));
-			Assert.True(Audio(sound).IsPlaying);
-		}
-		Assert.False(Audio(GlobalNames.AUDIO_THEME_HAPPY).IsPlaying || Audio(GlobalNames.AUDIO_ENVIRONMENT_1).IsPlaying);
+		DieBehindTheStart();
+		Assert.True(Audio(GlobalNames.AUDIO_ENVIRONMENT_1).IsPlaying);
+		Assert.False(Audio(GlobalNames.AUDIO_ENVIRONMENT_2).IsPlaying);
+		Assert.True(Audio(GlobalNames.AUDIO_THEME_HAPPY).IsPlaying);
 		Assert.Empty(Host.Exceptions);
 	}
 

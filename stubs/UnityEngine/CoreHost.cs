@@ -253,18 +253,19 @@ namespace UnityEngine
 			return new string[0];
 		}
 
-		// Before Update, as Unity's mouse events: the ray through Camera.main at the mouse finds the collider under
-		// it; OnMouseExit and OnMouseEnter when that collider changes, OnMouseDown on it when the left button goes down.
+		// Before Update, as Unity's mouse events: the ray at the mouse through each enabled camera, the highest depth
+		// first, finds the collider under it (the first camera's hit); OnMouseExit and OnMouseEnter when that collider
+		// changes, OnMouseDown on it when the left button goes down.
 		internal static void SendMouseEvents()
 		{
 			Collider hit = null;
-			Camera camera = Camera.main;
-			if (camera != null)
+			List<Camera> cameras = Camera.ByDepth();
+			for (int i = cameras.Count - 1; i >= 0 && hit == null; i--)
 			{
 				Vector3 origin, direction;
 				RaycastHit hitInfo;
-				camera.ScreenRay(mousePosition, out origin, out direction);
-				if (Physics.Raycast(origin, direction, out hitInfo, camera.farClipPlane - camera.nearClipPlane))
+				cameras[i].ScreenRay(mousePosition, out origin, out direction);
+				if (Physics.Raycast(origin, direction, out hitInfo, cameras[i].farClipPlane - cameras[i].nearClipPlane))
 				{
 					hit = hitInfo.collider;
 				}

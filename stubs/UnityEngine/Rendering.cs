@@ -181,12 +181,8 @@ namespace UnityEngine
 			origin = transform.position + direction * nearClipPlane;
 		}
 
-		// The render step of a frame (after LateUpdate). Each enabled camera on an active object, by depth: OnPreRender
-		// on its scripts, OnWillRenderObject to the scripts of each enabled renderer in its view (a renderer is seen
-		// at its object's position: meshes are art), OnRenderImage(image, null) on its scripts (its image effects),
-		// OnPostRender. Then OnBecameVisible to renderers now in some camera's view, OnBecameInvisible to those
-		// in none any more.
-		internal static void RenderAll()
+		// The enabled cameras on active objects, from the lowest depth up.
+		internal static List<Camera> ByDepth()
 		{
 			List<Camera> cameras = new List<Camera>();
 			foreach (Camera camera in Scene.Live<Camera>())
@@ -202,9 +198,19 @@ namespace UnityEngine
 				}
 				cameras.Insert(at, camera);
 			}
+			return cameras;
+		}
+
+		// The render step of a frame (after LateUpdate). Each enabled camera on an active object, by depth: OnPreRender
+		// on its scripts, OnWillRenderObject to the scripts of each enabled renderer in its view (a renderer is seen
+		// at its object's position: meshes are art), OnRenderImage(image, null) on its scripts (its image effects),
+		// OnPostRender. Then OnBecameVisible to renderers now in some camera's view, OnBecameInvisible to those
+		// in none any more.
+		internal static void RenderAll()
+		{
 			List<Renderer> renderers = new List<Renderer>(Scene.Live<Renderer>());
 			HashSet<Renderer> now = new HashSet<Renderer>();
-			foreach (Camera camera in cameras)
+			foreach (Camera camera in ByDepth())
 			{
 				camera.CallScripts("OnPreRender");
 				camera.renderedFog = RenderSettings.fog;

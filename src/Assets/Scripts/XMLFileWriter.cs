@@ -50,8 +50,8 @@ public static class XMLFileWriter
 			
 			// Sound options
 			writer.WriteStartElement("Sound");
-				writer.WriteAttributeString("LastEnvironment", GlobalParameters.CurrentPlayingEnv);
-				writer.WriteAttributeString("LastTheme", GlobalParameters.CurrentPlayingTheme);			
+				writer.WriteAttributeString("LastEnvironment", GlobalParameters.SavedEnvironment);
+				writer.WriteAttributeString("LastTheme", GlobalParameters.SavedTheme);			
 			writer.WriteEndElement();
 			
 			// Item Counts

@@ -22,11 +22,14 @@ public class SwitchableLoadLevel: Switchable
 		GlobalParameters.CurrentPlayingTheme="Theme_Happy";
 		//For now start always with environment 1
 		GlobalParameters.CurrentPlayingEnv="Environment_1";
-		//Remove all item board entries for major coin
-		GlobalParameters.ItemBoard.Remove("MajorCoin");
+		GlobalParameters.SavedTheme=GlobalParameters.CurrentPlayingTheme;
+		GlobalParameters.SavedEnvironment=GlobalParameters.CurrentPlayingEnv;
+		//Start with no score and no items, major coins too
+		GlobalParameters.CurrentScore=0;
+		GlobalParameters.ItemBoard.Clear();
 		//Pass current level
 		GlobalParameters.CurrentLevel=
-			levelToLoad;
+			reloadCurrentLevel?Application.loadedLevelName:levelToLoad;
 		
 		//Assure development version defaults to spawnpoint 0
 		GlobalParameters.CurrentSpawnpoint=0;
@@ -45,7 +48,7 @@ public class SwitchableLoadLevel: Switchable
 			XMLFileWriter.WriteGameData();
 		}
 		//Write tmp level - data!
-		XMLFileWriter.WriteLevelData(false);
+		XMLFileWriter.WriteLevelData(true);
 		
 		GlobalParameters.CurrentFullScreen = Screen.fullScreen;
 		//Write userdata

@@ -165,6 +165,17 @@ public class God : MonoBehaviour
 
     public void OnPlayerRespawn()
     {
+        // stop the tracks that play now
+        if (GlobalParameters.CurrentPlayingTheme != null)
+        {
+            FabricUtility.StopSound(GlobalParameters.CurrentPlayingTheme);
+        }
+
+        if (GlobalParameters.CurrentPlayingEnv != null)
+        {
+            FabricUtility.StopSound(GlobalParameters.CurrentPlayingEnv);
+        }
+
         // update parameters after each death/respawn
         XMLParser.ParseLevelData();
         XMLFileWriter.WriteLevelData(true);
@@ -214,17 +225,7 @@ public class God : MonoBehaviour
             initializingStep = false;
         }
 
-        // stop and restart last track
-        if (GlobalParameters.CurrentPlayingTheme != null)
-        {
-            FabricUtility.StopSound(GlobalParameters.CurrentPlayingTheme);
-        }
-
-        if (GlobalParameters.CurrentPlayingEnv != null)
-        {
-            FabricUtility.StopSound(GlobalParameters.CurrentPlayingEnv);
-        }
-
+        // restart last track
         if (GlobalParameters.SavedTheme != null)
         {
             FabricUtility.PlaySound(GlobalParameters.SavedTheme);

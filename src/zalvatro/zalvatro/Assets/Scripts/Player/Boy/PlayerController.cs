@@ -590,7 +590,7 @@ public class PlayerController : MonoBehaviour
 	{
 		// ... Moving platform position
 		// ... --------------------------------------------------
-		if (activePlatform != null) {
+		if (activePlatform != null && activePlatform != transform.parent) {
 			var newGlobalPlatformPoint = activePlatform.TransformPoint(activeLocalPlatformPoint);
 			var moveDistance = (newGlobalPlatformPoint - activeGlobalPlatformPoint);
 			if (moveDistance != Vector3.zero)
