@@ -43,10 +43,7 @@ public class FinishTests : Play
 			Assert.Null(GameObject.Find("FinishScreen/BadgeSilver"));
 			Assert.Contains("Level=\"w1_level1\" Time=\"" + (int)time + "\" Score=\"" + total + "\" Badge=\"2\"", File.ReadAllText(SavePath("gameSettings.xml")));
 
-			bool loadingScreen = false;
-			for (int i = 0; i < 300 && Application.loadedLevelName != Scenes.Level2; i++, Frames(1))
-				loadingScreen |= Application.loadedLevelName == Scenes.LoadingScreen;
-			Assert.True(loadingScreen);
+			Assert.True(ThroughTheLoadingScreen(Scenes.Level2, 300));
 			Frames(2);
 			Press("MenuShow");
 			Press("Up");
@@ -78,10 +75,7 @@ public class FinishTests : Play
 		int total = God.GOD.LevelScoreManager.CurrentScore + God.GOD.LevelScoreManager.TimeBonusScore;
 		Assert.Contains("Level=\"w2_level1\" Time=\"" + (int)time + "\" Score=\"" + total + "\" Badge=\"2\"", File.ReadAllText(SavePath("gameSettings.xml")));
 
-		bool loadingScreen = false;
-		for (int i = 0; i < 600 && Application.loadedLevelName != Scenes.DemoEnd; i++, Frames(1))
-			loadingScreen |= Application.loadedLevelName == Scenes.LoadingScreen;
-		Assert.True(loadingScreen);
+		Assert.True(ThroughTheLoadingScreen(Scenes.DemoEnd, 600));
 		Frames(2);
 		Assert.Equal(Scenes.Checkpoint0Position.x, Boy.transform.position.x, 2);
 		for (int i = 0; i < 400 && Application.loadedLevelName == Scenes.DemoEnd; i++)
@@ -104,8 +98,7 @@ public class FinishTests : Play
 		WalkRight(25f, 31f);
 		Assert.Equal(30, GlobalParameters.CurrentScore);
 		WalkRight(96f, 200f);
-		for (int i = 0; i < 600 && Application.loadedLevelName != Scenes.Level2; i++)
-			Frames(1);
+		ThroughTheLoadingScreen(Scenes.Level2, 600);
 		Frames(2);
 
 		DieBehindTheStart();
@@ -149,6 +142,15 @@ public class FinishTests : Play
 
 		Assert.Contains("Level=\"w1_level1\" Time=\"" + (int)God.GOD.PassedGameTime + "\" Score=\"99999\" Badge=\"2\" CollectedAllMajorCollectibles=\"1\"", File.ReadAllText(SavePath("gameSettings.xml")));
 		Assert.Empty(Host.Exceptions);
+	}
+
+	// Runs frames (at most that many) until the level is loaded; whether the loading screen showed on the way.
+	static bool ThroughTheLoadingScreen(string level, int frames)
+	{
+		bool loadingScreen = false;
+		for (int i = 0; i < frames && Application.loadedLevelName != level; i++, Frames(1))
+			loadingScreen |= Application.loadedLevelName == Scenes.LoadingScreen;
+		return loadingScreen;
 	}
 
 	// Press and release a button.
