@@ -206,6 +206,30 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Issue 22: restarted while she is grumpy, the new level's first crawler touch makes her grumpy, and the boy lives.
+	[Fact]
+	public void AfterARestartWhileGrumpyOneTouchMakesHerGrumpyOnly()
+	{
+		Start(Scenes.Level2);
+		WalkIntoTheCrawlerBehindTheStart();
+		Assert.IsType<StateBalloonMoodGrumpy>(Girl.CurrentJoyState);
+		Press("MenuShow");
+		Click(512f, 384f);
+		Frames(3);
+		Assert.IsType<StateBalloonMoodMotivated>(Girl.CurrentJoyState);
+
+		WalkIntoTheCrawlerBehindTheStart();
+		Assert.IsType<StateBalloonMoodGrumpy>(Girl.CurrentJoyState);
+		Assert.True(Boy.IsPushedFromEnemy);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static void WalkIntoTheCrawlerBehindTheStart()
+	{
+		for (int i = 0; i < 200 && Girl.CurrentJoyState is StateBalloonMoodMotivated; i++)
+			Frames(1, "Left");
+	}
+
 	// A left click at (x, y) on the screen.
 	static void Click(float x, float y)
 	{

@@ -157,6 +157,11 @@ public class BalloonController : MonoBehaviour {
 		Messenger.RemoveListener("bg_push_en finished", OnStartPushingGirl);
 	}
 	
+	// the mood state's handlers go with the girl
+	void OnDestroy() {
+		FSMMoods.CurrentState.Exit(this);
+	}
+	
 	void Reset() {
 		BalloonCollider.enabled = false;
 		playingThrowAnimation = false;
