@@ -161,6 +161,21 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 6: a loader group with nothing to hide (no INACTIVE_GRP) is brought back as the others, and the respawn goes on.
+	[Fact]
+	public void DeathBringsBackALoaderGroupWithoutAnInactiveGroup()
+	{
+		Host.RegisterResource("Level/" + Scenes.Level1 + "/loader/" + GlobalNames.RESOURCE_LOADER_GROUP + 1, () => new GameObject(GlobalNames.RESOURCE_LOADER_GROUP + 1));
+		Begin();
+		AddThorns(8f);
+		FramesUntil(() => Posted(GlobalNames.AUDIO_SFX_BOY_DEATH), "Right");
+		FramesUntil(() => Boy.transform.position.x < 1f);
+		Frames(2);
+		Assert.Equal(0, Score);
+		Assert.NotNull(GameObject.Find("LoaderGroup/" + GlobalNames.RESOURCE_LOADER_GROUP + 1));
+		Assert.Empty(Host.Exceptions);
+	}
+
 	void RunRightTo(float x)
 	{
 		for (int i = 0; i < 600 && Boy.transform.position.x < x; i++)

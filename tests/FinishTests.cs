@@ -129,6 +129,20 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 21: the saves of a first run, with no items and no high scores yet (<Items />, <HighScores />), read back as valid.
+	[Fact]
+	public void TheSavesOfAFirstRunReadBackAsValid()
+	{
+		Start(Scenes.MainMenu);
+		Press("MenuSelect");
+		Press("MenuSelect");
+		Frames(3);
+		Assert.Contains("<Items />", File.ReadAllText(SavePath("levelSettings.xml")));
+		Assert.Contains("<HighScores />", File.ReadAllText(SavePath("gameSettings.xml")));
+		Assert.True(XMLParser.ParseLevelData());
+		Assert.True(XMLParser.ParseGameData());
+	}
+
 	// Job 20: a finish worse than the stored one keeps the best score and majors, takes the faster time and the better badge.
 	[Fact]
 	public void AFinishKeepsTheBestOfTheStoredHighScore()

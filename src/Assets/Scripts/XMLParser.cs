@@ -103,6 +103,9 @@ public static class XMLParser
 	                                
 	                                GlobalParameters.ItemBoard.Clear ();
 	                                
+	                                // an empty board is written as <Items />, which has no end tag:
+	                                if (reader.IsEmptyElement)
+	                                    break;
 	                                while(reader.NodeType != XmlNodeType.EndElement || 
 	                                      reader.Name != GlobalNames.XML_LEVELSETTINGS_TAG_ITEMS)
 	                                {
@@ -198,6 +201,9 @@ public static class XMLParser
 	                                
 	                                GlobalParameters.HighScores.Clear ();
 	                                
+	                                // an empty table is written as <HighScores />, which has no end tag:
+	                                if (reader.IsEmptyElement)
+	                                    break;
 	                                while(reader.NodeType != XmlNodeType.EndElement || 
 	                                      reader.Name != GlobalNames.XML_GAMESETTINGS_TAG_HIGHSCORES)
 	                                {

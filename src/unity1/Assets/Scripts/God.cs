@@ -250,10 +250,10 @@ public class God : MonoBehaviour
         {
             Destroy(GameObject.Find("LOADER_GRP_0" + i));
             GameObject respawnElement = Instantiate(levelRessourceObjects[i]) as GameObject;
-            GameObject hidden = respawnElement.transform.FindRecursiveTransformByName("INACTIVE_GRP").gameObject;
+            Transform hidden = respawnElement.transform.FindRecursiveTransformByName("INACTIVE_GRP");
             if (hidden)
             {
-                hidden.SetActiveRecursively(false);
+                hidden.gameObject.SetActiveRecursively(false);
             }
             respawnElement.name = (levelRessourceObjects[i] as GameObject).name;
             respawnElement.transform.parent = levelRessourceGroup.transform;
@@ -356,7 +356,7 @@ public class God : MonoBehaviour
             if (cp == null)
             {
                 Debug.LogWarning("God::GetCheckpointsFromScene:" + gameObject.name + ":no checkpoint script found on: " + go.name);
-                return;
+                continue;
             }
 
             positionIDMap[cp.ID] = go.transform.position + cp.spawnPositionOffset;
