@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class BossTests : Play
+public class BossTests : Fight
 {
 	// Job 11 (and job 5's doorkeeper hit): aggressive when the boy comes, two sword hits kill it, the door opens.
 	[Fact]
@@ -120,6 +120,28 @@ public class BossTests : Play
 		Assert.Equal(arena.x, spider.transform.position.x, 1);
 		Assert.True(Boy.transform.position.x < arena.x - 1f);
 		Assert.IsType<StateBalloonMoodGrumpy>(Girl.CurrentJoyState);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Issue 29: the boy dies while a cut web keeps her unhurtable; after his respawn she starts again from the first web.
+	[Fact]
+	public void ARespawnWhileSheIsUnhurtableStartsTheWebsAgain()
+	{
+		Start();
+		SpiderController spider = StartFight();
+		Swing();
+		AddThorns(Boy.transform.position.x);
+		FramesUntil(() => Boy.transform.position.x < 1f);
+		Object.Destroy(GameObject.Find("DeathZone_Added"));
+		Frames(200);
+		Assert.Equal(0, spider.currentWeb);
+
+		PlaceBoy(79.5f);
+		Swing();
+		Frames(150);
+		Assert.False(spider.custom_web_A.active);
+		Assert.True(spider.custom_web_B.active);
+		Assert.False(spider.custom_web_C.active);
 		Assert.Empty(Host.Exceptions);
 	}
 

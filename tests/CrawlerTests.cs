@@ -105,6 +105,20 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Issue 29: a crawler that starts before the enemy manager (switched on a frame later here) is still watched by it.
+	[Fact]
+	public void CrawlerStartedBeforeTheManagerIsStillSwitchedOffWhenFar()
+	{
+		Application.LoadLevel(Scenes.Level1);
+		God.GOD.EnemyManager.enabled = false;
+		Host.Frame();
+		God.GOD.EnemyManager.enabled = true;
+		crawler = GameObject.Find("Crawler_01").GetComponent<CrawlerController>();
+		PlaceBoy(50f);
+		Assert.False(crawler.gameObject.active);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Issue 15: a dead crawler leaves the enemy manager, which still switches the others off when far and on when near.
 	[Fact]
 	public void DeadCrawlerLeavesTheManagerWhichStillSwitchesTheOthers()

@@ -172,6 +172,7 @@ public class CrawlerController : IEnemy
         else if (!GlobalParameters.IsEndOfDemoLevel)
         {
             ChangeState(cStateStand);
+            BoyDamagedTimer = BoyDamagedTime;
             
             God.GOD.BoyPlayerController.PushFromEnemy(God.GOD.Settings.settingsEnemies.settingsRootCrawler.ForceDamagePushback, transform.position);
             InjurePlayer();
@@ -248,6 +249,7 @@ public abstract class IStateCrawlerMove : FSMState<CrawlerController>
 
             currentPosition.x = startX + (endX - startX) * (Mathf.Min(1, currentTime / lerpTime));
             currentPosition.y = crawlerController.transform.position.y;
+            currentPosition.z = crawlerController.transform.position.z;
 
             crawlerController.transform.position = currentPosition;
         }
@@ -546,6 +548,7 @@ public sealed class StateCrawlerWalk : IStateCrawlerMove
         if (owner.IsPlayerNear())
         {
             owner.ChangeState(owner.cStateFollow);
+            return;
         }
 
         if (this.ArrivedTarget())

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 public class EnemyManager : MonoBehaviour
 {
-    List<IEnemy> enemies;
+    List<IEnemy> enemies = new List<IEnemy>();
     PlayerController playerController;
 
     void Start()
     {
-        enemies = new List<IEnemy>();
         playerController = God.GOD.BoyPlayerController;
     }
 

@@ -248,6 +248,8 @@ public class StateSpiderGlobal : FSMState<SpiderController>, ISObserverSubject<C
 		makeOutSpiderBattle = false;
 		webHintPlayed = false;
 		releaseHintPlayed = false;
+		invincible = false;
+		currentNetDamageTime = 0;
 	}
 
 	public void Callback( string sender, CollisionObserverState observableObject, string message )
