@@ -939,7 +939,7 @@ public static class Scenes
 		SwitchableEnableDisableObjects show = Add<SwitchableEnableDisableObjects>(zone, zone.gameObject);
 		show.objects.Add(bridge);
 		show.enable = true;
-		Add<SwitchableDestory>(zone, zone.gameObject).objectsToDestroy.Add(rock);
+		Add<SwitchableDestroy>(zone, zone.gameObject).objectsToDestroy.Add(rock);
 		SwitchableReplaceObject replace = Add<SwitchableReplaceObject>(zone, statue);
 		replace.replacementObject = rubble;
 		replace.usePositionOrientation = true;
@@ -1102,7 +1102,7 @@ public static class Scenes
 	#region demoEnd
 
 	// The end of the demo: the shared parts and one crawler, and the way back to the main menu: with the girl at
-	// x 25, without her at x 32 (TriggerFinish takes any collider: the trigger he picks her up with is there first).
+	// x 25, without her at x 32 (TriggerFinish takes any collider of the boy: the trigger he picks her up with is there first).
 	static void BuildDemoEnd()
 	{
 		BuildLevelBase(DemoEndGroups);

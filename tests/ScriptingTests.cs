@@ -72,6 +72,47 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 13: SwitchableAnimations enters its finish switchables once its last clip has played, and blends the clip
+	// out after it when the boy leaves (pauseOnTriggerExit), also with allowMultipleTriggering.
+	[Fact]
+	public void AnimationsFinishAfterTheirLastClipAndPauseOnExit()
+	{
+		Start();
+		GameObject box = Box("AnimationZone", new Vector3(-3f, 0f, 0f), new Vector3(0f, 1.1f, 0f), new Vector3(2f, 2f, 4f), true);
+		box.SetActive(false);
+		TriggerZone zone = box.AddComponent<TriggerZone>();
+		zone.triggeredByBoy = true;
+		AnimationClip clip = new AnimationClip();
+		clip.name = "rise";
+		clip.length = 0.5f;
+		clip.wrapMode = WrapMode.ClampForever;
+		box.AddComponent<Animation>().AddClip(clip, clip.name);
+		SwitchableAnimations rise = box.AddComponent<SwitchableAnimations>();
+		rise.animationsToTrigger.Add(clip);
+		rise.allowMultipleTriggering = rise.pauseOnTriggerExit = true;
+		zone.triggerObjects.Add(rise);
+		GameObject shown = new GameObject("Shown");
+		shown.SetActive(false);
+		SwitchableEnableDisableObjects show = box.AddComponent<SwitchableEnableDisableObjects>();
+		show.objects.Add(shown);
+		show.enable = true;
+		rise.SwitchablesOnFinish.Add(show);
+		box.SetActive(true);
+
+		PlaceBoy(-3f);
+		Frames(5);
+		Assert.False(shown.active);
+		PlaceBoy(3f);
+		Frames(40);
+		Assert.Equal(0f, box.animation["rise"].weight);
+		PlaceBoy(-3f);
+		Frames(30);
+		Assert.True(shown.active);
+		PlaceBoy(3f);
+
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 13: SwitchableFireEvent starts a cutscene, SwitchableWaitForInput waits for a jump, its SwitchablesOnFinish end it.
 	[Fact]
 	public void ZoneWaitsForAJumpThenFiresItsEvents()
@@ -147,6 +188,18 @@ public class ScriptingTests : Play
 		Start(Scenes.DemoEnd);
 		Frames(1, "GirlInteraction");
 		Assert.InRange(WalkToTheMainMenu(), 26f, 28f);
+	}
+
+	// Job 13: TriggerFinish loads its level for the boy only: the girl let go into it does not.
+	[Fact]
+	public void TriggerFinishIsNotReachedByTheGirlAlone()
+	{
+		Start(Scenes.DemoEnd);
+		Frames(1, "GirlInteraction");
+		Girl.transform.position = new Vector3(32f, 1f, 0f);
+		Frames(5);
+
+		Assert.Equal(Scenes.DemoEnd, Application.loadedLevelName);
 	}
 
 	// Holds Right in demoEnd (checking that nothing hurts) until the main menu is loaded; returns his last x there.

@@ -25,11 +25,11 @@ public class DialogueManager : MonoBehaviour
         else
             Debug.LogWarning("WARNING:DialogueManager::Start:" + this.gameObject.name + ": Did not find dialogue plane");
 
-        if (God.GOD.JoystickConnected)
+        if (material && God.GOD.JoystickConnected)
         {
             material.mainTexture = dialogueTexJoystick;
         }
-        else
+        else if (material)
         {
             material.mainTexture = dialogueTexKeyboard;
         }
@@ -103,7 +103,7 @@ public class DialogueManager : MonoBehaviour
     {
         AudioClip voiceClip = GetDialogueVoice(id);
 
-        if (voiceClip != null)
+        if (voiceClip != null && voiceSource)
         {
             voiceSource.SetAudioClip(voiceClip);
             if(voiceSource._audioClip != null)

@@ -8,7 +8,8 @@ public class TriggerFinish : MonoBehaviour
 	
 	private void OnTriggerEnter(Collider other)
 	{
-		Application.LoadLevel( levelToLoad );
+		if( other.transform.CompareRootTag("Player") )
+			Application.LoadLevel( levelToLoad );
 	}
 	
 	private void OnDrawGizmos()

@@ -31,6 +31,8 @@ public class TriggerParticlesOnPosition : MonoBehaviour
 		{
 			if( (currentTime += Time.deltaTime ) >= particleTime )
 			{
+				particleSystem.SetActiveRecursively(false);
+				currentTime = 0.0f;
 				activated = false;
 			}
 		}	

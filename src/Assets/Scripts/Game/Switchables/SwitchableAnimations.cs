@@ -58,17 +58,19 @@ public class SwitchableAnimations : Switchable {
   }
   
   private IEnumerator StopAnimation() {
-    while(animation[this.animationsToTrigger[currentClip].name].time <= animation[this.animationsToTrigger[currentClip].name].length) {
+    //the clip playing at the exit: TriggerExit may reset currentClip, and TriggerUpdate moves it past the last clip
+    string clip = this.animationsToTrigger[Mathf.Min(currentClip, this.animationsToTrigger.Count - 1)].name;
+    while(animation[clip].time <= animation[clip].length) {
        yield return null;
     }
-    animation.Blend(this.animationsToTrigger[currentClip].name, 0);
+    animation.Blend(clip, 0);
     yield return null;
   }
   
   public override void TriggerUpdate() { 
     if (currentClip == this.animationsToTrigger.Count-1  && this.SwitchablesOnFinish.Count > 0) {
       
-      if(animation[this.animationsToTrigger[currentClip].name].time <= animation[this.animationsToTrigger[currentClip].name].length ) 
+      if(animation[this.animationsToTrigger[currentClip].name].time >= animation[this.animationsToTrigger[currentClip].name].length ) 
       {
 	    foreach (Switchable switchable in SwitchablesOnFinish) {
            switchable.Enter();

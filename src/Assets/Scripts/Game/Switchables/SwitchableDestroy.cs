@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 //destroys the objects in the list after the trigger has been touched
-public class SwitchableDestory : Switchable {
+public class SwitchableDestroy : Switchable {
 
   public List<GameObject> objectsToDestroy;
     

@@ -20,7 +20,7 @@ public class SwitchableMeshReplace : Switchable {
     if(replacementMaterial == null) 
       Debug.Log("WARNING:SwitchableMeshReplace::Start: " + gameObject.name + ": No Replacement Material defined on object");
     
-    if (replacementMesh.boneWeights.Length > 0)
+    if (replacementMesh != null && replacementMesh.boneWeights.Length > 0)
         isSkinnedMeshRenderer = true;
   }
   

@@ -8,6 +8,6 @@ public class SwitchableRotator : Switchable {
   
   public override void TriggerUpdate()
   {
-    transform.rotation *= Quaternion.AngleAxis(axis.magnitude, axis * Time.deltaTime);
+    transform.rotation *= Quaternion.AngleAxis(axis.magnitude * Time.deltaTime, axis);
   }
 }

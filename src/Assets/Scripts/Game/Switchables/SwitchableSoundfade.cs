@@ -79,7 +79,8 @@ public class SwitchableSoundfade : Switchable {
                 float oldVolume = newAudio.Volume;           
                 newAudio.Volume = 0;
               
-                Fabric.EventManager.Instance.PostEvent(listener._eventName, Fabric.EventAction.PlaySound, "playing", null);
+                if (listener)
+                  Fabric.EventManager.Instance.PostEvent(listener._eventName, Fabric.EventAction.PlaySound, "playing", null);
               
                 while (newAudio.Volume < oldVolume) 
                 {
