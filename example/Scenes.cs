@@ -975,7 +975,7 @@ public static class Scenes
 		move.targetPosition = target.transform;
 		move.moveDuration = 0.4f;
 		move.SwitchablesOnFinish.Add(Thing("PushLever", level, new Vector3(x + 3f, 1f, 2f)).AddComponent<SwitchableLever>());
-		Add<SwitchableRotator>(trigger, Thing("Fan", level, new Vector3(x + 4f, 3f, 2f))).axis = new Vector3(0f, 0f, 5f);
+		Add<SwitchableRotator>(trigger, Thing("Fan", level, new Vector3(x + 4f, 3f, 2f))).axis = new Vector3(0f, 0f, 300f);
 		SwitchablePlatformTranslate lift = Add<SwitchablePlatformTranslate>(trigger, Thing("Lift", level, new Vector3(x + 5f, 1f, 2f)));
 		lift.y = true;
 		lift.positiveDirection = true;

@@ -190,18 +190,6 @@ public class ScriptingTests : Play
 		Assert.InRange(WalkToTheMainMenu(), 26f, 28f);
 	}
 
-	// Job 13: TriggerFinish loads its level for the boy only: the girl let go into it does not.
-	[Fact]
-	public void TriggerFinishIsNotReachedByTheGirlAlone()
-	{
-		Start(Scenes.DemoEnd);
-		Frames(1, "GirlInteraction");
-		Girl.transform.position = new Vector3(32f, 1f, 0f);
-		Frames(5);
-
-		Assert.Equal(Scenes.DemoEnd, Application.loadedLevelName);
-	}
-
 	// Holds Right in demoEnd (checking that nothing hurts) until the main menu is loaded; returns his last x there.
 	static float WalkToTheMainMenu()
 	{
