@@ -595,7 +595,7 @@ public class PlayerAnimationBlend : MonoBehaviour
 				}
 				else
 				{
-					dirVector = playerController.transform.position - God.GOD.GirlBallonController.transform.position;
+					dirVector = God.GOD.GirlBallonController.transform.position - playerController.transform.position;
 				}
 
 				currentBoyGirlAngle = AngleCalculator.CalculateAngleAtan2(headTrans.forward, dirVector) * (playerController.CurrentFacing == PlayerController.MeshFacing.MFACE_RIGHT ? 1 : -1);

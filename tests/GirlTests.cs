@@ -59,6 +59,25 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 7: her balloon popped, she falls no faster than maxFallVelocity.
+	[Fact]
+	public void DroppedSheFallsNoFasterThanTheMaximumFallVelocity()
+	{
+		Start();
+		Frames(1, "GirlInteraction");
+		Frames(40, "Right");
+		Frames(1, "GirlInteraction");
+		float fastest = 0f;
+		for (int i = 0; i < 60; i++)
+		{
+			Frames(1);
+			fastest = Mathf.Max(fastest, -Girl.rigidbody.velocity.y);
+		}
+		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
+		Assert.InRange(fastest, 2f, God.GOD.Settings.settingsGirl.maxFallVelocity);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 7: thrown, she flies the way he faces for the throw width, then brakes and floats.
 	[Fact]
 	public void ThrownSheFliesAheadOfTheBoyThenFloats()
@@ -98,6 +117,26 @@ public class GirlTests : GirlPlay
 		SettingsGirlThrow settings = God.GOD.Settings.settingsGirl.ThrowBehaviour;
 		Assert.True(Girl.transform.position.x >= from + (run ? settings.throwWidthRun : settings.throwWidthWalk));
 		Assert.True(Girl.transform.position.x > Boy.transform.position.x + 1f);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 7: thrown the way he faces, then he walks back and turns to her: once she is less than 45 degrees above
+	// his head's forward (the head's limits), he turns his head up to her, whichever way he faces.
+	[Theory]
+	[InlineData("Right", "Left")]
+	[InlineData("Left", "Right")]
+	public void ThrownAheadHeLooksUpAtHerWithinHisHeadsLimits(string ahead, string back)
+	{
+		Start();
+		Frames(1, ahead);
+		Frames(1, "ThrowGirl");
+		Frames(30, back);
+		Frames(1, ahead);
+		Frames(20);
+		Vector3 toGirl = Girl.transform.position - Boy.transform.position;
+		Assert.IsType<StateBalloonThrow>(Girl.CurrentMovementState);
+		Assert.InRange(Mathf.Atan2(toGirl.y, Mathf.Abs(toGirl.x)) * Mathf.Rad2Deg, 30f, 45f);
+		Assert.True(Boy.JointHead.forward.y > 0.01f);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -176,7 +215,7 @@ public class GirlTests : GirlPlay
 		Frames(30, "Right");
 		Frames(20);
 		Frames(1, "GirlInteraction");
-		Frames(70);
+		Frames(110);
 		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
 		Assert.Equal(35f, Girl.transform.position.x, 1);
 		Assert.InRange(Girl.transform.position.y, 0f, 0.5f);

@@ -36,7 +36,7 @@ public class HelperTests : Play
 		Frames(1, "GirlInteraction");
 		Frames(80, "Left");
 		Frames(1, "GirlInteraction");
-		Frames(75);
+		Frames(115);
 		Assert.IsType<StateBalloonSit>(Girl.CurrentMovementState);
 	}
 

@@ -24,7 +24,7 @@ public class AngleCalculator : MonoBehaviour
 		Testing shows that this method is a bit slower than the standard one.	*/
 	public static float CalculateAngleAtan2(Vector3 forward, Vector3 targetDirection)
 	{
-		float angle = Mathf.Rad2Deg * Mathf.Atan2(targetDirection.y - forward.y, targetDirection.x - forward.x);
+		float angle = Mathf.Rad2Deg * Mathf.Atan2(forward.x * targetDirection.y - forward.y * targetDirection.x, forward.x * targetDirection.x + forward.y * targetDirection.y);
 		
 		if(angle > 360.0f)
 		{

@@ -34,7 +34,7 @@ public sealed class StateBalloonFall : FSMState<BalloonController>
 
 	public override void Execute(BalloonController balloonController)
 	{	        
-        balloonController.rigidbody.velocity = new Vector3(balloonController.rigidbody.velocity.x, -Mathf.Min(Mathf.Abs(balloonController.rigidbody.velocity.y), maxVelocity * maxVelocity), balloonController.rigidbody.velocity.z);
+        balloonController.rigidbody.velocity = new Vector3(balloonController.rigidbody.velocity.x, -Mathf.Min(Mathf.Abs(balloonController.rigidbody.velocity.y), maxVelocity), balloonController.rigidbody.velocity.z);
 	}
 
 	public override void Exit(BalloonController balloonController)
