@@ -364,7 +364,7 @@ public class PlayerAnimationBlend : MonoBehaviour
 			}
 		}
 
-		if(animation.IsPlaying(ID_idle4))
+		if(animation.IsPlaying(ID_idle4) && putSwordAwayTimeout > 0f)
 		{
 			putSwordAwayTimeout-= Time.deltaTime;
 			if(putSwordAwayTimeout <= 0f)
@@ -409,6 +409,7 @@ public class PlayerAnimationBlend : MonoBehaviour
 				Messenger.Invoke("catch girl");
 				picking = false;
 				pickTimer = 0f;
+				return;
 			}
 
 			if (anim_bg_pick1_upperbody.normalizedTime >= .3f)
@@ -855,7 +856,7 @@ public class PlayerAnimationBlend : MonoBehaviour
 	{
 		string animName = ID_sword + currentAttackId;
 
-		animation.CrossFade(animName, anim_sword0.length * crossFadeFactor);
+		animation.CrossFade(animName, animation[animName].length * crossFadeFactor);
 
 		return animation[animName].length / animation[animName].speed;
 	}

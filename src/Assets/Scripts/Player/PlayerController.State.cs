@@ -146,6 +146,7 @@ public sealed class StateMove : FSMState<PlayerController>
         if (!God.GOD.BoyCharacterController.isGrounded)
         {
             playerController.ChangeState(playerController.pStateFall);
+            return;
         }
         
         playerController.AnimationBlend.OnMove();
@@ -222,6 +223,7 @@ public sealed class StateSlip : FSMState<PlayerController>
         {
             playerController.ChangeState(playerController.pStateFall);
             IStateBaseJump.doubleJumpTimer = God.GOD.Settings.settingsBoy.maxTimeForActivatingJumpInFall;
+            return;
         }
 
         playerController.AnimationBlend.OnSlip();
@@ -263,6 +265,7 @@ public class StateStand : FSMState<PlayerController>
         if (!God.GOD.BoyCharacterController.isGrounded)
         {
             playerController.ChangeState(playerController.pStateFall);
+            return;
         }
 
         if(!God.GOD.CutsceneActive && PlayerController.HasGirl && !(God.GOD.GirlBallonController.CurrentJoyState is StateBalloonMoodGrumpy))

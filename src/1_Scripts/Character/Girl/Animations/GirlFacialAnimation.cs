@@ -76,7 +76,8 @@ public class GirlFacialAnimation : MonoBehaviour
 		// if mood state changed
 		if(lastMoodState != God.GOD.GirlBallonController.CurrentJoyState)
 		{
-			StartCoroutine(FadeFaceTexture((God.GOD.GirlBallonController.CurrentJoyState) as IStateBalloonMood));
+			StopCoroutine("FadeFaceTexture");
+			StartCoroutine("FadeFaceTexture", (God.GOD.GirlBallonController.CurrentJoyState) as IStateBalloonMood);
 			lastMoodState = (God.GOD.GirlBallonController.CurrentJoyState) as IStateBalloonMood;
 		}
 	}

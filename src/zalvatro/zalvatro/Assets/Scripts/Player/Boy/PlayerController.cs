@@ -351,11 +351,7 @@ public class PlayerController : MonoBehaviour
 	{
 		Messenger<PlayerController.InjureBodypart>.AddListener
 			(
-				"player_attack_hit", 
-				delegate(PlayerController.InjureBodypart injureDir) 
-				{ 
-					CurrentInjureDirection = injureDir; 
-				}
+				"player_attack_hit", OnInjureDirection
 			);
 	
 		
@@ -372,11 +368,7 @@ public class PlayerController : MonoBehaviour
 
 		Messenger<PlayerController.InjureCause>.AddListener
 		(
-			"there has been an injury of player or girl",
-			delegate(PlayerController.InjureCause injureCause)
-			{
-				this.CurrentInjureCause = injureCause;
-			}
+			"there has been an injury of player or girl", OnInjureCause
 		);
 	}
 
@@ -384,10 +376,7 @@ public class PlayerController : MonoBehaviour
 	{
 		Messenger<PlayerController.InjureBodypart>.RemoveListener
 			(
-				"player_attack_hit", 
-				delegate(PlayerController.InjureBodypart injureDir) 
-				{ 
-				}
+				"player_attack_hit", OnInjureDirection
 			);
 		
 		Messenger<PlayerController.InjureBodypart>.RemoveListener
@@ -403,10 +392,7 @@ public class PlayerController : MonoBehaviour
 
 		Messenger<PlayerController.InjureCause>.RemoveListener
 		(
-			"there has been an injury of player or girl",
-			delegate(PlayerController.InjureCause injureCause)
-			{
-			}
+			"there has been an injury of player or girl", OnInjureCause
 		);
 	}
 	
@@ -582,7 +568,7 @@ public class PlayerController : MonoBehaviour
 		}
 		else
 		{
-			this.sqrDistanceToGirl = God.GOD.GirlBallonController.transform.position.sqrMagnitude;
+			this.sqrDistanceToGirl = (God.GOD.GirlBallonController.transform.position - transform.position).sqrMagnitude;
 		}
 	}
 	
@@ -817,6 +803,16 @@ public class PlayerController : MonoBehaviour
 	void OnDie()
 	{
 		this.OnDie (PlayerController.InjureBodypart.NONE);
+	}
+	
+	void OnInjureDirection(PlayerController.InjureBodypart injureDir)
+	{
+		CurrentInjureDirection = injureDir;
+	}
+	
+	void OnInjureCause(PlayerController.InjureCause injureCause)
+	{
+		this.CurrentInjureCause = injureCause;
 	}
 
 	public bool IsLookingTowardsGirl()
