@@ -1102,7 +1102,8 @@ public static class Scenes
 	#region demoEnd
 
 	// The end of the demo: the shared parts and one crawler, and the way back to the main menu: with the girl at
-	// x 25, without her at x 32 (TriggerFinish takes any collider of the boy: the trigger he picks her up with is there first).
+	// x 25, without her at x 32 (TriggerFinish takes any collider of the boy: the trigger he picks her up with is
+	// there first).
 	static void BuildDemoEnd()
 	{
 		BuildLevelBase(DemoEndGroups);
