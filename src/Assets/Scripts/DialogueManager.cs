@@ -53,8 +53,7 @@ public class DialogueManager : MonoBehaviour
             VoiceContainer voiceContainer = obj.GetComponent<VoiceContainer>();
             if (voiceContainer)
             {
-                var tempVoiceList = voiceContainer.voiceList;
-                foreach (AudioClip clip in tempVoiceList)
+                foreach (AudioClip clip in voiceContainer.voiceList)
                 {
                     voiceTable.Add("dialogue_" + clip.name, clip);
                 }

@@ -12,7 +12,7 @@ public class Trampoline : MonoBehaviour
 	void OnCollisionEnter(Collision collision)
 	{
 		BalloonController balloonController = collision.gameObject.GetComponent<BalloonController>();
-		if (balloonController == null || (Object)balloonController.CurrentMovementState != (Object)balloonController.bStateFall)
+		if (balloonController == null || balloonController.CurrentMovementState != balloonController.bStateFall)
 			return;
 
 		balloonController.bStateTrampoline.TrampolineImpact = impact;

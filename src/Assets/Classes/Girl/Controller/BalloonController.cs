@@ -52,7 +52,7 @@ public class BalloonController : MonoBehaviour {
     public bool IgnorePositionChange { get; set; }
 	
 	public bool CanBePicked {
-		get{ return ((Object)CurrentMovementState != (Object)bStateThrow && !playingThrowAnimation); }
+		get{ return (CurrentMovementState != bStateThrow && !playingThrowAnimation); }
 	}
 	
 	void Awake ()
@@ -249,7 +249,7 @@ public class BalloonController : MonoBehaviour {
 		else if (collision.gameObject.layer == LayerMask.NameToLayer("Floor") &&
 			collision.gameObject.tag != "Trampoline") 
 		{
-			if(collision.relativeVelocity.y >= 0 && (Object)CurrentMovementState == (Object)bStateFall) {
+			if(collision.relativeVelocity.y >= 0 && CurrentMovementState == bStateFall) {
 				Messenger<PlayerController.InjureCause>.Invoke("there has been an injury of player or girl", PlayerController.InjureCause.FELL_TO_FLOOR);
 				Messenger.Invoke("decrease mood");
 				ChangeMovementState(bStateSit);
@@ -258,14 +258,14 @@ public class BalloonController : MonoBehaviour {
 				float pushFromWallForce = bStateThrow.playerWasRunning ? Settings.ThrowBehaviour.pushFromWallForceRun:Settings.ThrowBehaviour.pushFromWallForceWalk;
 				ApplyPushForce((Vector2)(collision.contacts[0].normal*pushFromWallForce), collision.transform.position, false);
 				ChangeMovementState(bStateFloat);
-			} else if((Object)CurrentMovementState == (Object)bStateFloat){
+			} else if(CurrentMovementState == bStateFloat){
 				AnimationBlend.OnPark();
 			}
 		}
 	}
 	
 	void OnTriggerEnter(Collider other) {
-		if(other.gameObject.name == "TRIGGER_KILL" && (Object)CurrentMovementState == (Object)bStateSit)
+		if(other.gameObject.name == "TRIGGER_KILL" && CurrentMovementState == bStateSit)
 		{
 			Messenger.Invoke("catch girl");
 		}
