@@ -38,7 +38,7 @@ public class StateFall : IStateBaseJump
             {
                 playerController.ChangeState(playerController.pStateJump);
             }
-            else if (!BQInput.Locked[17])
+            else if (!BQInput.Locked[(int)BQInput.Controls.DoubleJump])
             {
                 playerController.ChangeState(playerController.pStateDoubleJump);
                 Messenger.Invoke("release girl");
@@ -97,7 +97,7 @@ public class StateJump : IStateBaseJump
             }
         }
 
-        if (PlayerController.HasGirl && playerController.pStateBaseMove.DidPreviousJumpRelease && BQInput.Jump && !BQInput.Locked[17])
+        if (PlayerController.HasGirl && playerController.pStateBaseMove.DidPreviousJumpRelease && BQInput.Jump && !BQInput.Locked[(int)BQInput.Controls.DoubleJump])
         {
             playerController.ChangeState(playerController.pStateDoubleJump);
         }
@@ -202,8 +202,8 @@ public sealed class StateSlip : FSMState<PlayerController>
         playerController.MovingDirection = Vector3.zero;
 
         bool[] temp = BQInput.Locked;
-        temp[3] = true;
-        temp[4] = true;
+        temp[(int)BQInput.Controls.Left] = true;
+        temp[(int)BQInput.Controls.Right] = true;
         BQInput.Locked = temp;
 
         currentSlipTime = 0f;
@@ -232,8 +232,8 @@ public sealed class StateSlip : FSMState<PlayerController>
     public override void Exit(PlayerController playerController)
     {
         bool[] temp = BQInput.Locked;
-        temp[3] = false;
-        temp[4] = false;
+        temp[(int)BQInput.Controls.Left] = false;
+        temp[(int)BQInput.Controls.Right] = false;
         BQInput.Locked = temp;
 
         FabricUtility.StopSound("SFX_General_Slide", playerController.gameObject);

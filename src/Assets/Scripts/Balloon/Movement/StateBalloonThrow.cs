@@ -45,7 +45,7 @@ public sealed class StateBalloonThrow : FSMState<BalloonController>
 		startBoyX = God.GOD.BoyPlayerController.transform.position.x;
 		
 		// is 0, enum type of MeshFacing (Right = 0, Left = 1)
-		direction						= new Vector3((BoyFacingBeforeThrow == 0) ? 1f : -1, 0f, 0f);
+		direction						= new Vector3((BoyFacingBeforeThrow == PlayerController.MeshFacing.MFACE_RIGHT) ? 1f : -1, 0f, 0f);
 
         
 		if(God.GOD.BoyPlayerController.Speed <= God.GOD.Settings.settingsBoy.walkSpeed) 
