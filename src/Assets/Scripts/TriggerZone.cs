@@ -33,19 +33,19 @@ public class TriggerZone : Trigger
 
 	private void OnTriggerEnter(Collider other)
 	{
-		Tigger(other);
+		Trigger(other);
 	}
 	
 	private void OnTriggerStay(Collider other)
 	{
 		if( updateGirlZone && HasValidTag(other) )
 		{
-			Tigger(other);
+			Trigger(other);
 			updateGirlZone = false;
 		}
 	}
 	
-	private void Tigger(Collider other)
+	private void Trigger(Collider other)
 	{
 		if( !HasValidTag(other) || alreadyTriggered )
 			return;		

@@ -120,9 +120,9 @@ public sealed class StateBalloonThrow : FSMState<BalloonController>
                 calculateBrakeVelocity = false;
 
             }
-            Vector3 vector3 = balloonController.rigidbody.velocity;
-			vector3 -= direction * brakeVelocity * Time.deltaTime;
-            balloonController.rigidbody.velocity = vector3;
+            Vector3 velocity = balloonController.rigidbody.velocity;
+			velocity -= direction * brakeVelocity * Time.deltaTime;
+            balloonController.rigidbody.velocity = velocity;
             
 
             if (balloonController.rigidbody.velocity.sqrMagnitude <= velocityAfterBrake * velocityAfterBrake)

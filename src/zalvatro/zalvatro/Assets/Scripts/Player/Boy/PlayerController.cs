@@ -641,16 +641,16 @@ public class PlayerController : MonoBehaviour
 		
 		// :: Condition sliding platform
 		// :: ----------------------------
-		var isSlidingPlatform = hit.gameObject.GetComponent<SlidingPlatform>();
+		var slidingPlatform = hit.gameObject.GetComponent<SlidingPlatform>();
 		
 		OnFloor			= (LayerMask.NameToLayer("Floor") == hit.gameObject.layer);
-		OnSlidingPlatform	= (isSlidingPlatform != null);
+		OnSlidingPlatform	= (slidingPlatform != null);
 
 		var changeIntoSlippingState = false;
 		
 		// Case of sliding platform
 		// ------------------------
-		if (isSlidingPlatform != null && hit.moveDirection.y < -0.5f && hit.normal.y < 1f)
+		if (slidingPlatform != null && hit.moveDirection.y < -0.5f && hit.normal.y < 1f)
 		{
 			var angleOfSlope			= (Vector3.Angle(hit.normal, Vector3.up) * Mathf.Deg2Rad);
 		
@@ -658,8 +658,8 @@ public class PlayerController : MonoBehaviour
 			// `slidingSpeedModifier` adjusts the speediness of the sliding
 			// accroding to the current platform.
 			// -----------------------------------------------------------------------
-			var speed						= angleOfSlope * isSlidingPlatform.slidingSpeedModifier;
-			speed							= Mathf.Clamp(speed, -isSlidingPlatform.maxSlidingSpeed, isSlidingPlatform.maxSlidingSpeed);
+			var speed						= angleOfSlope * slidingPlatform.slidingSpeedModifier;
+			speed							= Mathf.Clamp(speed, -slidingPlatform.maxSlidingSpeed, slidingPlatform.maxSlidingSpeed);
 			
 			// Use cross to create orthonormal unit vector!!!
 			
@@ -675,12 +675,12 @@ public class PlayerController : MonoBehaviour
 			Movement = cross;
 			
 			// "enable" fall state if boy jumps
-			this.pStateSlip.JumpHeight = isSlidingPlatform.jumpHeight;
-			this.pStateSlip.JumpHeightWithGirl = isSlidingPlatform.jumpHeightWithGirl;
+			this.pStateSlip.JumpHeight = slidingPlatform.jumpHeight;
+			this.pStateSlip.JumpHeightWithGirl = slidingPlatform.jumpHeightWithGirl;
 			
 			// take over deceleration value from sliding platform script
-			this.DecelerationAfterSlidingFall = isSlidingPlatform.decelerationAfterSlidingFall;
-			changeIntoSlippingState = isSlidingPlatform.changeIntoSlippingState;
+			this.DecelerationAfterSlidingFall = slidingPlatform.decelerationAfterSlidingFall;
+			changeIntoSlippingState = slidingPlatform.changeIntoSlippingState;
 		}
 		else if (hit.moveDirection.y < -0.9f && hit.normal.y > 0.9f && God.GOD.BoyCharacterController.isGrounded)
 		{
@@ -722,7 +722,7 @@ public class PlayerController : MonoBehaviour
 
 			// STATE HANDLING
 			// ----------------
-			if (changeIntoSlippingState && !isSlidingPlatform)
+			if (changeIntoSlippingState && !slidingPlatform)
 			{
 				if (this.IsMoving)
 					this.ChangeState(this.pStateMove);
