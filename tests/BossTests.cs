@@ -3,7 +3,7 @@ using Xunit;
 
 public class BossTests : Fight
 {
-	// Job 11 (and job 5's doorkeeper hit): aggressive when the boy comes, two sword hits kill it, the door opens.
+	// Aggressive when the boy comes, two sword hits kill it, the door opens.
 	[Fact]
 	public void TheDoorkeeperHurtTwiceByTheSwordDiesAndOpensTheDoor()
 	{
@@ -30,7 +30,7 @@ public class BossTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 11 rules: a hit while invincible does not count, touching it hurts the boy not it, leaving calms it.
+	// A hit while invincible does not count, touching it hurts the boy not it, leaving calms it.
 	[Fact]
 	public void TheDoorkeeperIgnoresAHitWhileInvincibleHurtsTheBoyAndCalmsDownWhenHeLeaves()
 	{
@@ -54,7 +54,7 @@ public class BossTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 12 (and job 5's web hits): webs cut (not while invincible), attack, death, win talk once she is held, music fade.
+	// Webs cut (not while invincible), attack, death, win talk once she is held, music fade.
 	[Fact]
 	public void TheSpiderFightEndsWithHerDeathTheWinTalkAndTheMusicFade()
 	{
@@ -105,7 +105,7 @@ public class BossTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 12 rule: she stays over her arena; after a web is cut she comes down on the boy standing under her.
+	// She stays over her arena; after a web is cut she comes down on the boy standing under her.
 	[Fact]
 	public void TheSpiderAttacksFromOverHerArena()
 	{
@@ -123,7 +123,7 @@ public class BossTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 29: the boy dies while a cut web keeps her unhurtable; after his respawn she starts again from the first web.
+	// The boy dies while a cut web keeps her unhurtable; after his respawn she starts again from the first web.
 	[Fact]
 	public void ARespawnWhileSheIsUnhurtableStartsTheWebsAgain()
 	{

@@ -8,7 +8,7 @@ public class CameraTests : Play
 	// The grayscale amount the camera's image effect last drew with.
 	static float Gray { get { return Graphics.lastBlitMaterial.GetFloat("_EffectAmount"); } }
 
-	// Job 15 / issue 7: follows the boy walking right, higher by w1_level1's TriggerCameraAdjustment (x 55) while he is in it.
+	// Follows the boy walking right, higher by w1_level1's TriggerCameraAdjustment (x 55) while he is in it.
 	[Fact]
 	public void FollowsTheBoyAndRisesInAnAdjustmentTrigger()
 	{
@@ -27,7 +27,7 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15 / issues 7, 18: a SwitchableCameraMove in a TriggerZone shows its area, and the boy again after finishTime,
+	// A SwitchableCameraMove in a TriggerZone shows its area, and the boy again after finishTime,
 	// though he has sprinted out of the zone before.
 	[Fact]
 	public void CameraMoveVisitsItsAreaAndComesBack()
@@ -43,7 +43,7 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15 / issues 7, 13: stops at the left lock, zooms out and draws grayer while the girl is away, back on the boy at respawn.
+	// Stops at the left lock, zooms out and draws grayer while the girl is away, back on the boy at respawn.
 	[Fact]
 	public void StopsAtTheLockGraysAndResetsOnRespawn()
 	{
@@ -65,7 +65,7 @@ public class CameraTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15 / issue 13: RenderSettingsCamera's fog is in force while its camera renders; the level's fog is back after.
+	// RenderSettingsCamera's fog is in force while its camera renders; the level's fog is back after.
 	[Fact]
 	public void FogIsTheCamerasWhileItRenders()
 	{
@@ -82,7 +82,7 @@ public class CameraTests : Play
 		Assert.Equal(2f, RenderSettings.fogEndDistance);
 	}
 
-	// Job 15: in a sprint the camera's zone is smaller (horizontalMovementZone / viewableSpaceInSprint).
+	// In a sprint the camera's zone is smaller (horizontalMovementZone / viewableSpaceInSprint).
 	[Fact]
 	public void SprintKeepsTheCameraCloser()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class CollectTests : Play
 {
-	// Job 9: walking and jumping through coins and a major coin: score, coin count, major symbol, sounds.
+	// Walking and jumping through coins and a major coin: score, coin count, major symbol, sounds.
 	[Fact]
 	public void CoinsAndAMajorCoinGoIntoTheScoreAndTheHud()
 	{
@@ -30,7 +30,7 @@ public class CollectTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 9 rule: each major coin fills the symbol by a third; the last one plays the finish animation.
+	// Each major coin fills the symbol by a third; the last one plays the finish animation.
 	[Fact]
 	public void EachMajorCoinFillsTheSymbolAndTheLastPlaysTheFinish()
 	{
@@ -51,7 +51,7 @@ public class CollectTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 9 rule: an enemy killed by the sword scores 50 and is not counted as a coin.
+	// An enemy killed by the sword scores 50 and is not counted as a coin.
 	[Fact]
 	public void AKilledCrawlerScoresButIsNoCoin()
 	{
@@ -68,7 +68,7 @@ public class CollectTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 9 rule: dying gives back the score saved at the checkpoint plus the major coins; later coins are lost.
+	// Dying gives back the score saved at the checkpoint plus the major coins; later coins are lost.
 	[Fact]
 	public void DyingKeepsTheCheckpointScoreAndTheMajorCoins()
 	{
@@ -89,7 +89,7 @@ public class CollectTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 9 rule (SwitchableScoreCounter): counters without leading zeros, the time bonus with a plus.
+	// SwitchableScoreCounter: counters without leading zeros, the time bonus with a plus.
 	[Fact]
 	public void TheFinishingCountersHideLeadingZerosAndShowThePlus()
 	{

@@ -36,7 +36,7 @@ public abstract class Fight : Play
 
 public class CombatTests : Fight
 {
-	// Job 5: Attack swings with the sword collider on, kills the crawler it reaches and raises "player_attack_end" after.
+	// Attack swings with the sword collider on, kills the crawler it reaches and raises "player_attack_end" after.
 	[Fact]
 	public void SwingKillsTheCrawlerInFront()
 	{
@@ -65,7 +65,7 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 3: the doorkeeper's CollisionObserver set triggeredBySword tells it of the sword, not of the boy.
+	// The doorkeeper's CollisionObserver set triggeredBySword tells it of the sword, not of the boy.
 	[Fact]
 	public void DoorkeeperHearsTheSwordThroughItsObserver()
 	{
@@ -82,7 +82,7 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 6, issues 6 and 10: a crawler's hit throws him back, costs a mood step, he blinks unhurtable for a while, then a hit kills.
+	// A crawler's hit throws him back, costs a mood step, he blinks unhurtable for a while, then a hit kills.
 	[Fact]
 	public void CrawlerHitCostsAMoodStepAndTheNextOneAfterTheBlinkingKills()
 	{
@@ -115,7 +115,7 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 5: the boy reaching checkpoint 1 and dying in the thorns respawns there with the score he had there.
+	// The boy reaching checkpoint 1 and dying in the thorns respawns there with the score he had there.
 	[Fact]
 	public void DeathRespawnsAtCheckpoint1WithTheScoreSavedThere()
 	{
@@ -140,7 +140,7 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 6, issue 13: dying before checkpoint 1 brings back from the Resources folder the crawler killed and the coins taken.
+	// Dying before checkpoint 1 brings back from the Resources folder the crawler killed and the coins taken.
 	[Fact]
 	public void DeathBeforeCheckpoint1BringsBackItsCoinsAndCrawler()
 	{
@@ -161,7 +161,7 @@ public class CombatTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 6: a loader group with nothing to hide (no INACTIVE_GRP) is brought back as the others, and the respawn goes on.
+	// A loader group with nothing to hide (no INACTIVE_GRP) is brought back as the others, and the respawn goes on.
 	[Fact]
 	public void DeathBringsBackALoaderGroupWithoutAnInactiveGroup()
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 public class CrawlerTests : Fight
 {
-	// Job 10 and issue 3: the crawler patrols between its walkpoints frame after frame, follows the boy it sees and hurts him.
+	// The crawler patrols between its walkpoints frame after frame, follows the boy it sees and hurts him.
 	[Fact]
 	public void PatrolsFollowsTheBoyAndHurtsHim()
 	{
@@ -34,7 +34,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 10: a crawler that followed the boy walks on from where it stopped, it does not jump back to its old path.
+	// A crawler that followed the boy walks on from where it stopped, it does not jump back to its old path.
 	[Fact]
 	public void AfterFollowingItWalksOnFromWhereItStopped()
 	{
@@ -54,7 +54,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 10: the boy landing on a crawler kills it, rebounds off it and scores for it.
+	// The boy landing on a crawler kills it, rebounds off it and scores for it.
 	[Fact]
 	public void StompedCrawlerDiesAndTheBoyRebounds()
 	{
@@ -70,7 +70,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 10: the thrown girl kills the crawler in her way (w2_level1's, on the pedestal at the height of her flight).
+	// The thrown girl kills the crawler in her way (w2_level1's, on the pedestal at the height of her flight).
 	[Fact]
 	public void ThrownGirlKillsTheCrawler()
 	{
@@ -86,7 +86,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 10: the enemy manager switches a crawler off while the boy is far and on again when he comes back.
+	// The enemy manager switches a crawler off while the boy is far and on again when he comes back.
 	[Fact]
 	public void FarCrawlerIsSwitchedOffUntilTheBoyComesBack()
 	{
@@ -105,7 +105,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 29: a crawler that starts before the enemy manager (switched on a frame later here) is still watched by it.
+	// A crawler that starts before the enemy manager (switched on a frame later here) is still watched by it.
 	[Fact]
 	public void CrawlerStartedBeforeTheManagerIsStillSwitchedOffWhenFar()
 	{
@@ -119,7 +119,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 15: a dead crawler leaves the enemy manager, which still switches the others off when far and on when near.
+	// A dead crawler leaves the enemy manager, which still switches the others off when far and on when near.
 	[Fact]
 	public void DeadCrawlerLeavesTheManagerWhichStillSwitchesTheOthers()
 	{
@@ -137,7 +137,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 3: a crawler's collider is switched off when the boy starts to die (here in thorns like the level's).
+	// A crawler's collider is switched off when the boy starts to die (here in thorns like the level's).
 	[Fact]
 	public void CrawlerColliderIsOffWhenTheBoyStartsToDie()
 	{
@@ -152,7 +152,7 @@ public class CrawlerTests : Fight
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 3: the global state executes before the current one; ChangeState to the current state does nothing unless forced.
+	// The global state executes before the current one; ChangeState to the current state does nothing unless forced.
 	[Fact]
 	public void StateMachineRunsGlobalFirstAndReentersOnlyWhenForced()
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 public class FinishTests : Play
 {
-	// Job 20 (issues 3, 5, 8, 14): the picker shows "?", the finish counts score and time bonus, shows the badge, saves the high score,
+	// The picker shows "?", the finish counts score and time bonus, shows the badge, saves the high score,
 	// the second level follows through the loading screen, and back in the menu the picker shows the score and offers level 2.
 	[Fact]
 	public void FinishingTheLevelCountsShowsTheBadgeAndTheBestScoreInThePicker()
@@ -63,7 +63,7 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 20 / issue 18: the second level ends as the first: the finishing screen saves its high score, demoEnd follows
+	// The second level ends as the first: the finishing screen saves its high score, demoEnd follows
 	// through the loading screen, its end goes back to the menu, and the picker shows level 2's score, time and badge.
 	[Fact]
 	public void TheSecondLevelsFinishIsSavedAndShownInThePicker()
@@ -89,7 +89,7 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 21 / issue 19: the next level begins from no score and no items: a death before its first checkpoint brings back
+	// The next level begins from no score and no items: a death before its first checkpoint brings back
 	// none of the first level's.
 	[Fact]
 	public void TheNextLevelStartsWithoutTheLastLevelsScore()
@@ -108,7 +108,7 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 21 (issue 5): levelSettings.xml written at a checkpoint is read back by the next run as it was written.
+	// levelSettings.xml written at a checkpoint is read back by the next run as it was written.
 	[Fact]
 	public void TheCheckpointSaveIsReadBackByTheNextRun()
 	{
@@ -129,7 +129,7 @@ public class FinishTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 21: the saves of a first run, with no items and no high scores yet (<Items />, <HighScores />), read back as valid.
+	// The saves of a first run, with no items and no high scores yet (<Items />, <HighScores />), read back as valid.
 	[Fact]
 	public void TheSavesOfAFirstRunReadBackAsValid()
 	{
@@ -143,7 +143,7 @@ public class FinishTests : Play
 		Assert.True(XMLParser.ParseGameData());
 	}
 
-	// Job 20: a finish worse than the stored one keeps the best score and majors, takes the faster time and the better badge.
+	// A finish worse than the stored one keeps the best score and majors, takes the faster time and the better badge.
 	[Fact]
 	public void AFinishKeepsTheBestOfTheStoredHighScore()
 	{

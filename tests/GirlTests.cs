@@ -33,7 +33,7 @@ public class GirlTests : GirlPlay
 		Frames(1, "GirlInteraction");
 	}
 
-	// Job 7: carried, let go to float, her balloon popped she falls and sits where she was, picked up again.
+	// Carried, let go to float, her balloon popped she falls and sits where she was, picked up again.
 	[Fact]
 	public void CarriedLetGoDroppedSitsOnTheFloorAndIsPickedUpAgain()
 	{
@@ -59,7 +59,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: her balloon popped, she falls no faster than maxFallVelocity.
+	// Her balloon popped, she falls no faster than maxFallVelocity.
 	[Fact]
 	public void DroppedSheFallsNoFasterThanTheMaximumFallVelocity()
 	{
@@ -78,7 +78,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: thrown, she flies the way he faces for the throw width, then brakes and floats.
+	// Thrown, she flies the way he faces for the throw width, then brakes and floats.
 	[Fact]
 	public void ThrownSheFliesAheadOfTheBoyThenFloats()
 	{
@@ -97,7 +97,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: thrown while he walks or runs (his pace cross-fades her clips each frame, fading out her push start,
+	// Thrown while he walks or runs (his pace cross-fades her clips each frame, fading out her push start,
 	// whose middle starts the throw), she flies ahead the walk or run throw width.
 	[Theory]
 	[InlineData(false)]
@@ -120,7 +120,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: thrown the way he faces, then he walks back and turns to her: once she is less than 45 degrees above
+	// Thrown the way he faces, then he walks back and turns to her: once she is less than 45 degrees above
 	// his head's forward (the head's limits), he turns his head up to her, whichever way he faces.
 	[Theory]
 	[InlineData("Right", "Left")]
@@ -140,7 +140,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: let go beside him she is not taken back at once; popped above him he catches her, mood kept.
+	// Let go beside him she is not taken back at once; popped above him he catches her, mood kept.
 	[Fact]
 	public void LetGoSheIsNotTakenBackAtOnceButFallingOnTheBoySheIsCaught()
 	{
@@ -158,7 +158,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: left sitting longer than allowedTimeSitting she gives up; the level restarts at the checkpoint.
+	// Left sitting longer than allowedTimeSitting she gives up; the level restarts at the checkpoint.
 	[Fact]
 	public void LeftSittingTooLongSheGivesUpAndTheLevelRestarts()
 	{
@@ -175,7 +175,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: floated out of reach the screen grays, and after allowedTimeOutOfDistance the level restarts.
+	// Floated out of reach the screen grays, and after allowedTimeOutOfDistance the level restarts.
 	[Fact]
 	public void FloatingTooFarTooLongGraysTheScreenThenTheLevelRestarts()
 	{
@@ -192,7 +192,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: let go in the wind zone (x 46 to 50) she rises faster than her balloon alone lifts her.
+	// Let go in the wind zone (x 46 to 50) she rises faster than her balloon alone lifts her.
 	[Fact]
 	public void InTheWindZoneSheRisesFasterThanHerBalloonLiftsHer()
 	{
@@ -207,7 +207,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: popped above the one-way platform she falls through it to the floor; the hint is saved as seen.
+	// Popped above the one-way platform she falls through it to the floor; the hint is saved as seen.
 	[Fact]
 	public void PoppedAboveTheOneWayPlatformSheFallsThroughToTheFloor()
 	{
@@ -223,7 +223,7 @@ public class GirlTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 7: floating up against the slanted ceiling (GirlSlidingSurface) she slides along it to its high end.
+	// Floating up against the slanted ceiling (GirlSlidingSurface) she slides along it to its high end.
 	[Fact]
 	public void FloatingUpUnderTheSlantedCeilingSheSlidesAlongIt()
 	{

@@ -54,7 +54,7 @@ public class HelperTests : Play
 		Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
 	}
 
-	// Job 16: a SwitchableDialogue shows and voices its next line as a cutscene each time the boy walks in.
+	// A SwitchableDialogue shows and voices its next line as a cutscene each time the boy walks in.
 	[Fact]
 	public void DialogueZoneShowsAndSpeaksItsLinesInTurn()
 	{
@@ -77,7 +77,7 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 16: a continuous dialogue shows its lines in one go, stopping each voice; an unknown line shows nothing.
+	// A continuous dialogue shows its lines in one go, stopping each voice; an unknown line shows nothing.
 	[Fact]
 	public void ContinuousDialogueKeepsItsPlaneUpAndUnknownLinesShowNothing()
 	{
@@ -99,7 +99,7 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 16: the game's own lines: the grumpy girl left sitting complains; the respawn explains it (hint_007, saved).
+	// The game's own lines: the grumpy girl left sitting complains; the respawn explains it (hint_007, saved).
 	[Fact]
 	public void HintsPlayWhenTheGirlIsLeftSitting()
 	{
@@ -112,7 +112,7 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 22: the girl arrow points at her from minRadius while she is away, and is hidden while he holds her.
+	// The girl arrow points at her from minRadius while she is away, and is hidden while he holds her.
 	[Fact]
 	public void GirlArrowPointsAtTheGirlWhileSheIsAway()
 	{
@@ -126,7 +126,7 @@ public class HelperTests : Play
 		Assert.False(arrow.enabled);
 	}
 
-	// Job 22: the girl's face blends to her mood's face: grumpy after her fall, motivated again after the respawn.
+	// The girl's face blends to her mood's face: grumpy after her fall, motivated again after the respawn.
 	[Fact]
 	public void GirlFaceBlendsToHerMood()
 	{
@@ -144,7 +144,7 @@ public class HelperTests : Play
 		Assert.Equal(0f, face.GetTextureOffset("_MainTex").x);
 	}
 
-	// Job 22: bubbles above the boy and the girl, ObjectFollower with and without followMovement, MoveWithMe on x only.
+	// Bubbles above the boy and the girl, ObjectFollower with and without followMovement, MoveWithMe on x only.
 	[Fact]
 	public void FollowersKeepUpWithWhatTheyFollow()
 	{
@@ -163,7 +163,7 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 22: DisableOnOutScreen switches w2_level1's first crawler's scripts off once the camera leaves it, on again when it is back.
+	// DisableOnOutScreen switches w2_level1's first crawler's scripts off once the camera leaves it, on again when it is back.
 	[Fact]
 	public void OutOfScreenCrawlerIsSwitchedOff()
 	{
@@ -185,7 +185,7 @@ public class HelperTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 22: the zipper chosen in the menu is the one the boy wears.
+	// The zipper chosen in the menu is the one the boy wears.
 	[Fact]
 	public void BoyWearsTheChosenZipper()
 	{
@@ -195,7 +195,7 @@ public class HelperTests : Play
 		Assert.Null(GameObject.Find("Zipper/" + GlobalNames.NAME_ZIPPER_STANDARD));
 	}
 
-	// Job 22 / issues 18, 19: the fast platform, started by the boy who steps on it, takes him along (he becomes its
+	// The fast platform, started by the boy who steps on it, takes him along (he becomes its
 	// child and keeps his place on it), and lets go when he leaves.
 	[Fact]
 	public void FastMovingPlatformTakesTheBoyAlong()
@@ -215,7 +215,7 @@ public class HelperTests : Play
 		Assert.Null(Boy.transform.parent);
 	}
 
-	// Job 22: the step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood (Platform_DropThrough).
+	// The step foley ("SFX_Boy_JumpLand") plays the footsteps of the ground he stands on: grass, then wood (Platform_DropThrough).
 	[Fact]
 	public void FootstepsSoundByGroundMaterial()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class InputTests : MovementPlay
 {
-	// Issue 4: JumpPressed holds only in the frame Jump goes down: a held Jump jumps once and never double-jumps; a tap jumps lower.
+	// JumpPressed holds only in the frame Jump goes down: a held Jump jumps once and never double-jumps; a tap jumps lower.
 	[Fact]
 	public void JumpPressedOnlyInTheFrameTheButtonGoesDown()
 	{
@@ -25,7 +25,7 @@ public class InputTests : MovementPlay
 		Assert.True(Peak(40) < Boy.Settings.jumpHeightWithGirl - 1f);
 	}
 
-	// Issue 4: a SwitchableLockInput locks Right and the double jump (read as not held) for its lockDuration, then he walks on.
+	// A SwitchableLockInput locks Right and the double jump (read as not held) for its lockDuration, then he walks on.
 	[Fact]
 	public void SwitchableLockInputStopsHimUntilItsDurationEnds()
 	{
@@ -54,7 +54,7 @@ public class InputTests : MovementPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 4: the horizontal axis moves him as the buttons do; settingsBoy.invertRunButton runs without Sprint, walks with it.
+	// The horizontal axis moves him as the buttons do; settingsBoy.invertRunButton runs without Sprint, walks with it.
 	[Fact]
 	public void TheAxisMovesHimAndTheRunButtonCanBeInverted()
 	{
@@ -76,7 +76,7 @@ public class InputTests : MovementPlay
 		Assert.Equal(x + 10 * 0.02f * Boy.Settings.walkSpeed, Boy.transform.position.x, 1);
 	}
 
-	// Issue 10: "die, player!" puts him in StateDying for settingsBoy.DieTime, where input does not move him, until he respawns.
+	// "die, player!" puts him in StateDying for settingsBoy.DieTime, where input does not move him, until he respawns.
 	[Fact]
 	public void DyingStopsHimUntilHeRespawns()
 	{

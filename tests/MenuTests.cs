@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenuTests : Play
 {
-	// Job 17 (issue 4): the first screen, one button per key press, the picker with the second level locked, the level loaded through the loading screen.
+	// The first screen, one button per key press, the picker with the second level locked, the level loaded through the loading screen.
 	[Fact]
 	public void TheMainMenuIsWalkedByKeysAndLoadsTheLevelThroughTheLoadingScreen()
 	{
@@ -37,7 +37,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 17: the mouse selects and clicks buttons, not locked ones (level, zipper); quit asks first and quits only on yes.
+	// The mouse selects and clicks buttons, not locked ones (level, zipper); quit asks first and quits only on yes.
 	[Fact]
 	public void TheMouseClicksButtonsButNotLockedOnesAndQuitAsksFirst()
 	{
@@ -66,7 +66,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 17 / issue 13: the mouse through the camera: over Options it is the current button, its click opens the options screen.
+	// The mouse through the camera: over Options it is the current button, its click opens the options screen.
 	[Fact]
 	public void TheMouseOverOptionsSelectsItAndItsClickOpensTheOptions()
 	{
@@ -82,7 +82,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 17: saved progress unlocks the next level and its path, shows the badge, and offers the zipper won with all majors.
+	// Saved progress unlocks the next level and its path, shows the badge, and offers the zipper won with all majors.
 	[Fact]
 	public void SavedProgressUnlocksTheNextLevelTheBadgeAndTheWonZipper()
 	{
@@ -107,7 +107,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 18 (issue 5): quality, full screen and volumes change on the options screen (clamped at the top), shown from the atlas, saved, applied by the next run (its menu too, issue 15).
+	// Quality, full screen and volumes change on the options screen (clamped at the top), shown from the atlas, saved, applied by the next run (its menu too).
 	[Fact]
 	public void OptionsAreChangedSavedAndAppliedByTheNextRun()
 	{
@@ -144,7 +144,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 19: the pause menu stops the game, resumes, restarts the level and goes back to the main menu.
+	// The pause menu stops the game, resumes, restarts the level and goes back to the main menu.
 	[Fact]
 	public void ThePauseMenuStopsResumesRestartsAndLeavesTheLevel()
 	{
@@ -178,7 +178,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 19 / issues 18, 19: far from the start the pause menu is clicked through its own camera: Resume, Restart (the same
+	// Far from the start the pause menu is clicked through its own camera: Resume, Restart (the same
 	// level: after a death its own loader groups come back), Main menu.
 	[Fact]
 	public void ThePauseMenuIsClickedThroughItsOwnCamera()
@@ -206,7 +206,7 @@ public class MenuTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Issue 22: restarted while she is grumpy, the new level's first crawler touch makes her grumpy, and the boy lives.
+	// Restarted while she is grumpy, the new level's first crawler touch makes her grumpy, and the boy lives.
 	[Fact]
 	public void AfterARestartWhileGrumpyOneTouchMakesHerGrumpyOnly()
 	{

@@ -26,7 +26,7 @@ public class MoodTests : GirlPlay
 		Frames(1);
 	}
 
-	// Job 8: ten coins collected fast make her enthusiastic: double points, the HUD, until the timer runs out.
+	// Ten coins collected fast make her enthusiastic: double points, the HUD, until the timer runs out.
 	[Fact]
 	public void TenCoinsCollectedFastStartTheSuperModeUntilItsTimeRunsOut()
 	{
@@ -48,7 +48,7 @@ public class MoodTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 8: the count towards super mode shows on the HUD and is lost when no coin comes for 5 s.
+	// The count towards super mode shows on the HUD and is lost when no coin comes for 5 s.
 	[Fact]
 	public void CollectingTooSlowlyLosesTheSuperModeProgress()
 	{
@@ -64,7 +64,7 @@ public class MoodTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 8: hurt while enthusiastic (her fall) ends the super mode: she is motivated, not grumpy.
+	// Hurt while enthusiastic (her fall) ends the super mode: she is motivated, not grumpy.
 	[Fact]
 	public void HurtInSuperModeSheEndsItMotivated()
 	{
@@ -77,7 +77,7 @@ public class MoodTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 8: grumpy after a fall, she is motivated again regainMoodTime (10 s) later.
+	// Grumpy after a fall, she is motivated again regainMoodTime (10 s) later.
 	[Fact]
 	public void GrumpyAfterAFallSheRegainsHerMoodAfterAWhile()
 	{
@@ -95,7 +95,7 @@ public class MoodTests : GirlPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 8: hurt again while grumpy she stops playing: the level restarts, her fall saved as seen.
+	// Hurt again while grumpy she stops playing: the level restarts, her fall saved as seen.
 	[Fact]
 	public void FallingAgainWhileGrumpySheStopsPlaying()
 	{

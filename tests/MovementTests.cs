@@ -3,7 +3,7 @@ using Xunit;
 
 public class MovementTests : MovementPlay
 {
-	// Job 2: he walks, runs with Sprint, stands still without falling, and turns to face the way he walks.
+	// He walks, runs with Sprint, stands still without falling, and turns to face the way he walks.
 	[Fact]
 	public void WalksRunsStandsAndTurnsToFaceTheWayHeWalks()
 	{
@@ -36,7 +36,7 @@ public class MovementTests : MovementPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 2: standing with the girl long enough plays a random idle (facing left, always bg_idle7).
+	// Standing with the girl long enough plays a random idle (facing left, always bg_idle7).
 	[Fact]
 	public void StandingWithTheGirlPlaysARandomIdle()
 	{
@@ -50,7 +50,7 @@ public class MovementTests : MovementPlay
 		Assert.True(Girl.GetComponentInChildren<Animation>().IsPlaying("bg_idle7"));
 	}
 
-	// Job 3: he jumps jumpHeightWithGirl with the girl, a second press double-jumps jumpHeightAlone (issue 15) and releases her, alone he jumps jumpHeightAlone.
+	// He jumps jumpHeightWithGirl with the girl, a second press double-jumps jumpHeightAlone and releases her, alone he jumps jumpHeightAlone.
 	[Fact]
 	public void JumpsDoubleJumpsWithTheGirlAndJumpsAloneAfterwards()
 	{
@@ -77,7 +77,7 @@ public class MovementTests : MovementPlay
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 3: walking off a ledge falls and lands.
+	// Walking off a ledge falls and lands.
 	[Fact]
 	public void WalkingOffALedgeFallsAndLands()
 	{
@@ -93,7 +93,7 @@ public class MovementTests : MovementPlay
 		Assert.Same(Boy.pStateMove, Boy.FSM.CurrentState);
 	}
 
-	// Job 3: SlowFall holds the fall at fallSpeedWithGirl while he has the girl, not once he is alone.
+	// SlowFall holds the fall at fallSpeedWithGirl while he has the girl, not once he is alone.
 	[Fact]
 	public void SlowFallOnlyWithTheGirl()
 	{
@@ -108,7 +108,7 @@ public class MovementTests : MovementPlay
 		Assert.Equal(-Boy.Settings.fallSpeedAlone, FallSpeed(60, "SlowFall"), 1);
 	}
 
-	// Job 3: his head hitting a ceiling ends the jump at once.
+	// His head hitting a ceiling ends the jump at once.
 	[Fact]
 	public void HeadBumpEndsTheJump()
 	{
@@ -121,7 +121,7 @@ public class MovementTests : MovementPlay
 		Assert.Same(Boy.pStateStand, Boy.FSM.CurrentState);
 	}
 
-	// Job 3: landing on a crawler bounces him up by RebounceHeightKillJump and kills it.
+	// Landing on a crawler bounces him up by RebounceHeightKillJump and kills it.
 	[Fact]
 	public void ReboundsOffACrawlerHeLandsOn()
 	{
@@ -134,7 +134,7 @@ public class MovementTests : MovementPlay
 		Assert.True(crawler == null || crawler.CurrentState == crawler.cStateDie);
 	}
 
-	// Job 4: he slips with Left/Right locked, jumps off by the platform's jumpHeightWithGirl, slides off its end slowed, lands and walks.
+	// He slips with Left/Right locked, jumps off by the platform's jumpHeightWithGirl, slides off its end slowed, lands and walks.
 	[Fact]
 	public void SlipsDownTheSlidingPlatformAndJumpsOffIt()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 public class ScriptingTests : Play
 {
-	// Job 13: a TriggerZone starts its switchables on entry, exits them on leaving, again on re-entry (triggerOnce: not).
+	// A TriggerZone starts its switchables on entry, exits them on leaving, again on re-entry (triggerOnce: not).
 	[Fact]
 	public void ZoneShowsAndHidesThingsAsTheBoyWalksIn()
 	{
@@ -33,7 +33,7 @@ public class ScriptingTests : Play
 		Assert.Same(mesh.replacementMaterial, wall.renderer.sharedMaterial);
 	}
 
-	// Job 13: TriggerOnCollision runs the movers while the boy pushes it (move, then lever on finish, rotator, translate).
+	// TriggerOnCollision runs the movers while the boy pushes it (move, then lever on finish, rotator, translate).
 	[Fact]
 	public void BlockTheBoyPushesMovesThings()
 	{
@@ -54,7 +54,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerDoorAnimation: Enter plays the door's additive animation, Exit starts its SwitchablesOnFinish.
+	// TriggerDoorAnimation: Enter plays the door's additive animation, Exit starts its SwitchablesOnFinish.
 	[Fact]
 	public void DoorTriggerPlaysTheDoorsAnimations()
 	{
@@ -72,7 +72,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: SwitchableAnimations enters its finish switchables once its last clip has played, and blends the clip
+	// SwitchableAnimations enters its finish switchables once its last clip has played, and blends the clip
 	// out after it when the boy leaves (pauseOnTriggerExit), also with allowMultipleTriggering.
 	[Fact]
 	public void AnimationsFinishAfterTheirLastClipAndPauseOnExit()
@@ -113,7 +113,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: SwitchableFireEvent starts a cutscene, SwitchableWaitForInput waits for a jump, its SwitchablesOnFinish end it.
+	// SwitchableFireEvent starts a cutscene, SwitchableWaitForInput waits for a jump, its SwitchablesOnFinish end it.
 	[Fact]
 	public void ZoneWaitsForAJumpThenFiresItsEvents()
 	{
@@ -129,7 +129,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: a zone triggered by the girl starts when she is let go inside it (here the wind zone of w1_level1 lifts her).
+	// A zone triggered by the girl starts when she is let go inside it (here the wind zone of w1_level1 lifts her).
 	[Fact]
 	public void WindZoneBlowsTheGirlLetGoInIt()
 	{
@@ -145,7 +145,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerSwitch starts its switchables once per swing of the boy standing in it.
+	// TriggerSwitch starts its switchables once per swing of the boy standing in it.
 	[Fact]
 	public void SwitchTriggersOncePerSwing()
 	{
@@ -164,7 +164,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 13, 20 / issue 18: at the demo's end there is no pause menu, the crawler hurts nobody, the boy with the girl
+	// At the demo's end there is no pause menu, the crawler hurts nobody, the boy with the girl
 	// goes back to the main menu by TriggerOnFinishLevel (x 25), and HighestLevel is not raised.
 	[Fact]
 	public void DemoEndHasNoMenuNoHarmAndLeadsBackToTheMainMenu()
@@ -181,7 +181,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 13, 20 / issue 18: without the girl TriggerOnFinishLevel lets the boy by, and TriggerFinish (x 32) loads the main menu.
+	// Without the girl TriggerOnFinishLevel lets the boy by, and TriggerFinish (x 32) loads the main menu.
 	[Fact]
 	public void DemoEndWithoutTheGirlEndsAtTheTriggerFinish()
 	{
@@ -205,7 +205,7 @@ public class ScriptingTests : Play
 		return x;
 	}
 
-	// Job 13: TriggerDamageZone lowers the mood once per visit of the boy and pops the balloon of the girl let go (over the trampoline).
+	// TriggerDamageZone lowers the mood once per visit of the boy and pops the balloon of the girl let go (over the trampoline).
 	[Fact]
 	public void DamageZonesLowerTheMoodAndPopTheBalloonOverTheTrampoline()
 	{
@@ -223,7 +223,7 @@ public class ScriptingTests : Play
 
 		Assert.True(Girl.AnimationBlend.popParticleSystem.active);
 		Assert.True(Girl.CurrentJoyState is StateBalloonMoodGrumpy);
-		// Job 7: she falls onto the trampoline and bounces up, then falls again, unhurt.
+		// She falls onto the trampoline and bounces up, then falls again, unhurt.
 		Assert.IsType<StateBalloonTrampoline>(Girl.CurrentMovementState);
 		Assert.True(Posted(GlobalNames.AUDIO_SFX_GENERAL_TRAMPOLINE));
 		float low = Girl.transform.position.y;
@@ -235,7 +235,7 @@ public class ScriptingTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 13: TriggerParticlesOnPosition starts its particles where the boy entered it.
+	// TriggerParticlesOnPosition starts its particles where the boy entered it.
 	[Fact]
 	public void ParticlesStartWhereTheBoyEnters()
 	{

@@ -3,7 +3,7 @@ using Xunit;
 
 public class SoundTests : Play
 {
-	// Job 14: a zone's Soundfade swaps the happy theme for the neutral one, God tracks it; its SwitchableSound plays.
+	// A zone's Soundfade swaps the happy theme for the neutral one, God tracks it; its SwitchableSound plays.
 	[Fact]
 	public void ZoneFadesTheThemeOverAndPlaysItsSound()
 	{
@@ -27,7 +27,7 @@ public class SoundTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: an environment fader tracks the environment and fades each sound at its own rate.
+	// An environment fader tracks the environment and fades each sound at its own rate.
 	[Fact]
 	public void EnvironmentFadeUsesEachSoundsRate()
 	{
@@ -47,7 +47,7 @@ public class SoundTests : Play
 		Assert.Equal(1f, Audio(GlobalNames.AUDIO_ENVIRONMENT_2).Volume);
 	}
 
-	// Job 14 / issue 19: a respawn stops the environment that plays and restarts the checkpoint's, though the death
+	// A respawn stops the environment that plays and restarts the checkpoint's, though the death
 	// saved the level after the fader.
 	[Fact]
 	public void RespawnPlaysTheCheckpointsEnvironmentOnly()
@@ -65,7 +65,7 @@ public class SoundTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: SwitchableSound plays one sound per visit (again with allowMultipleTriggering), stopOnExit, sound stopper.
+	// SwitchableSound plays one sound per visit (again with allowMultipleTriggering), stopOnExit, sound stopper.
 	[Fact]
 	public void SwitchableSoundsPlayInTurnAndStop()
 	{
@@ -93,7 +93,7 @@ public class SoundTests : Play
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: music and environment groups take the saved music volume (0 to 3), effects and voice the effects one.
+	// Music and environment groups take the saved music volume (0 to 3), effects and voice the effects one.
 	[Fact]
 	public void GroupVolumesFollowTheSavedOptions()
 	{

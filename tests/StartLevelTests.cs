@@ -3,7 +3,7 @@ using Xunit;
 
 public class StartLevelTests : Play
 {
-	// Job 1: God reads the saves, loads and hides the in-game menu, puts the boy on the current checkpoint,
+	// God reads the saves, loads and hides the in-game menu, puts the boy on the current checkpoint,
 	// unlocks the input, runs the level clock and applies the volumes.
 	[Fact]
 	public void StartsTheLevelAtTheCheckpointWithTheMenuHidden()
